@@ -1,0 +1,20 @@
+using System;
+using BELLALIN.Types;
+
+namespace BELLALIN.IPC.Fields
+{
+    public class EnumField<T> : Int32Field
+    {
+        private T _enumValue;
+        public T EnumValue { get { return this._enumValue; } }
+
+        /// <summary>
+        /// Stores the enum's numeric value; Enum.Parse throws if T is not an enum.
+        /// </summary>
+        public EnumField(FID fid, T value)
+            : base(fid, (Int32)Enum.Parse(typeof(T), value.ToString()))
+        {
+            this._enumValue = value;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Privatia.BELLALIN.ClientUploadsService
+{
+    public class UploadServiceConfigModel
+    {
+        public string ScreenrecordingVirtualDir { get; set; }
+
+        public string UploadServiceProcessPriority { get; set; }
+
+        public long UploadServiceProcessAffinity { get; set; }
+    }
+}

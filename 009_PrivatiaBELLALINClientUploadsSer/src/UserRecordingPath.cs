@@ -1,0 +1,7 @@
+namespace Privatia.BELLALIN.ClientUploadsService
+{
+    public class UserRecordingPath
+    {
+        public string Path { get; set; }
+    }
+}
