@@ -17,6 +17,8 @@ namespace Privatia.BELLALIN.ConnectorAPI.App
         LoggedOut,
         Released,
         Available,
+        LoggedIn,
+        NotReady,
     }
 
     public enum AgentCommandType
@@ -53,7 +55,11 @@ namespace Privatia.BELLALIN.ConnectorAPI.App
         WrapUp,
         Destructed,
         PickUpPending,
-        PickUpFromHoldPending
+        PickUpFromHoldPending,
+        Offered,
+        Connecting,
+        Connected,
+        Finished
     
     }
     public enum TouchPointEventType

@@ -13,7 +13,7 @@ namespace Privatia.BELLALIN.ConnectorAPI.App.Publishers
     {
       if (IsConnected)
       {
-        rtfClient.Publish<GoAvailableData>("GoAvailableCommand", new GoAvailableData());
+        rtfClient.Publish<GoAvailableData>("GoAvailable", new GoAvailableData());
       }
     }
     
