@@ -17,13 +17,13 @@ namespace Privatia.BELLALIN.Connector.SignalRHubs
 
         public void RegisterForEvent(string eventName)
         {
-            Logger.Instance.Write(BELLALIN.Interfaces.Logging.DebugLevelType.DEBUG, "ConnectorHub.RegisterForEvent Received register request for " + eventName + ", for connectionID: " + Context.ConnectionId);
+            Logger.Instance.Write(global::BELLALIN.Interfaces.Logging.DebugLevelType.DEBUG, "ConnectorHub.RegisterForEvent Received register request for " + eventName + ", for connectionID: " + Context.ConnectionId);
 
             // A repeat request returns before the group add, so each connection joins an event
             // group once.
             if (subscribers.ContainsKey(Context.ConnectionId + ":" + eventName))
             {
-                Logger.Instance.Write(BELLALIN.Interfaces.Logging.DebugLevelType.DEBUG, "ConnectorHub.RegisterForEvent ConnectionID: " + Context.ConnectionId + " already registered with event " + eventName);
+                Logger.Instance.Write(global::BELLALIN.Interfaces.Logging.DebugLevelType.DEBUG, "ConnectorHub.RegisterForEvent ConnectionID: " + Context.ConnectionId + " already registered with event " + eventName);
                 return;
             }
             subscribers.TryAdd(Context.ConnectionId + ":" + eventName, true);
@@ -32,12 +32,12 @@ namespace Privatia.BELLALIN.Connector.SignalRHubs
 
         public void UnregisterForEvent(string eventName)
         {
-            Logger.Instance.Write(BELLALIN.Interfaces.Logging.DebugLevelType.DEBUG, "ConnectorHub.UnregisterForEvent Received unregister request for " + eventName + ", for connectionID: " + Context.ConnectionId);
+            Logger.Instance.Write(global::BELLALIN.Interfaces.Logging.DebugLevelType.DEBUG, "ConnectorHub.UnregisterForEvent Received unregister request for " + eventName + ", for connectionID: " + Context.ConnectionId);
             bool temp;
             // The group removal below still runs when no entry was found.
             if (!subscribers.TryRemove(Context.ConnectionId + ":" + eventName, out temp))
             {
-                Logger.Instance.Write(BELLALIN.Interfaces.Logging.DebugLevelType.DEBUG, "ConnectorHub.UnregisterForEvent Could not find" + eventName + ", for connectionID: " + Context.ConnectionId + " to unregister");
+                Logger.Instance.Write(global::BELLALIN.Interfaces.Logging.DebugLevelType.DEBUG, "ConnectorHub.UnregisterForEvent Could not find" + eventName + ", for connectionID: " + Context.ConnectionId + " to unregister");
             }
             RemoveSubscriber(Context.ConnectionId, eventName);
         }

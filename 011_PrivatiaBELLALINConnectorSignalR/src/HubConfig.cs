@@ -120,7 +120,7 @@ namespace Privatia.BELLALIN.Connector.SignalRHubs
             {
                 searchPaths = Environment.ExpandEnvironmentVariables(searchPath).Split(';');
 
-                Logger.Instance.Write(BELLALIN.Interfaces.Logging.DebugLevelType.VERBOSE, "Search Path is " + searchPaths[0]);
+                Logger.Instance.Write(global::BELLALIN.Interfaces.Logging.DebugLevelType.VERBOSE, "Search Path is " + searchPaths[0]);
                 System.Xml.XmlDocument xmlDoc = new System.Xml.XmlDocument();
                 try
                 {
@@ -150,15 +150,15 @@ namespace Privatia.BELLALIN.Connector.SignalRHubs
                                     {
                                         HubConfigData hub = new HubConfigData(System.IO.Path.GetFileNameWithoutExtension(foundPath), foundPath);
                                         HubConfigs.Add(hub);
-                                        Logger.Instance.Write(BELLALIN.Interfaces.Logging.DebugLevelType.DEBUG, "Added " + hub.AssemblyName);
+                                        Logger.Instance.Write(global::BELLALIN.Interfaces.Logging.DebugLevelType.DEBUG, "Added " + hub.AssemblyName);
                                     }
                                     else
-                                        Logger.Instance.Write(BELLALIN.Interfaces.Logging.DebugLevelType.DEBUG, "Could not find " + hubAssemblyName);
+                                        Logger.Instance.Write(global::BELLALIN.Interfaces.Logging.DebugLevelType.DEBUG, "Could not find " + hubAssemblyName);
                                 }
                             }
                             catch (Exception e)
                             {
-                                Logger.Instance.Write(BELLALIN.Interfaces.Logging.DebugLevelType.DEBUG, "Error loading hub information from xml file: " + e.Message);
+                                Logger.Instance.Write(global::BELLALIN.Interfaces.Logging.DebugLevelType.DEBUG, "Error loading hub information from xml file: " + e.Message);
                             }
                         }
 
@@ -166,7 +166,7 @@ namespace Privatia.BELLALIN.Connector.SignalRHubs
                 }
                 catch (Exception e)
                 {
-                    Logger.Instance.Write(BELLALIN.Interfaces.Logging.DebugLevelType.DEBUG, "Error loading XML file: " + e.Message);
+                    Logger.Instance.Write(global::BELLALIN.Interfaces.Logging.DebugLevelType.DEBUG, "Error loading XML file: " + e.Message);
                 }
             }
             return HubConfigs;

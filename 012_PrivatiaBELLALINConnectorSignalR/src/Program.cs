@@ -19,7 +19,7 @@ namespace Privatia.BELLALIN.Connector.SignalRServer
             Startup server = new Startup { ConnectionURL = Settings.Default.ConnectionURL };
             server.Start();
 
-            Console.ReadLine();
+            System.Console.ReadLine();
         }
     }
 }
