@@ -82,11 +82,11 @@ namespace Privatia.BELLALIN.ClientServices.Common
            {
                // COM references are released on both paths so the BITS objects are not held until
                // finalization.
-               if (job != null)
+               if (job != null && Marshal.IsComObject(job))
                {
                     Marshal.FinalReleaseComObject(job);
                }
-               if (BiTS != null)
+               if (BiTS != null && Marshal.IsComObject(BiTS))
                {
                     Marshal.FinalReleaseComObject(BiTS);
                }
