@@ -101,7 +101,7 @@ namespace Privatia.BELLALIN.ClientReportingService
                     UploadFileHelper.GetInstance().AddLogFilesTempDir(filePath);
 
                     fileLog.TimeFormatString = "MM/dd HH:mm:ss:fff ";
-                    fileLog.DebugLevel = BELLALIN.Interfaces.Logging.DebugLevelType.DBG_LEVEL_ALL;
+                    fileLog.DebugLevel = global::BELLALIN.Interfaces.Logging.DebugLevelType.DBG_LEVEL_ALL;
 
                     WriteLine("Current Log file location = " + filePath, ApplicationName, id);
                     WriteLine("Current Log file name = " + mApplicationLogFiles[ApplicationName][id].FileLog.Filename, ApplicationName, id);
@@ -109,14 +109,14 @@ namespace Privatia.BELLALIN.ClientReportingService
                 }
                 else
                 {
-                    Console.WriteLine("Directory " + directoryInfo.FullName + " not found");
+                    System.Console.WriteLine("Directory " + directoryInfo.FullName + " not found");
                 }
 
                 return id;
             }
             catch (Exception e)
             {
-                Console.WriteLine("Error creating log file: " + e.Message);
+                System.Console.WriteLine("Error creating log file: " + e.Message);
                 return null;
             }
         }
