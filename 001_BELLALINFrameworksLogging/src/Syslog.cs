@@ -70,6 +70,8 @@ namespace BELLALIN.Frameworks.Logging
 
 		public void Connect(string host, int port)
 		{
+			host_ = host;
+			port_ = port;
 			udpClient_.Connect(host, port);
 		}
 
@@ -134,7 +136,16 @@ namespace BELLALIN.Frameworks.Logging
 
 		private void SendComplete(IAsyncResult asyncResult)
 		{
-			udpClient_.EndSend(asyncResult);
+			try
+			{
+				udpClient_.EndSend(asyncResult);
+			}
+			catch (SocketException)
+			{
+				// Nothing listens on the target: the line is lost. Mono leaves the socket
+				// disconnected after the error, so connect again for the next line.
+				Connect(host_, port_);
+			}
 		}
 
 		public override void ForcedWriteLine(DebugLevelType messageLevel, string message)
