@@ -241,8 +241,15 @@ namespace Privatia.BELLALIN.ConnectorAPI.SignalR
             {
                 names = subscriptions.Keys.ToList();
             }
-            Task.WaitAll(names.Select(Register).ToArray());
-            Raise(OnConnected, "Connected");
+            try
+            {
+                Task.WaitAll(names.Select(Register).ToArray());
+                Raise(OnConnected, "Connected");
+            }
+            catch (Exception ex)
+            {
+                RaiseError("Error after connecting to " + connectedUrl + ": " + ex.GetBaseException().Message);
+            }
         }
 
         private void Connection_Closed()

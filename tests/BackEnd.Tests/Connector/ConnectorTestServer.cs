@@ -27,7 +27,18 @@ namespace BackEnd.Tests.Connector
                     loader.GetHubs(Path.Combine(BaseDir, "HubList.xml"));
                     Startup.HubLoader = loader;
                 }
-                return WebApp.Start<Startup>(url);
+                // The test ports lie in the ephemeral range: a client socket may hold one briefly.
+                for (int attempt = 1; ; attempt++)
+                {
+                    try
+                    {
+                        return WebApp.Start<Startup>(url);
+                    }
+                    catch (Exception) when (attempt < 10)
+                    {
+                        System.Threading.Thread.Sleep(500);
+                    }
+                }
             }
         }
 

@@ -18,12 +18,16 @@ namespace BackEnd.Tests.Connector
             var publisher = new TouchPointCommandPublisher { AutoReconnectDelay = 200, AutoReconnectMaxAttempts = -1 };
             var subscriber = new TouchPointEventSubscriber { AutoReconnectDelay = 200, AutoReconnectMaxAttempts = -1 };
             var connects = new BlockingCollection<string>();
+            var states = new BlockingCollection<string>();
             publisher.Connected += (s, e) => connects.Add("publisher");
-            subscriber.Connected += (s, e) => connects.Add("subscriber");
+            subscriber.Connected += (s, e) =>
+            {
+                // As the client programs do: subscribe again on every connection.
+                subscriber.Subscribe<string>("AgentStateChange", "w1", states.Add);
+                connects.Add("subscriber");
+            };
             publisher.Open(Url);
             subscriber.Open(Url);
-            var states = new BlockingCollection<string>();
-            subscriber.Subscribe<string>("AgentStateChange", "w1", states.Add);
             publisher.Publish("AgentStateChange", "w1", "Released");
             Assert.Equal("Released", states.Next());
             connects.Next();
@@ -39,6 +43,7 @@ namespace BackEnd.Tests.Connector
                 Assert.Contains("subscriber", back);
                 publisher.Publish("AgentStateChange", "w1", "Available");
                 Assert.Equal("Available", states.Next());
+                states.Nothing();
                 publisher.Close();
                 subscriber.Close();
             }
