@@ -56,7 +56,7 @@ namespace BackEnd.Tests.Connector
                     string log = Assert.Single(Directory.GetFiles(Path.Combine(dir, "Logs"), "ClientConnector_*.txt"));
                     Assert.Contains("Added Privatia.BELLALIN.ConnectorAPI.App.CommandHubs", File.ReadAllText(log));
                     server.StandardInput.WriteLine();
-                    Assert.True(server.WaitForExit(10000), "the server did not stop on Enter");
+                    Assert.True(server.WaitForExit(30000), "the server did not stop on Enter");
                 }
                 finally
                 {

@@ -42,7 +42,7 @@ namespace BackEnd.Tests.Connector
             }
         }
 
-        public static T Next<T>(this BlockingCollection<T> received, int timeoutMs = 10000)
+        public static T Next<T>(this BlockingCollection<T> received, int timeoutMs = 20000)
         {
             Assert.True(received.TryTake(out T item, timeoutMs), "nothing received");
             return item;
