@@ -6,7 +6,7 @@ namespace Privatia.BELLALIN.ConnectorAPI
     /// <summary>
     /// Enumeration of the possible Real Time Framework connector client types.
     /// </summary>
-    public enum ConnectorClientType { SignalRClient,XSocketsClient}
+    public enum ConnectorClientType { SignalRClient,XSocketsClient,RTF}
     /// <summary>
     /// Creates connector clients.
     /// </summary>
@@ -24,6 +24,7 @@ namespace Privatia.BELLALIN.ConnectorAPI
             switch (clientType)
             {
                 case ConnectorClientType.SignalRClient:
+                case ConnectorClientType.RTF:
                     return new SignalRClient();
                 case ConnectorClientType.XSocketsClient:
                     return new SignalRClient();

@@ -20,8 +20,8 @@ namespace Privatia.BELLALIN.ConnectorAPI.SignalR
         private IHubProxy proxy;
         private string connectedUrl;
         private Dictionary<string, string> connectedQuery;
-        private bool stoppedByUser;
-        private bool connected;
+        private volatile bool stoppedByUser;
+        private volatile bool connected;
         private int retrying;
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using Privatia.BELLALIN.ConnectorAPI;
 using Privatia.BELLALIN.ConnectorAPI.App;
 using Privatia.BELLALIN.ConnectorAPI.App.Publishers;
+using Privatia.BELLALIN.ConnectorAPI.App.Subscribers;
 using Xunit;
 
 namespace BackEnd.Tests.Connector
@@ -57,6 +58,19 @@ namespace BackEnd.Tests.Connector
             Assert.Equal(2, seen.FindAll(r => r == "reconnecting").Count);
             Assert.Contains("error", seen);
             Assert.False(publisher.IsConnected);
+        }
+
+        [Fact]
+        public void AnUnusableUrlIsReportedNotThrown()
+        {
+            var subscriber = new AgentEventSubscriber();
+            var errors = new BlockingCollection<string>();
+            subscriber.ErrorRaised += (s, e) => errors.Add(e);
+            // The Agent* classes append the hub name without a '/': this gives http://localhost:50398AgentEventHub.
+            subscriber.Open("http://localhost:50398");
+            Assert.Contains("Invalid connector URL http://localhost:50398AgentEventHub", errors.Next());
+            subscriber.ReceiveAgentEvent<CallEventData>(AgentEventType.NewCall, call => { });
+            Assert.False(subscriber.IsConnected);
         }
     }
 }
