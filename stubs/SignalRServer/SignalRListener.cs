@@ -193,18 +193,20 @@ namespace SignalRServer
             long acknowledged;
             if (long.TryParse(messageId, out acknowledged))
                 connection.Acknowledge(acknowledged);
-            connection.Polling = true;
+            connection.PollStarted();
             try
             {
                 Task woken = connection.WhenWoken();
                 if (!connection.HasNews)
-                    await Task.WhenAny(woken, Task.Delay(TimeSpan.FromSeconds(ConnectionTimeout), stopping.Token)).ConfigureAwait(false);
+                    using (var timeout = CancellationTokenSource.CreateLinkedTokenSource(stopping.Token))
+                    {
+                        await Task.WhenAny(woken, Task.Delay(TimeSpan.FromSeconds(ConnectionTimeout), timeout.Token)).ConfigureAwait(false);
+                        timeout.Cancel();
+                    }
             }
-            catch (TaskCanceledException) { }
             finally
             {
-                connection.Polling = false;
-                connection.LastSeen = DateTime.UtcNow;
+                connection.PollEnded();
             }
             await Respond(context, 200, connection.TakeResponse()).ConfigureAwait(false);
         }
@@ -298,9 +300,22 @@ namespace SignalRServer
         }
 
         public string Id { get; private set; }
+        private int polls;
+
         public DateTime LastSeen { get; set; } = DateTime.UtcNow;
-        public bool Polling { get; set; }
+        public bool Polling { get { return Volatile.Read(ref polls) > 0; } }
         public long Cursor { get; private set; }
+
+        public void PollStarted()
+        {
+            Interlocked.Increment(ref polls);
+        }
+
+        public void PollEnded()
+        {
+            LastSeen = DateTime.UtcNow;
+            Interlocked.Decrement(ref polls);
+        }
 
         public bool HasNews { get { lock (sync) return pending.Count > 0 || groupsChanged; } }
 
