@@ -82,11 +82,14 @@ namespace BELLALIN.Types
             {
                 // Only the input is trimmed, and the match is exact and case-sensitive. No match,
                 // a duplicate display name or a null argument makes Single or Trim throw; the
-                // catch turns all of these into INVALID.
+                // catch turns all of these into INVALID, except the "appType_" name that
+                // GetServiceNameByApplicationType gives an unlisted type, which maps back to it.
                 return ServicesDictionary.Single(item => item.Value == serviceName.Trim()).Key;
             }
             catch
             {
+                if (serviceName != null && serviceName.Trim().StartsWith("appType_"))
+                    return GetApplicationTypeByTypeName(serviceName.Trim().Substring("appType_".Length));
                 return ApplicationTypes.INVALID;
             }
         }
