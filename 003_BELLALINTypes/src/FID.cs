@@ -1218,6 +1218,48 @@ namespace BELLALIN.Types
         FID_TEST_CALLINFO_LIST = 56065,
         FID_TEST_CALLINFO = 56066,
         /// <summary>
+        /// Names the IPC code (002) and the screen recorder (018) use for codes listed above.
+        /// </summary>
+        embeddedMessage = EMBEDDED_RAW_BINARY_MESSAGE,
+        userArgName = IPC_USER_ARG,
+        userArgValue = IPC_USER_VAL,
+        CONFIG_ID = FID_CONFIGID,
+        SOURCE_ADDRESS = IPC_SOURCE_ADDRESS,
+        IPC_MSG_SOURCEADDR = IPC_SOURCE_ADDRESS,
+        IPC_MSG_DSTADDR = IPC_DESTINATION_ADDRESS,
+        /// <summary>
+        /// The relay is the hop a message last came from, which the IPC code reads as its sender.
+        /// </summary>
+        IPC_MSG_RELAYADDR = FID_SENDERADDRESS,
+        IPC_MSG_PRESENCE = IPC_ADDRESSING_EXTENSION_PRESENCE,
+        CallId = FID_CALLID,
+        CallSetId = FID_CALLSETID,
+        CallOutMediaType = FID_CALLOUT_TYPE,
+        /// <summary>
+        /// A field not read yet carries this id until its own is parsed.
+        /// </summary>
+        reserved = 0,
+        /// <summary>
+        /// Codes with no earlier member, taken from the unused range below
+        /// FID_ABSOLUTELYTHELASTONE.
+        /// </summary>
+        FID_SERVER_ID = 56001,
+        FID_SERVER_TYPE = 56002,
+        FID_IS_CALL_REJECTED_SCRIPT = 56003,
+        FID_SCRIPTABLE_MARK = 56004,
+        FID_TEAM_ID = 56005,
+        FID_CIS_EVENT_CREATION_TIME = 56006,
+        FID_AGENT_ID = 56007,
+        FID_LOGGED_IN_AGENTS_COUNT = 56008,
+        FID_STATS_RELEASE_CODE = 56009,
+        FID_STATS_AGENT_CALL_INFO_FIRST = 56010,
+        FID_STATS_AGENT_CALL_INFO_N = 56011,
+        IPC_LOCAL_ADDR_UPDATE = 56012,
+        INTERNAL_REQUESTER_IS_A_SERVICE = 56013,
+        DS_RESOLVED_IPC_ADDRESS = 56014,
+        IPC_DUMP_SERVICES = 56015,
+        MillisecondsPortionOfArrivalTime = 56016,
+        /// <summary>
         /// This is the highest value in the enum. Code that sizes a table by this value, or loops
         /// up to it, must have it stay above every real code, so any new member needs a lower
         /// number.

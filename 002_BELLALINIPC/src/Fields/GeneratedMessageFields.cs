@@ -1,0 +1,51 @@
+using BELLALIN.IPC.Fields;
+using BELLALIN.Types;
+
+namespace BELLALIN.IPC
+{
+    // Fields whose value is a nested message (EmbeddedMessageField), and raw bytes (UntypedField).
+    // One class per FID that FidsDictionary registers: _fid is its key, the parser builds it with the
+    // parameterless constructor and ConstructField with the one that takes the value.
+    public class QueryAttribute : EmbeddedMessageField { public static readonly FID _fid = FID.FID_QUERY_ATTRIBUTE; public QueryAttribute() : base(_fid) { } public QueryAttribute(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class ConfigQuery : EmbeddedMessageField { public static readonly FID _fid = FID.FID_CONFIGQUERY; public ConfigQuery() : base(_fid) { } public ConfigQuery(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class TeamsList : EmbeddedMessageField { public static readonly FID _fid = FID.FID_TEAMS_LIST; public TeamsList() : base(_fid) { } public TeamsList(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class FoldersList : EmbeddedMessageField { public static readonly FID _fid = FID.FID_FOLDERS_LIST; public FoldersList() : base(_fid) { } public FoldersList(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class ItemAgentTagging : EmbeddedMessageField { public static readonly FID _fid = FID.FID_ITEM_AGENT_TAGGING; public ItemAgentTagging() : base(_fid) { } public ItemAgentTagging(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class ItemTagging : EmbeddedMessageField { public static readonly FID _fid = FID.FID_ITEM_TAGGING; public ItemTagging() : base(_fid) { } public ItemTagging(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class CISEventDescriptor : EmbeddedMessageField { public static readonly FID _fid = FID.FID_CIS_EVENTS_DESCRIPTOR_INFO; public CISEventDescriptor() : base(_fid) { } public CISEventDescriptor(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class CISMaskEvents : EmbeddedMessageField { public static readonly FID _fid = FID.FID_CIS_EVENTS_MASK_INFO; public CISMaskEvents() : base(_fid) { } public CISMaskEvents(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class CampaignInfo : EmbeddedMessageField { public static readonly FID _fid = FID.FID_CAMPAIGN_INFO; public CampaignInfo() : base(_fid) { } public CampaignInfo(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class Campaigns : EmbeddedMessageField { public static readonly FID _fid = FID.FID_CAMPAIGN_INFO_LIST; public Campaigns() : base(_fid) { } public Campaigns(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class SkillsList : EmbeddedMessageField { public static readonly FID _fid = FID.FID_SKILLS_LIST; public SkillsList() : base(_fid) { } public SkillsList(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class OriginatingCallInfo : EmbeddedMessageField { public static readonly FID _fid = FID.FID_ORIGINATING_CALLINFO; public OriginatingCallInfo() : base(_fid) { } public OriginatingCallInfo(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class CallerInfo : EmbeddedMessageField { public static readonly FID _fid = FID.FID_CALLER_INFO; public CallerInfo() : base(_fid) { } public CallerInfo(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class RecordingControl : EmbeddedMessageField { public static readonly FID _fid = FID.FID_RECORDING_CONTROL; public RecordingControl() : base(_fid) { } public RecordingControl(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class ItemData : EmbeddedMessageField { public static readonly FID _fid = FID.FID_ORIGINATING_ITEMDATA; public ItemData() : base(_fid) { } public ItemData(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class OptionalParametersList : EmbeddedMessageField { public static readonly FID _fid = FID.FID_OPTIONAL_PARAMETERS_LIST; public OptionalParametersList() : base(_fid) { } public OptionalParametersList(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class OptionalParameter : EmbeddedMessageField { public static readonly FID _fid = FID.FID_OPTIONAL_PARAMETER; public OptionalParameter() : base(_fid) { } public OptionalParameter(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class OptionalParametersData : EmbeddedMessageField { public static readonly FID _fid = FID.FID_OPTIONAL_PARAMETERS_DATA; public OptionalParametersData() : base(_fid) { } public OptionalParametersData(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class ItemsList : EmbeddedMessageField { public static readonly FID _fid = FID.FID_ITEMS_LIST; public ItemsList() : base(_fid) { } public ItemsList(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class MessaageCallInfo : EmbeddedMessageField { public static readonly FID _fid = FID.FID_MESSAGE_CALL_INFO; public MessaageCallInfo() : base(_fid) { } public MessaageCallInfo(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class ItemStateInfo : EmbeddedMessageField { public static readonly FID _fid = FID.FID_ITEM_STATE_INFO; public ItemStateInfo() : base(_fid) { } public ItemStateInfo(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class MessaageItemInfo : EmbeddedMessageField { public static readonly FID _fid = FID.FID_MESSAGE_ITEM_INFO; public MessaageItemInfo() : base(_fid) { } public MessaageItemInfo(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class EmailAddress : EmbeddedMessageField { public static readonly FID _fid = FID.FID_EMAIL_ADDRESS; public EmailAddress() : base(_fid) { } public EmailAddress(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class EmailSender : EmbeddedMessageField { public static readonly FID _fid = FID.FID_EMAIL_SENDER; public EmailSender() : base(_fid) { } public EmailSender(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class EmailFrom : EmbeddedMessageField { public static readonly FID _fid = FID.FID_EMAIL_FROM; public EmailFrom() : base(_fid) { } public EmailFrom(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class EmailReplyTo : EmbeddedMessageField { public static readonly FID _fid = FID.FID_EMAIL_REPLY_TO; public EmailReplyTo() : base(_fid) { } public EmailReplyTo(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class EmailTo : EmbeddedMessageField { public static readonly FID _fid = FID.FID_EMAIL_TO; public EmailTo() : base(_fid) { } public EmailTo(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class EmailCc : EmbeddedMessageField { public static readonly FID _fid = FID.FID_EMAIL_CC; public EmailCc() : base(_fid) { } public EmailCc(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class EmailBCc : EmbeddedMessageField { public static readonly FID _fid = FID.FID_EMAIL_BCC; public EmailBCc() : base(_fid) { } public EmailBCc(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class SupportStaffEmail : EmbeddedMessageField { public static readonly FID _fid = FID.FID_SUPPORT_STAFF_EMAIL; public SupportStaffEmail() : base(_fid) { } public SupportStaffEmail(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class VoiceMailAudioBlob : UntypedField { public static readonly FID _fid = FID.FID_VOICEMAIL_AUDIO_BLOB; public VoiceMailAudioBlob() : base(_fid, null) { } public VoiceMailAudioBlob(byte[] value) : base(_fid, value) { } }
+    public class EmailCallPartsList : EmbeddedMessageField { public static readonly FID _fid = FID.FID_EMAIL_CALL_PARTS_LIST; public EmailCallPartsList() : base(_fid) { } public EmailCallPartsList(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class EmailCallPart : EmbeddedMessageField { public static readonly FID _fid = FID.FID_EMAIL_CALL_PART; public EmailCallPart() : base(_fid) { } public EmailCallPart(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class PullingAgentInfo : EmbeddedMessageField { public static readonly FID _fid = FID.FID_PULLING_AGENT_INFO; public PullingAgentInfo() : base(_fid) { } public PullingAgentInfo(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class PullRoutingInfo : EmbeddedMessageField { public static readonly FID _fid = FID.FID_MESSAGE_ROUTING_INFO; public PullRoutingInfo() : base(_fid) { } public PullRoutingInfo(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class LocalizationParams : EmbeddedMessageField { public static readonly FID _fid = FID.FID_LOCALIZATION_PARAMS; public LocalizationParams() : base(_fid) { } public LocalizationParams(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class ScreenRecordingCallInfo : EmbeddedMessageField { public static readonly FID _fid = FID.FID_SCREEN_RECORDING_CALL_INFO; public ScreenRecordingCallInfo() : base(_fid) { } public ScreenRecordingCallInfo(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class ScreenRecordingCalls : EmbeddedMessageField { public static readonly FID _fid = FID.FID_SCREEN_RECORDING_CALLS; public ScreenRecordingCalls() : base(_fid) { } public ScreenRecordingCalls(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class StatsAgentCallInfoFirst : EmbeddedMessageField { public static readonly FID _fid = FID.FID_STATS_AGENT_CALL_INFO_FIRST; public StatsAgentCallInfoFirst() : base(_fid) { } public StatsAgentCallInfoFirst(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class StatsAgentCallInfoN : EmbeddedMessageField { public static readonly FID _fid = FID.FID_STATS_AGENT_CALL_INFO_N; public StatsAgentCallInfoN() : base(_fid) { } public StatsAgentCallInfoN(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class TestCallInfo : EmbeddedMessageField { public static readonly FID _fid = FID.FID_TEST_CALLINFO; public TestCallInfo() : base(_fid) { } public TestCallInfo(FieldsContainerMessage value) : base(_fid, value) { } }
+    public class TestCallInfoList : EmbeddedMessageField { public static readonly FID _fid = FID.FID_TEST_CALLINFO_LIST; public TestCallInfoList() : base(_fid) { } public TestCallInfoList(FieldsContainerMessage value) : base(_fid, value) { } }
+}
