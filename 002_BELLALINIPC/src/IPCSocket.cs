@@ -376,11 +376,11 @@ namespace BELLALIN.IPC
                 lock (this.syncConnectionsLock)
                 {
                     dstAddr = Connections.Where(x => x.Key.AppType == ApplicationTypes.AnyApp
-                                                     && x.Key.IsDefaultAppAddress == false).First().Key;
+                                                     && x.Key.IsDefaultAppAddress == false).FirstOrDefault().Key;
                 }
             }
 
-            DoAddressingRequest(dstAddr, (msg) =>
+            bool sent = DoAddressingRequest(dstAddr, (msg) =>
             {
                 UpdateAddressingInfo(msg);
                 if (appReq != null)
@@ -401,9 +401,15 @@ namespace BELLALIN.IPC
                 completionAction?.Invoke();
             }
             );
+            // No connected AnyApp peer took the request, so no response will complete it.
+            if (!sent)
+            {
+                appReq?.CompleteIoErr(new IPCException("no peer to resolve address: " + dstAddr?.ToString()), false);
+                completionAction?.Invoke();
+            }
         }
 
-        private void DoAddressingRequest(IPCAddress remoteIpcAddress, Action<FieldsContainerMessage> addressingArrivedAction)
+        private bool DoAddressingRequest(IPCAddress remoteIpcAddress, Action<FieldsContainerMessage> addressingArrivedAction)
         {
             List<KeyValuePair<IPCAddress, IPCConnection>> desktopApps;
             lock (this.syncConnectionsLock)
@@ -444,13 +450,14 @@ namespace BELLALIN.IPC
                     }
                     conn.PostSendRequest(sendReq);
                     IpcLogger.DumpAsXml(addressingReq, desktopAppAddr, String.Format("{0}:DoAddressingRequest", this), false); 
-                    break;
+                    return true;
                 }
                 catch (Exception ex)
                 {
                     continue;
                 }
             }
+            return false;
         }
 
         // deals only addressing responses  
@@ -458,7 +465,7 @@ namespace BELLALIN.IPC
         {
             IpcLogger.DumpAsXml(addrRsp, addrRsp.Sender, String.Format("{0}:UpdateAddressingInfo", this)); 
 
-            foreach (var entryField in addrRsp[FID.DS_RESOLVED_IPC_ADDRESS])
+            foreach (var entryField in addrRsp[FID.DS_RESOLVED_IPC_ADDRESS] ?? new LinkedList<AbstractField>())
             {
                 EmbeddedMessageField f = new EmbeddedMessageField(entryField);
                 IPCAddress addr = null;
@@ -840,7 +847,7 @@ namespace BELLALIN.IPC
                         {
                             if(Directory.getNonResolvedAddress(remoteAddr) == null)
                             {
-                                IpcLogger.Log(DebugLevelType.DEBUG, "{0}:UponApplicationMessage(MT_SEND) - refresh addressing info for unknown address: {0}", remoteAddr);
+                                IpcLogger.Log(DebugLevelType.DEBUG, "{0}:UponApplicationMessage(MT_SEND) - refresh addressing info for unknown address: {1}", this, remoteAddr);
                                 DoAddressingRequest(remoteAddr, sendReq);
                             }
                             else
@@ -954,7 +961,8 @@ namespace BELLALIN.IPC
                 {
                     try
                     {
-                        handler(envelope.message);
+                        // An addressing notification hands its entries to the handler, as in auto read mode.
+                        handler((object)(recvIdentifier as AddressingNotificationIdentifier)?.AddressingEntryInfoList ?? envelope.message);
                     }
                     catch(Exception ex)
                     {
@@ -966,8 +974,9 @@ namespace BELLALIN.IPC
                 {
                     IPCReadReq req = PendingReadRequestsList.First.Value;
                     req.CompleteIo(envelope);
+                    PendingReadRequestsList.RemoveFirst();
                 }
-                PendingReadRequestsList.RemoveFirst();
+                // A message an internal handler consumed leaves the read request pending for the next one.
                 PendingNetworkMessagesList.RemoveFirst();
             }
         }
@@ -1047,6 +1056,7 @@ namespace BELLALIN.IPC
             {
                 IPCReadReq req = PendingReadRequestsList.First.Value;
                 req.CompleteIo(envelope);
+                PendingReadRequestsList.RemoveFirst();
             }
         }
 

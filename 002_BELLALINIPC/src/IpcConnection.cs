@@ -666,7 +666,7 @@ namespace BELLALIN.IPC
             if (RemoteIpcAddress.AddrType == AddrType.TCP_ADDR)
             {
                 // make sure its application type is valid
-                if (RemoteIpcAddress.AppType == ApplicationTypes.UNKNOWN_APP)
+                if (resolvedRemoteAddress.AppType == ApplicationTypes.UNKNOWN_APP)
                     throw new IPCException("Invalid client identifier");
 
                 if (!await MyIpcSocket.AsyncUponRemoteAddressResolved(true, this, RemoteIpcAddress, resolvedRemoteAddress))
@@ -1038,7 +1038,7 @@ namespace BELLALIN.IPC
 
             // if we are conencted to an IPCEnum application then do addressing with it 
             if (resolvedRemoteAddress.AppType == ApplicationTypes.ENUMERATOR_APP &&
-                MyIpcSocket.Directory.getNonResolvedAddress(resolvedRemoteAddress) == null && ((MyIpcSocket.Conf.InitLevel & InitIpcLevelType.ADDRESSING) > 0))
+                MyIpcSocket.Directory.getNonResolvedAddress(resolvedRemoteAddress) == null && ((MyIpcSocket.Conf.InitLevel & IPCInitLevel.IPCRegister) > 0))
             {
                     await AsyncDoAddressingRequest();
             }
@@ -1062,7 +1062,7 @@ namespace BELLALIN.IPC
             FieldsContainerMessage resp = await AsyncReceiveFieldsContainerMessage();
             IpcLogger.DumpAsXml(resp, resp.Sender, string.Format("{0}:AsyncDoAddressingRequest", this), true);
             // load all of the services it tells me about 
-            foreach (AbstractField f in resp[FID.IPC_DUMP_SERVICES])
+            foreach (AbstractField f in resp[FID.IPC_DUMP_SERVICES] ?? new LinkedList<AbstractField>())
             {
                 EmbeddedMessageField m = new EmbeddedMessageField(f);
                 IPCAddress svcaddr = null;

@@ -6,8 +6,8 @@ namespace BELLALIN.IPC.Fields
     public class CCL2Timestampfield : ValueField<UInt64>
     {
         /// <summary>
-        /// Created without an initial value.
+        /// Created with the value 0.
         /// </summary>
-        public CCL2Timestampfield(FID fid) : base(fid, RepresentationType.CCL2_TimeStamp) { }
+        public CCL2Timestampfield(FID fid) : base(fid, RepresentationType.CCL2_TimeStamp, 0) { }
     }
 }

@@ -43,6 +43,7 @@ namespace BELLALIN.IPC.Fields
 
             // Lazy mode decodes the string on first access from the shared buffer.
             if (!lazy) this.InitValueFromBuffer();
+            else IsParsed = false;
 
             return offset - beginning;
         }

@@ -109,8 +109,8 @@ namespace BELLALIN.IPC.Fields
             Utils.DeSerializeLayout(src, ref discard, ref layout);
             _encryption = layout.bEncryption == 1;
             _instance = layout.instance;
-            // Any value other than 1 decodes as HTTP_NO.
-            _httpStatus = layout.httpMessage == 1 ? HttpStat.HTTP_YES : HttpStat.HTTP_NO;
+            // Read back as written: 0 is HTTP_YES, any other value HTTP_NO.
+            _httpStatus = layout.httpMessage == 0 ? HttpStat.HTTP_YES : HttpStat.HTTP_NO;
             _port = layout.port;
             _ipaddress = new IPAddress(layout.ipaddress);
             // The whole 160-byte array is decoded, so the text has to be cut at the first null
