@@ -14,6 +14,7 @@ namespace BELLALIN.IPC.Fields
         }
 
         private bool _value;
-        public bool Value { get { return this._value; } }
+        // Read from the type code, so a parsed field reports the value it carried.
+        public bool Value { get { return this.BaseType == RepresentationType.BOOLEAN_TRUE; } }
     }
 }
