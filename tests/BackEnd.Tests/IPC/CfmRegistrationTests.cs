@@ -37,6 +37,17 @@ namespace BackEnd.Tests.IPC
 
                     client.Send(new FieldsContainerMessage(MessageTypes.ECHO_ACK), new IPCAddress(ApplicationTypes.CIS, -1));
                     Assert.Equal(MessageTypes.ECHO_ACK, ReadNext(service).message.MessageType);
+
+                    // A configuration notification about that service updates the directory (dbCIS = 16)
+                    // and is not handed to the application's pending read.
+                    var applicationRead = System.Threading.Tasks.Task.Run(() => client.Read());
+                    service.Send(new FieldsContainerMessage(MessageTypes.CONFIG_NOTIFICATION)
+                        .Append(new ConfigId("Addressing/ServerTypes/16/Instances/4/active=0")), first.senderAddress);
+                    var entry = client.Directory.getNonResolvedAddress(new IPCAddress(ApplicationTypes.CIS, 4));
+                    for (int i = 0; i < 100 && entry.Active; i++)
+                        System.Threading.Thread.Sleep(100);
+                    Assert.False(entry.Active);
+                    Assert.False(applicationRead.IsCompleted);
                 }
                 finally
                 {

@@ -103,6 +103,19 @@ namespace BackEnd.Tests.IPC
         }
 
         [Fact]
+        public void Field_ParsedLazily_ReportsTheParsedValue()
+        {
+            var wire = new AgentFirstName("Dana");
+            var buffer = new byte[wire.SerializedSize];
+            int offset = 0;
+            wire.Serialize(buffer, ref offset);
+            var field = new AgentFirstName("stale");
+            offset = 0;
+            field.DeSerialize(buffer, ref offset, true);
+            Assert.Equal("Dana", field.Value);
+        }
+
+        [Fact]
         public void FidsDictionary_ConstructsTheFieldClassOfAFid()
         {
             var dictionary = new FidsDictionary();
