@@ -297,7 +297,7 @@ namespace BELLALIN.IPC
             IpcLogger.Log(DebugLevelType.KEEP_ALIVE, "{0}:BeginBind - InternalRequestsQueue.Count={1}", this, InternalRequestsQueue.Count);
 
             WorkerThreadMsg req = new WorkerThreadMsg(WorkerThreadMsg.MsgType.MT_BIND);            
-            var bindReq = new IPCBindReq(this, null, null);
+            var bindReq = new IPCBindReq(this, callback, state);
             req.appReq = bindReq;
             PostMessage(req);
 
