@@ -48,6 +48,8 @@ namespace BackEnd.Tests.IPC
                         System.Threading.Thread.Sleep(100);
                     Assert.False(entry.Active);
                     Assert.False(applicationRead.IsCompleted);
+                    client.Disconnect(new IPCAddress(ApplicationTypes.CIS, 4));
+                    client.Disconnect(cfm.Address);
                 }
                 finally
                 {

@@ -62,6 +62,7 @@ namespace BackEnd.Tests.IPC
                     Assert.True(received.TryTake(out ReceivedEnvelope envelope, Wait));
                     Assert.Equal("Dana", Text(envelope.message, AgentFirstName._fid));
                     Assert.Throws<IPCException>(() => server.BeginRead());
+                    client.Disconnect(serverAddress);
                 }
                 finally
                 {

@@ -27,7 +27,10 @@ namespace BackEnd.Tests.IPC
             };
         }
 
-        /// <summary>Runs the socket calls (which must not run on a socket thread) within a time bound.</summary>
+        /// <summary>
+        /// Runs the socket calls (which must not run on a socket thread) within a time bound. Tests
+        /// disconnect from the connecting side, so no TIME_WAIT is left on a listening port.
+        /// </summary>
         public static void Bounded(Action body)
         {
             Assert.True(Task.Run(body).Wait(2 * Wait), "timed out");
