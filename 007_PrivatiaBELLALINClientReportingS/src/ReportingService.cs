@@ -64,7 +64,7 @@ namespace Privatia.BELLALIN.ClientReportingService
                     FilePath = mLogFileDefaultPath;
                 }
 
-                string filePath = Path.GetDirectoryName(FilePath);
+                string filePath = Environment.ExpandEnvironmentVariables(Path.GetDirectoryName(FilePath));
                 DirectoryInfo directoryInfo = new DirectoryInfo(Environment.ExpandEnvironmentVariables(filePath));
 
                 if (!directoryInfo.Exists)

@@ -76,7 +76,7 @@ namespace BackEnd.Tests.Services
         [Fact]
         public void ReportProblem_UploadsTheZippedLogs_OrRenamesTheZipCrj()
         {
-            string id = Init(Dir + "\\report\\log.txt", "ReportApp");
+            string id = Init("%ProgramData%\\report\\log.txt", "ReportApp");
             File.WriteAllText(Path.Combine(Dir, "report", "other.log"), "other");
             File.WriteAllText(Path.Combine(Dir, "report", "skip.dat"), "skip");
             var listener = new HttpListener();
