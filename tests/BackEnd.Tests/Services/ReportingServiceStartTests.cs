@@ -34,10 +34,15 @@ namespace BackEnd.Tests.Services
                 string lockFile = Path.Combine(reporting.Dir, "service.lock");
                 Process.Start(reporting.StartInfo("mono-service", "-l:" + lockFile + " -d:" + reporting.Dir + " " + reporting.ExePath)).WaitForExit(10000);
 
-                Assert.True(ReportingProcess.WaitFor(() => File.Exists(lockFile) && reporting.Answers()));
-                Assert.Equal("false", reporting.Get("WriteLine/?message=x&applicationName=none&logId=1"));
-
-                Process.Start("kill", File.ReadAllText(lockFile).Trim()).WaitForExit(5000);
+                try
+                {
+                    Assert.True(ReportingProcess.WaitFor(() => File.Exists(lockFile) && reporting.Answers()));
+                    Assert.Equal("false", reporting.Get("WriteLine/?message=x&applicationName=none&logId=1"));
+                }
+                finally
+                {
+                    if (File.Exists(lockFile)) Process.Start("kill", File.ReadAllText(lockFile).Trim()).WaitForExit(5000);
+                }
                 Assert.True(ReportingProcess.WaitFor(() => !File.Exists(lockFile) && !reporting.Answers()));
             }
         }
