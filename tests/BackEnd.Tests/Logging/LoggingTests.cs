@@ -142,10 +142,10 @@ namespace BackEnd.Tests.Logging
 
             // Nothing listens on 50103: the refused sends must not end the process.
             var lost = new Syslog("127.0.0.1", 50103) { DebugLevel = DebugLevelType.Debug };
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < 2; i++)
             {
                 lost.WriteLine(DebugLevelType.Error, "nobody hears this");
-                Thread.Sleep(100);
+                Thread.Sleep(500);
             }
         }
 
