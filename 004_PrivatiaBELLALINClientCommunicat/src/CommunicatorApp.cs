@@ -194,13 +194,13 @@ namespace Privatia.BELLALIN.ClientCommunicatorApp
 
         public void ExitCommunicator()
         {
-            // Releasing the event lets Main call Stop once the plug-ins have been closed here.
-            WaitForStopApplicationEvent.Set();
             foreach (ICommunicator communicator in _communicators.Values)
             {
                 Logger.Instance.WriteLine(DebugLevelType.DebugLevel4, string.Format("Calling Close() on " + communicator.ApplicationName));
                 communicator.Close();
             }
+            // Releasing the event lets Main call Stop once the plug-ins have been closed here.
+            WaitForStopApplicationEvent.Set();
 
             // Unsubscribing stops a second CloseApplications event from running the exit again.
             KeepAliveManager.KeepAliveManager.GetKeepAliveManager(null).CloseApplications -= ExitCommunicator;
@@ -244,7 +244,7 @@ namespace Privatia.BELLALIN.ClientCommunicatorApp
             }
             catch (Exception ex)
             {
-                Logger.Instance.WriteLine(DebugLevelType.DebugLevel1, "Error Loading Communicators: ", ex.Message);
+                Logger.Instance.WriteLine(DebugLevelType.DebugLevel1, "Error Loading Communicators: " + ex.Message);
             }
 
         }

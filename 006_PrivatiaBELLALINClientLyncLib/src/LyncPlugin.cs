@@ -358,6 +358,7 @@ namespace Privatia.BELLALIN.ClientLyncLib
                     {
                         InitialiseContacts();
                     }
+                    IsApplicationAvailable = true;
                     break;
                 case LyncModel.ClientState.SignedOut:
                 case LyncModel.ClientState.SigningOut:
@@ -393,7 +394,7 @@ namespace Privatia.BELLALIN.ClientLyncLib
                 var contactWrapper = sender as ContactWrapper;
                 var contacts = new List<Clc.Contact>();
                 contacts.Add(contactWrapper.ClientContact);
-                ContactsUpdated(this, new Clc.ContactUpdateEventArgs(contacts, Clc.UpdateType.Presence));
+                ContactsUpdated(this, new Clc.ContactUpdateEventArgs(contacts, Clc.UpdateType.UPDATE));
             }
         }
 
@@ -404,7 +405,7 @@ namespace Privatia.BELLALIN.ClientLyncLib
             {
                 var contacts = new List<Privatia.BELLALIN.ClientCommunicatorLib.Contact>();
                 contacts.Add(cWrapper.ClientContact);
-                ContactsUpdated(this, new Clc.ContactUpdateEventArgs(contacts, Clc.UpdateType.Add));
+                ContactsUpdated(this, new Clc.ContactUpdateEventArgs(contacts, Clc.UpdateType.ADDITION));
             }
         }
 
@@ -436,11 +437,11 @@ namespace Privatia.BELLALIN.ClientLyncLib
 
                     if (isStillContact)
                     {
-                        ContactsUpdated(this, new Clc.ContactUpdateEventArgs(contacts, Clc.UpdateType.Presence));
+                        ContactsUpdated(this, new Clc.ContactUpdateEventArgs(contacts, Clc.UpdateType.UPDATE));
                     }
                     else
                     {
-                        ContactsUpdated(this, new Clc.ContactUpdateEventArgs(contacts, Clc.UpdateType.Delete));
+                        ContactsUpdated(this, new Clc.ContactUpdateEventArgs(contacts, Clc.UpdateType.REMOVAL));
                     }
                 }
             }
@@ -476,9 +477,9 @@ namespace Privatia.BELLALIN.ClientLyncLib
 
                     if (contacts.Count > 0)
                     {
-                        // Sent with the Presence update type, which is also used here for
+                        // Sent with the UPDATE update type, which is also used here for
                         // group-only changes.
-                        ContactsUpdated(this, new Clc.ContactUpdateEventArgs(contacts, Clc.UpdateType.Presence));
+                        ContactsUpdated(this, new Clc.ContactUpdateEventArgs(contacts, Clc.UpdateType.UPDATE));
                     }
                 }
             }
