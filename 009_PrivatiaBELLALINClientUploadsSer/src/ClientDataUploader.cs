@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Timers;
+using Privatia.BELLALIN.ClientServices.Common;
+using BELLALIN.Interfaces.Logging;
+using Logger = BELLALIN.Frameworks.Logging.Logger;
+
+namespace Privatia.BELLALIN.ClientUploadsService
+{
+    /// <summary>
+    /// The client data uploader restores the saved upload service configuration, connects the service to the
+    /// TouchPoint connector and on every upload timer tick queues the finished screen recordings of the
+    /// registered recording folders for upload through BITS.
+    /// </summary>
+    public class ClientDataUploader
+    {
+        private const string FailedUploadExtension = ".crj";
+
+        private UploadServiceConnectorClient connectorClient = new UploadServiceConnectorClient();
+        private Timer uploadTimer;
+
+        /// <summary>
+        /// Starts the uploader; the running upload timer keeps the instance alive.
+        /// </summary>
+        public ClientDataUploader()
+        {
+            ReadUploadServiceConfiguration();
+            connectorClient.Open("");
+
+            uploadTimer = new Timer(UploadServiceConstants.UPLOADTIMER_INTERVAL);
+            uploadTimer.AutoReset = false;
+            uploadTimer.Elapsed += OnUploadTimerElapsed;
+            uploadTimer.Start();
+        }
+
+        /// <summary>
+        /// Reads the configuration and the recording folders that the connector client saved before the last stop.
+        /// </summary>
+        private void ReadUploadServiceConfiguration()
+        {
+            try
+            {
+                var uploadServiceConfModel = FileHelper<UploadServiceConfigModel>.ReadJsonFile(UploadServiceConstants.UploadServiceConfigFilePath);
+                UploadFileHelper.GetInstance().ScreenRecordingVirtualDirectory = uploadServiceConfModel.ScreenrecordingVirtualDir;
+
+                using (var process = Process.GetCurrentProcess())
+                {
+                    ProcessConfigurationHelper.SetProcessPriority(process, uploadServiceConfModel.UploadServiceProcessPriority);
+                    if (uploadServiceConfModel.UploadServiceProcessAffinity != 0)
+                    {
+                        process.ProcessorAffinity = new IntPtr(uploadServiceConfModel.UploadServiceProcessAffinity);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Instance.WriteLine(DebugLevelType.DebugLevel1, "Upload service configuration not restored: " + ex.Message);
+            }
+
+            try
+            {
+                foreach (var userRecordingPath in FileHelper<IEnumerable<UserRecordingPath>>.ReadJsonFile(UploadServiceConstants.UserRecordingsFoldersConfigFilePath))
+                {
+                    UploadFileHelper.GetInstance().AddScreenRecordingTempDir(userRecordingPath.Path);
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Instance.WriteLine(DebugLevelType.DebugLevel1, "Screen recording folders not restored: " + ex.Message);
+            }
+        }
+
+        private void OnUploadTimerElapsed(object sender, ElapsedEventArgs e)
+        {
+            try
+            {
+                UploadScreenRecordings();
+            }
+            catch (Exception ex)
+            {
+                Logger.Instance.WriteLine(DebugLevelType.DebugLevel0, "Uploading screen recordings failed: " + ex.ToString());
+            }
+            finally
+            {
+                uploadTimer.Start();
+            }
+        }
+
+        /// <summary>
+        /// Moves the recordings lying at the top of each recording folder into its uploading folder and queues them
+        /// for upload to the screen recording virtual directory; recordings whose queueing failed (".crj") are queued again.
+        /// </summary>
+        private void UploadScreenRecordings()
+        {
+            string virtualDir = UploadFileHelper.GetInstance().ScreenRecordingVirtualDirectory;
+            if (String.IsNullOrEmpty(virtualDir))
+            {
+                Logger.Instance.WriteLine(DebugLevelType.DebugLevel3, "Screen recording virtual directory not set, no recordings uploaded");
+                return;
+            }
+
+            int queued = 0;
+            int failed = 0;
+            foreach (string recordingsDir in UploadFileHelper.GetInstance().ScreenRecordingTempDir.ToList())
+            {
+                if (!Directory.Exists(recordingsDir))
+                {
+                    continue;
+                }
+                string uploadingDir = Path.Combine(recordingsDir, Constants.logsCurrentlyUploadFolderName);
+                Directory.CreateDirectory(uploadingDir);
+
+                foreach (string file in Directory.GetFiles(recordingsDir).Concat(Directory.GetFiles(uploadingDir, "*" + FailedUploadExtension)))
+                {
+                    string fileName = Path.GetFileName(file);
+                    string uploadFile = Path.Combine(uploadingDir, fileName.EndsWith(FailedUploadExtension) ? Path.GetFileNameWithoutExtension(fileName) : fileName);
+                    try
+                    {
+                        File.Move(file, uploadFile);
+                        UploadFileHelper.GetInstance().CreateUploadJob(uploadFile, virtualDir);
+                    }
+                    catch (Exception ex)
+                    {
+                        Logger.Instance.WriteLine(DebugLevelType.DebugLevel1, "Failed to queue " + file + " for upload: " + ex.Message);
+                        failed++;
+                        continue;
+                    }
+
+                    // A recording that could not be queued has been renamed with the ".crj" suffix.
+                    if (File.Exists(uploadFile))
+                    {
+                        queued++;
+                        Logger.Instance.WriteLine(DebugLevelType.DebugLevel3, "Queued " + uploadFile + " for upload to " + virtualDir);
+                    }
+                    else
+                    {
+                        failed++;
+                    }
+                }
+            }
+
+            if (queued + failed > 0)
+            {
+                connectorClient.UpdateUploadServiceStatus(String.Format("{0} screen recordings queued for upload, {1} failed", queued, failed));
+            }
+        }
+    }
+}
