@@ -311,7 +311,7 @@ namespace Privatia.BELLALIN.ClientInstallationService
                         if (Monitor.TryEnter(updatesLock))
                         {
                             LogWrite(global::BELLALIN.Interfaces.Logging.DebugLevelType.Verbose, "ClientInstallationService.DownloadAndInstallServiceSelfUpdate(): Monitor Enter with updatesLock");
-                            if (mClientServicesUpdater.AreUpdatesRequired(UpdateType.ClientInstallationServiceUpdate))
+                            if (mClientServicesUpdater.AreUpdatesRequired(UpdateType.ServiceUpdate))
                             {
                                 mClientServicesUpdater.InstallUpdates(new RemoteUriParameters("ClientInstallationService.xml", mClientServicesUpdater.ServiceRemoteUpdateUri), 0);
                             }
@@ -602,7 +602,7 @@ namespace Privatia.BELLALIN.ClientInstallationService
                                 isInstallInProgress = true;
                                 mClientServicesUpdater.InstallUpdates(new RemoteUriParameters("ClientServices.xml", mClientServicesUpdater.ComponentsRemoteUpdateUri), keepLegacyProductInt);
                                 mClientServicesUpdater.ComponentsUpdateStatus.Clear();
-                                installFailures = mClientServicesUpdater.InstallFailuresList.Clone() as List<string>;
+                                installFailures = new List<string>(mClientServicesUpdater.InstallFailuresList);
                                 mClientServicesUpdater.InstallFailuresList.Clear();
                             }
                         }

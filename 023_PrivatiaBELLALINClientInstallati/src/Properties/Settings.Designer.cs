@@ -1,0 +1,31 @@
+using System.CodeDom.Compiler;
+using System.Configuration;
+using System.Diagnostics;
+
+namespace Privatia.BELLALIN.ClientInstallationService.Properties
+{
+  [GeneratedCode("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "11.0.0.0")]
+  internal sealed class Settings : ApplicationSettingsBase
+  {
+    private static Settings defaultInstance = (Settings) ApplicationSettingsBase.Synchronized((SettingsBase) new Settings());
+
+    public static Settings Default
+    {
+      get
+      {
+        return Settings.defaultInstance;
+      }
+    }
+
+    [DefaultSettingValue("http://localhost:49072")]
+    [ApplicationScopedSetting]
+    [DebuggerNonUserCode]
+    public string ConnectorUrl
+    {
+      get
+      {
+        return (string) this["ConnectorUrl"];
+      }
+    }
+  }
+}
