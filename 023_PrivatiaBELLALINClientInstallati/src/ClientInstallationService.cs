@@ -335,6 +335,8 @@ namespace Privatia.BELLALIN.ClientInstallationService
                     {
                         LogWrite(global::BELLALIN.Interfaces.Logging.DebugLevelType.Verbose, "ClientInstallationService.DownloadAndInstallServiceSelfUpdate(): service has just been downloaded and started so no update required");
                     }
+                    LogWrite(global::BELLALIN.Interfaces.Logging.DebugLevelType.Verbose, "ClientInstallationService.DownloadAndInstallServiceSelfUpdate(): Reset Install in progress flag to false");
+                    isInstallInProgress = false;
                 }
                 else
                 {
@@ -426,6 +428,8 @@ namespace Privatia.BELLALIN.ClientInstallationService
                         Monitor.Exit(updatesLock);
                         LogWrite(global::BELLALIN.Interfaces.Logging.DebugLevelType.Verbose, "ClientInstallationService.DownloadAndInstallComponentUpdates(): Monitor Exit whilst updatesLock active.");
                     }
+                    LogWrite(global::BELLALIN.Interfaces.Logging.DebugLevelType.Verbose, "ClientInstallationService.DownloadAndInstallComponentUpdates(): Reset Install in progress flag to false");
+                    isInstallInProgress = false;
                 }
                 else
                 {

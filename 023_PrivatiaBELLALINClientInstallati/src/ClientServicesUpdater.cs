@@ -598,11 +598,11 @@ namespace Privatia.BELLALIN.ClientInstallationService
                     string installCommand = String.Empty;
                     if (serverComponentVersion > localComponentVersion)
                     {
-                        installCommand = "/i \"" + msiFileToInstall + "\" MSIRESTARTMANAGERCONTROL=Disable /L*V \"" + logPath + "\\" + componentName + ".log\" /qn /norestart " + additionalParam;
+                        installCommand = "/i \"" + msiFileToInstall + "\" MSIRESTARTMANAGERCONTROL=Disable /L*V \"" + logPath + "\\" + componentName + ".log\" /qn /norestart " + additionalParam + otherArgs;
                     }
                     else
                     {
-                        installCommand = "/i \"" + msiFileToInstall + "\" MSIRESTARTMANAGERCONTROL=Disable ADDLOCAL=ALL REINSTALLMODE=amus /L*V \"" + logPath + "\\" + componentName + ".log\" /qn /norestart " + additionalParam;
+                        installCommand = "/i \"" + msiFileToInstall + "\" MSIRESTARTMANAGERCONTROL=Disable ADDLOCAL=ALL REINSTALLMODE=amus /L*V \"" + logPath + "\\" + componentName + ".log\" /qn /norestart " + additionalParam + otherArgs;
                     }
                     LogWrite(DebugLevelType.Verbose, "Install command line is : " + installCommand);
                     KeyValuePair<string, string> serviceValuePair = componentsServices.FirstOrDefault(item => item.Key.Equals(componentName));
