@@ -311,7 +311,7 @@ namespace Privatia.BELLALIN.ClientInstallationService
                         if (Monitor.TryEnter(updatesLock))
                         {
                             LogWrite(global::BELLALIN.Interfaces.Logging.DebugLevelType.Verbose, "ClientInstallationService.DownloadAndInstallServiceSelfUpdate(): Monitor Enter with updatesLock");
-                            if (mClientServicesUpdater.AreUpdatesRequired(UpdateType.ClientInstallationServiceUpdate))
+                            if (mClientServicesUpdater.AreUpdatesRequired(UpdateType.ServiceUpdate))
                             {
                                 mClientServicesUpdater.InstallUpdates(new RemoteUriParameters("ClientInstallationService.xml", mClientServicesUpdater.ServiceRemoteUpdateUri), 0);
                             }
@@ -335,6 +335,8 @@ namespace Privatia.BELLALIN.ClientInstallationService
                     {
                         LogWrite(global::BELLALIN.Interfaces.Logging.DebugLevelType.Verbose, "ClientInstallationService.DownloadAndInstallServiceSelfUpdate(): service has just been downloaded and started so no update required");
                     }
+                    LogWrite(global::BELLALIN.Interfaces.Logging.DebugLevelType.Verbose, "ClientInstallationService.DownloadAndInstallServiceSelfUpdate(): Reset Install in progress flag to false");
+                    isInstallInProgress = false;
                 }
                 else
                 {
@@ -426,6 +428,8 @@ namespace Privatia.BELLALIN.ClientInstallationService
                         Monitor.Exit(updatesLock);
                         LogWrite(global::BELLALIN.Interfaces.Logging.DebugLevelType.Verbose, "ClientInstallationService.DownloadAndInstallComponentUpdates(): Monitor Exit whilst updatesLock active.");
                     }
+                    LogWrite(global::BELLALIN.Interfaces.Logging.DebugLevelType.Verbose, "ClientInstallationService.DownloadAndInstallComponentUpdates(): Reset Install in progress flag to false");
+                    isInstallInProgress = false;
                 }
                 else
                 {
@@ -602,7 +606,7 @@ namespace Privatia.BELLALIN.ClientInstallationService
                                 isInstallInProgress = true;
                                 mClientServicesUpdater.InstallUpdates(new RemoteUriParameters("ClientServices.xml", mClientServicesUpdater.ComponentsRemoteUpdateUri), keepLegacyProductInt);
                                 mClientServicesUpdater.ComponentsUpdateStatus.Clear();
-                                installFailures = mClientServicesUpdater.InstallFailuresList.Clone() as List<string>;
+                                installFailures = new List<string>(mClientServicesUpdater.InstallFailuresList);
                                 mClientServicesUpdater.InstallFailuresList.Clear();
                             }
                         }
