@@ -9,7 +9,9 @@ using System.Reflection;
 using System.ServiceModel;
 using System.ServiceModel.Web;
 using Privatia.BELLALIN.Connector.Common;
+using Privatia.BELLALIN.ConnectorAPI;
 using Privatia.BELLALIN.ConnectorAPI.SIP;
+using System.Security.Cryptography.X509Certificates;
 using NAudio.CoreAudioApi;
 
 namespace Privatia.BELLALIN.SIPService
@@ -188,6 +190,119 @@ namespace Privatia.BELLALIN.SIPService
 
 
 
+
+        #region Initialize/Destruct
+        public CommandResult Initialize(bool isPredictiveDialing, int transport, int rtpStartPort, bool isSRTPAgent, string SRTPcaCertificateName)
+        {
+            CommandResult result = new CommandResult();
+            try
+            {
+                lock (mPJSIPLock)
+                {
+                    mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.Initialize isPredictiveDialing=" + isPredictiveDialing + " transport=" + transport + " rtpStartPort=" + rtpStartPort + " isSRTPAgent=" + isSRTPAgent + " SRTPcaCertificateName=" + SRTPcaCertificateName);
+                    IsInitiatePDSCall = isPredictiveDialing;
+
+                    if (IsInitialized)
+                    {
+                        mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.Initialize PJSIPWrapper is already initialized");
+                        return result;
+                    }
+
+                    if (isSRTPAgent && !IsCACertificateInstalled(SRTPcaCertificateName))
+                    {
+                        result.IsSuccessful = false;
+                        result.ErrorCode = ErrorCodeTypes.MissingCertificate;
+                        result.ErrorDescription = "SIPService.Initialize CA certificate '" + SRTPcaCertificateName + "' is not installed.";
+                        mFileLog.WriteLine(DebugLevelType.Error, result.ErrorDescription);
+                        return result;
+                    }
+
+                    mPJSIPWrapper = new PJSIPWrapper();
+                    mPJSIPWrapper.OnIncomingCall += PJSIPWrapper_OnIncomingCall;
+                    mPJSIPWrapper.OnSessionStateChange += PJSIPWrapper_OnSessionStateChange;
+                    mPJSIPWrapper.OnPJSIPError += PJSIPWrapper_OnPJSIPError;
+                    IsInitialized = mPJSIPWrapper.Initialize();
+                    if (!IsInitialized)
+                    {
+                        throw new Exception("PJSIPWrapper failed to initialize.");
+                    }
+
+                    if (rtfClient == null)
+                    {
+                        string connectorUrl = ConfigurationManager.AppSettings["SIPConnectorURL"];
+                        if (connectorUrl == null || connectorUrl.Contains("%"))
+                        {
+                            connectorUrl = DefaultSIPConnectorUrl;
+                        }
+                        rtfClient = ConnectorClientFactory.GetInstance().GetConnectorClient(ConnectorClientType.SignalRClient);
+                        rtfClient.Connect(connectorUrl + "/SIPEventHub", null);
+                    }
+                    microphoneVisualization = new MicrophoneVisualization(rtfClient, mFileLog, mPJSIPWrapper.MicrophoneVolume);
+                    ringtonePlayback = new RingtonePlayback(rtfClient, mFileLog);
+                }
+            }
+            catch (Exception ex)
+            {
+                result.IsSuccessful = false;
+                result.ErrorCode = ErrorCodeTypes.SipNotInitialized;
+                result.ErrorDescription = "SIPService.Initialize Error while initializing SIP. " + ex.Message;
+                mFileLog.WriteLine(DebugLevelType.Error, result.ErrorDescription);
+            }
+            return result;
+        }
+
+        const string DefaultSIPConnectorUrl = "http://localhost:49073";
+
+        bool IsCACertificateInstalled(string certificateName)
+        {
+            X509Store store = new X509Store(StoreName.Root, StoreLocation.LocalMachine);
+            store.Open(OpenFlags.ReadOnly);
+            try
+            {
+                return !string.IsNullOrEmpty(certificateName) && store.Certificates.Find(X509FindType.FindBySubjectName, certificateName, false).Count > 0;
+            }
+            finally
+            {
+                store.Close();
+            }
+        }
+
+        public CommandResult Destruct()
+        {
+            CommandResult result = new CommandResult();
+            try
+            {
+                lock (mPJSIPLock)
+                {
+                    mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.Destruct");
+
+                    if (!IsInitialized)
+                    {
+                        throw new Exception("PJSIPWrapper is not initialized.");
+                    }
+
+                    Disconnect();
+                    microphoneVisualization.StopVisualization();
+                    ringtonePlayback.StopPlayingRingtone();
+
+                    mPJSIPWrapper.OnIncomingCall -= PJSIPWrapper_OnIncomingCall;
+                    mPJSIPWrapper.OnSessionStateChange -= PJSIPWrapper_OnSessionStateChange;
+                    mPJSIPWrapper.OnPJSIPError -= PJSIPWrapper_OnPJSIPError;
+                    IsInitialized = false;
+                    mPJSIPWrapper.Destroy();
+                    mPJSIPWrapper = null;
+                    mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.Destruct done");
+                }
+            }
+            catch (Exception ex)
+            {
+                result.IsSuccessful = false;
+                result.ErrorDescription = "SIPService.Destruct Error while finalizing SIP. " + ex.Message;
+                mFileLog.WriteLine(DebugLevelType.Error, result.ErrorDescription);
+            }
+            return result;
+        }
+        #endregion
 
             #region Connect/Disconnect
             public CommandResult Connect(string vcsIp, string callId, string agentId, string personId, bool listenOnly)

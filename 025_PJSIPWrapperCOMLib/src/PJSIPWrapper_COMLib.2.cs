@@ -4,6 +4,8 @@ using System.Runtime.InteropServices;
 
 namespace PJSIPWrapper_COMLib
 {
+#if !PJSIP_STANDIN
+// The two coclasses; a build with PJSIP_STANDIN (stubs/PJSIP) takes its managed stand-ins instead.
 	/// <summary>
 	/// The runtime supplies every method body of this ComImport class from the registered COM
 	/// object, so the Guid must match its class id. The ComSourceInterfaces string is a list of
@@ -52,6 +54,8 @@ namespace PJSIPWrapper_COMLib
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(7)]
 		public virtual extern void Initialize([In] int pVal);
+
+		public virtual extern event _IPJSIPSessionEvents_OnSessionStateChangeEventHandler OnSessionStateChange;
 	}
 
 	[ComImport]
@@ -61,20 +65,23 @@ namespace PJSIPWrapper_COMLib
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
 	public class PJSIPWrapperClass : IPJSIPWrapper, PJSIPWrapper, _IPJSIPWrapperEvents_Event
 	{
-		/// <summary>
-		/// The getter and setter share DispId 10 because COM treats them as one property, told
-		/// apart by get or put access.
-		/// </summary>
-		[MethodImpl(MethodImplOptions.InternalCall)]
-		[SpecialName]
 		[DispId(10)]
-		[return: MarshalAs(UnmanagedType.BStr)]
-		public virtual extern string get_IPAddress();
+		public virtual extern string IPAddress { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)] get; }
 
-		[MethodImpl(MethodImplOptions.InternalCall)]
-		[SpecialName]
-		[DispId(10)]
-		public virtual extern void set_IPAddress([In] bool pVal);
+		[DispId(11)]
+		public virtual extern string LocalUserName { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)] get; [MethodImpl(MethodImplOptions.InternalCall)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+
+		[DispId(12)]
+		public virtual extern int MicrophoneVolume { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] [param: In] set; }
+
+		[DispId(13)]
+		public virtual extern int SpeakerVolume { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] [param: In] set; }
+
+		[DispId(14)]
+		public virtual extern bool MicrophoneMuted { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] [param: In] set; }
+
+		[DispId(15)]
+		public virtual extern bool SpeakerMuted { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] [param: In] set; }
 
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(16)]
@@ -137,7 +144,16 @@ namespace PJSIPWrapper_COMLib
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(33)]
 		public virtual extern void __PJSIPErrorEvent([In] int ErrorCode);
+
+		public virtual extern event _IPJSIPWrapperEvents_OnIncomingCallEventHandler OnIncomingCall;
+		public virtual extern event _IPJSIPWrapperEvents_OnSessionStateChangeEventHandler OnSessionStateChange;
+		public virtual extern event _IPJSIPWrapperEvents_OnIntensityChangeEventHandler OnIntensityChange;
+		public virtual extern event _IPJSIPWrapperEvents_OnDeviceChangeEventHandler OnDeviceChange;
+		public virtual extern event _IPJSIPWrapperEvents_OnNetworkQualityChangeEventHandler OnNetworkQualityChange;
+		public virtual extern event _IPJSIPWrapperEvents_OnVolumeChangeEventHandler OnVolumeChange;
+		public virtual extern event _IPJSIPWrapperEvents_OnPJSIPErrorEventHandler OnPJSIPError;
 	}
+#endif
 
 	/// <summary>
 	/// The native object raises these events by DispId on an IDispatch sink. A handler whose DispId

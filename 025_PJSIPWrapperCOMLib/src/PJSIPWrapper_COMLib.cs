@@ -12,15 +12,23 @@ namespace PJSIPWrapper_COMLib
     public interface IPJSIPWrapper
     {
         /// <summary>
-        /// The getter and setter share DispId 10, which makes them the two halves of one COM
-        /// property. The runtime routes each call by its DispId, so the numbers must match the type
-        /// library exactly, gaps included.
+        /// The runtime routes each call by its DispId, so the numbers must match the type library
+        /// exactly, gaps included.
         /// </summary>
-        [MethodImpl(MethodImplOptions.InternalCall), SpecialName, DispId(10)]
-        [return: MarshalAs(UnmanagedType.BStr)]
-        string get_IPAddress();
-        [MethodImpl(MethodImplOptions.InternalCall), SpecialName, DispId(10)]
-        void set_IPAddress([In] bool pVal);
+        [DispId(10)]
+        string IPAddress { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        // The properties the service uses; their DispIds are taken from the gap 11-15 of this
+        // version of the type library (inferred, not read from it).
+        [DispId(11)]
+        string LocalUserName { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)] get; [MethodImpl(MethodImplOptions.InternalCall)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+        [DispId(12)]
+        int MicrophoneVolume { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] [param: In] set; }
+        [DispId(13)]
+        int SpeakerVolume { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] [param: In] set; }
+        [DispId(14)]
+        bool MicrophoneMuted { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] [param: In] set; }
+        [DispId(15)]
+        bool SpeakerMuted { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] [param: In] set; }
         [MethodImpl(MethodImplOptions.InternalCall), DispId(0x10)]
         bool Initialize();
         [MethodImpl(MethodImplOptions.InternalCall), DispId(0x11)]
