@@ -781,7 +781,7 @@ namespace Privatia.BELLALIN.SIPService
                 catch (Exception ex)
                 {
                     result.IsSuccessful = false;
-                    result.ErrorDescription = "Error while stopping ringtone. " + ex.Message;
+                    result.ErrorDescription = "Error while setting ringtone. " + ex.Message;
                     mFileLog.WriteLine(DebugLevelType.Error, result.ErrorDescription);
                 }
             }
@@ -793,7 +793,7 @@ namespace Privatia.BELLALIN.SIPService
         private void AudioDeviceChangeNotifier_DeviceAdded(string deviceId)
         {
             mFileLog.WriteLine(DebugLevelType.Trace, "SIPService.AudioDeviceChangeNotifier_DeviceAdded - deviceId: " + deviceId);
-            rtfClient?.Publish("AudioDeviceAdded", deviceId);
+            rtfClient?.Publish("AudioDeviceChanged", deviceId);
         }
 
         private void AudioDeviceChangeNotifier_DefaultDeviceChanged(DataFlow dataFlow, Role deviceRole, string defaultDeviceId)

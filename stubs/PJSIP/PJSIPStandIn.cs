@@ -206,7 +206,7 @@ namespace PJSIPWrapper_COMLib
         private IPEndPoint remote;
         private string requestUri, localParty, remoteParty;
         private bool incoming;
-        private int cseq = 1;
+        private int cseq;
 
         internal uint Id;
         internal string CallId;
