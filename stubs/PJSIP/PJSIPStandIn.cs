@@ -338,10 +338,10 @@ namespace PJSIPWrapper_COMLib
         public bool UnHold() { throw new NotSupportedException(); }
     }
 
-    /// <summary>A SIP request or response: first line, headers by name, body.</summary>
+    /// <summary>A SIP request or response: its first line and headers by name.</summary>
     internal class SipMessage
     {
-        public string Text, Method, Body;
+        public string Text, Method;
         public int Status;
         private readonly Dictionary<string, string> headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
@@ -355,7 +355,6 @@ namespace PJSIPWrapper_COMLib
             var message = new SipMessage { Text = text };
             int end = text.IndexOf("\r\n\r\n");
             string[] lines = (end < 0 ? text : text.Substring(0, end)).Split(new[] { "\r\n" }, StringSplitOptions.None);
-            message.Body = end < 0 ? "" : text.Substring(end + 4);
             string[] first = lines[0].Split(' ');
             if (first[0] == "SIP/2.0")
                 message.Status = int.Parse(first[1]);
