@@ -99,6 +99,7 @@ namespace BackEnd.Tests.SIP
                 Process.StandardInput.WriteLine();
                 if (!Process.WaitForExit(10000)) Process.Kill();
             }
+            try { Directory.Delete(Dir, true); } catch (IOException) { }
         }
     }
 
