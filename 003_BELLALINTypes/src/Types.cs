@@ -143,6 +143,25 @@ namespace BELLALIN.Types
     }
 
     /// <summary>
+    /// Direction of a recorded call. The screen recording service (018) uses two sets of names;
+    /// the second set takes the value of the member of the same meaning.
+    /// </summary>
+    public enum CallDirectionTypes
+    {
+        Incoming = 1,
+        OutDial = 2,
+        Conference = 3,
+        CallBack = 4,
+        PredictiveOutDial = 5,
+        PreviewOutDial = 6,
+        InDial = Incoming,
+        Internal = Conference,
+        CallBackCall = CallBack,
+        PredictiveCall = PredictiveOutDial,
+        PreviewCall = PreviewOutDial
+    }
+
+    /// <summary>
     /// Enlists states of item that reside on a topic.
     /// </summary>
     public enum ItemStates
