@@ -33,7 +33,7 @@ namespace Privatia.BELLALIN.ScreenRecordingService
             : base(waitForStopApplicationEvent)
         {
             this._WindowId = _WindowId;
-            FPSKey = Defaults.FfmpegFPS;
+            FPSKey = Defaults.FPS;
             ImageQualityRatioKey = Defaults.ImageQualityRatio;
             KeepAliveManager.KeepAliveManager.GetKeepAliveManager(_WindowId).KeepAliveLogger = Logger.Instance;
             // Lets the keep-alive manager for this window shut the service down; the handler is

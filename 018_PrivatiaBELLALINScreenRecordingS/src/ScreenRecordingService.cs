@@ -307,7 +307,7 @@ namespace Privatia.BELLALIN.ScreenRecordingService
             .Append(new global::BELLALIN.IPC.TenantName(tenantName))
             .Append(new global::BELLALIN.IPC.Fields.EnumField<CallDirectionTypes>(global::BELLALIN.Types.FID.CallOutMediaType, direction))
             .Append(new global::BELLALIN.IPC.ScreenRecording(true))
-            .Append(new global::BELLALIN.IPC.MediaStreamType(mediaStreamType))
+            .Append(new global::BELLALIN.IPC.MediaStreamType((global::BELLALIN.Types.MediaStreamTypes)mediaStreamType))
             .Append(new global::BELLALIN.IPC.SkillName(skills))
             .Append(new global::BELLALIN.IPC.ClientTimeOffsetFromServer(clientTimeOffsetFromServer)); 
             // Logs both ids so the recorded call can be matched to the call-info id when
