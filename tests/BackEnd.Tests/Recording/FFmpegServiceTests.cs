@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Newtonsoft.Json.Linq;
+using Privatia.BELLALIN.ConnectorAPI.App;
+using Privatia.BELLALIN.ScreenRecordingService;
+using Xunit;
+
+namespace BackEnd.Tests.Recording
+{
+    /// <summary>018's FFmpegService in-process, recording an Xvfb display with ffmpeg's x11grab.</summary>
+    [Collection("Logger.Instance")]
+    public class FFmpegServiceTests
+    {
+        static readonly string Temp = Path.Combine(Path.GetTempPath(), "backend-tests", Guid.NewGuid().ToString("N"));
+
+        static FFmpegServiceTests()
+        {
+            // Defaults.RecDir is %Temp%\Privatia\ScreenRecordingService\Recordings, fixed on first use.
+            Environment.SetEnvironmentVariable("Temp", Temp);
+        }
+
+        internal static CallRecordingParams Call(string callId, string fileName, string compatibleCallId = "")
+        {
+            return new CallRecordingParams { CallId = callId, FileName = fileName, CompatibleCallId = compatibleCallId, MediaType = "Chat", CallDir = "Incoming", AgentLoginName = "agent7" };
+        }
+
+        [Fact]
+        public void CallsShareOneRecording_TheLastStopMovesVideoAndDescriptionToRecDir()
+        {
+            using (var display = new RecordingDisplay(650))
+            {
+                FFmpegRecorder.Input = "-f x11grab -i " + display.Name;
+                var service = new FFmpegService(new ManualResetEvent(false), "rec-w1");
+
+                var started = service.StartRecording(new[] { Call("11", "rec-a"), Call("12", "rec-a", "99") });
+                Assert.Equal(new[] { "11", "12" }, started.Select(s => s.CallId));
+                Assert.True(started.All(s => s.IsRecording) && service.IsRecording());
+                Thread.Sleep(1500);
+                // A call that starts while ffmpeg runs joins its recording, with its offset into the video.
+                Assert.Equal("13", service.StartRecording(new[] { Call("13", "rec-b") }).Single().CallId);
+
+                var stopped = service.StopRecording(1700000000000, new[] { "11", "404" });
+                Assert.Equal("11", stopped.Single().CallId);
+                Assert.False(stopped.Single().IsRecording);
+                // Ended calls stay listed while their recording goes on; CallId is the compatible id.
+                Assert.Equal(new[] { "99:True", "13:True", "11:False" }, service.CallsRecordingStatus.Select(s => s.CallId + ":" + s.IsRecording));
+                Assert.Empty(Directory.GetFiles(Defaults.RecDir));
+
+                Thread.Sleep(1000);
+                Assert.Equal(2, service.StopRecording(1700000001000, new[] { "12", "13" }).Count);
+                Assert.False(service.IsRecording());
+                Assert.Empty(service.CallsRecordingStatus);
+                Assert.Empty(Directory.GetFiles(Defaults.TempRecDir));
+                Assert.False(File.Exists(Path.Combine(Defaults.RecDir, "rec-b.mp4")));
+
+                Assert.InRange(RecordingDisplay.Duration(Path.Combine(Defaults.RecDir, "rec-a.mp4")), 1.5, 30);
+                var calls = JArray.Parse(File.ReadAllText(Path.Combine(Defaults.RecDir, "rec-a.json")));
+                Assert.Equal(new[] { "11", "12", "13" }, calls.Select(c => (string)c["CallIDAsString"]));
+                Assert.Equal(new long[] { 1700000000000, 1700000001000, 1700000001000 }, calls.Select(c => (long)c["TerminatedTime"]));
+                Assert.Equal(new[] { 0L, 0L }, calls.Take(2).Select(c => (long)c["ImageOffset"]));
+                Assert.InRange((long)calls[2]["ImageOffset"], 1400, 20000);
+                Assert.Equal("agent7", (string)calls[0]["AgentLoginName"]);
+            }
+        }
+
+        [Fact]
+        public void FfmpegThatCannotCapture_StartsNothing()
+        {
+            FFmpegRecorder.Input = "-f x11grab -i :649";
+            var service = new FFmpegService(new ManualResetEvent(false), "rec-w2");
+
+            Assert.Empty(service.StartRecording(new[] { Call("21", "rec-none") }));
+            Assert.False(service.IsRecording());
+            Assert.Empty(service.CallsRecordingStatus);
+            Assert.Empty(Directory.GetFiles(Defaults.TempRecDir));
+        }
+    }
+}

@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using BackEnd.Tests.Connector;
+using BackEnd.Tests.Services;
+using Privatia.BELLALIN.ConnectorAPI.App;
+using Privatia.BELLALIN.ConnectorAPI.App.Publishers;
+using Privatia.BELLALIN.ConnectorAPI.App.Subscribers;
+using Xunit;
+
+namespace BackEnd.Tests.Recording
+{
+    /// <summary>018's exe as the README starts it, the test playing the browser agent on the connector.</summary>
+    public class ScreenRecordingProgramTests
+    {
+        const string Exe = "Privatia.BELLALIN.ScreenRecordingService.exe";
+        const string ConnectorUrl = "http://localhost:50652";
+        const string ServiceUrl = "http://localhost:50651/ScreenRecordingService/";
+        const string Window = "rec-window";
+
+        [Fact]
+        public void RecordsOnTheConnectorsStartRecording_StopScreenRecordingServiceCancelsAndExits()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "backend-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string bin = AppDomain.CurrentDomain.BaseDirectory;
+            File.Copy(Path.Combine(bin, Exe), Path.Combine(dir, Exe));
+            File.WriteAllText(Path.Combine(dir, Exe + ".config"), File.ReadAllText(Path.Combine(bin, Exe + ".config"))
+                .Replace("\"49081\"", "\"50651\"").Replace("http://localhost:49071", ConnectorUrl));
+
+            using (var display = new RecordingDisplay(651))
+            using (ConnectorTestServer.Start(ConnectorUrl))
+            {
+                var agent = new TouchPointCommandPublisher();
+                var agentEvents = new TouchPointEventSubscriber();
+                agent.Open(ConnectorUrl);
+                agentEvents.Open(ConnectorUrl);
+                var statuses = new BlockingCollection<ScreenRecordingStatusData>();
+                agentEvents.Subscribe<ScreenRecordingStatusData>("ScreenRecordingStatus", Window, statuses.Add);
+
+                var info = new ProcessStartInfo("mono", "\"" + Path.Combine(dir, Exe) + "\" /guid=" + Window) { UseShellExecute = false };
+                info.EnvironmentVariables["MONO_IOMAP"] = "all";
+                info.EnvironmentVariables["MONO_PATH"] = bin;
+                info.EnvironmentVariables["Temp"] = dir;
+                info.EnvironmentVariables["ProgramData"] = dir;
+                info.EnvironmentVariables["DISPLAY"] = display.Name;
+                Process process = Process.Start(info);
+                try
+                {
+                    // Until the program has subscribed: a stop of no calls is answered with a status.
+                    Assert.True(ReportingProcess.WaitFor(() =>
+                    {
+                        agent.Publish("StopRecording", Window, new StopRecordingData { CallsIds = new string[0] });
+                        return statuses.TryTake(out _, 1000);
+                    }, 30000));
+                    while (statuses.TryTake(out _, 500)) { }
+
+                    agent.Publish("StartRecording", Window, new StartRecordingData { CallRecordings = new[] { FFmpegServiceTests.Call("31", "rec-c") } });
+                    ScreenRecordingStatusData status = statuses.Next(20000);
+                    Assert.True(status.IsRecording);
+                    Assert.Equal("31", Assert.Single(status.CallsRecordingStatus).CallId);
+
+                    using (var web = new WebClient())
+                    {
+                        Assert.Equal("true", web.DownloadString(ServiceUrl + "IsRecording"));
+                        web.DownloadString(ServiceUrl + "StopScreenRecordingService");
+                    }
+                    Assert.True(process.WaitForExit(20000));
+                }
+                finally
+                {
+                    if (!process.HasExited) process.Kill();
+                    agent.Close();
+                    agentEvents.Close();
+                }
+
+                string canceled = Path.Combine(dir, "Privatia", "ScreenRecordingService", "Recordings", "Canceled Encodes");
+                Assert.True(RecordingDisplay.Duration(Path.Combine(canceled, "rec-c.mp4")) > 0);
+                Assert.Contains("\"31\"", File.ReadAllText(Path.Combine(canceled, "rec-c.json")));
+            }
+        }
+    }
+}
