@@ -317,7 +317,7 @@ namespace Privatia.BELLALIN.ScreenRecordingService
 
         [OperationContract]
         [WebInvoke(UriTemplate = "/SetSrsVirtualDir/?virtualDir={virtualDir}", Method = "GET", RequestFormat = WebMessageFormat.Json, ResponseFormat = WebMessageFormat.Json)]
-        private void SetSrsVirtualDir(string virtualDir)
+        public void SetSrsVirtualDir(string virtualDir)
         {
             // The directory goes into a single shared helper instance, so the last value set
             // applies to every later upload that reads it.

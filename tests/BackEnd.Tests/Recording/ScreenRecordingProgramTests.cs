@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using BackEnd.Tests.Connector;
 using BackEnd.Tests.Services;
@@ -21,7 +22,7 @@ namespace BackEnd.Tests.Recording
         const string Window = "rec-window";
 
         [Fact]
-        public void RecordsOnTheConnectorsStartRecording_StopScreenRecordingServiceCancelsAndExits()
+        public void RecordsOnTheConnectorsStartRecording_SetsTheUploadDirectory_StopScreenRecordingServiceCancelsAndExits()
         {
             string dir = Path.Combine(Path.GetTempPath(), "backend-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
@@ -65,6 +66,7 @@ namespace BackEnd.Tests.Recording
                     using (var web = new WebClient())
                     {
                         Assert.Equal("true", web.DownloadString(ServiceUrl + "IsRecording"));
+                        web.DownloadString(ServiceUrl + "SetSrsVirtualDir/?virtualDir=http://localhost/recordings");
                         web.DownloadString(ServiceUrl + "StopScreenRecordingService");
                     }
                     Assert.True(process.WaitForExit(20000));
@@ -79,6 +81,8 @@ namespace BackEnd.Tests.Recording
                 string canceled = Path.Combine(dir, "Privatia", "ScreenRecordingService", "Recordings", "Canceled Encodes");
                 Assert.True(RecordingDisplay.Duration(Path.Combine(canceled, "rec-c.mp4")) > 0);
                 Assert.Contains("\"31\"", File.ReadAllText(Path.Combine(canceled, "rec-c.json")));
+                string log = File.ReadAllText(Directory.GetFiles(Path.Combine(dir, "BELLALIN", "Logs", "ScreenRecordingService")).Single());
+                Assert.Contains("Set upload directory to: http://localhost/recordings.", log);
             }
         }
     }
