@@ -14,6 +14,8 @@ using Xunit;
 namespace BackEnd.Tests.Recording
 {
     /// <summary>018's exe as the README starts it, the test playing the browser agent on the connector.</summary>
+    /// <remarks>In the keep-alive test's collection, so ffmpeg's load does not upset its 400 ms timings.</remarks>
+    [Collection("Logger.Instance")]
     public class ScreenRecordingProgramTests
     {
         const string Exe = "Privatia.BELLALIN.ScreenRecordingService.exe";
