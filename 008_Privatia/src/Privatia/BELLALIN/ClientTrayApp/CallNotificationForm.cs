@@ -391,7 +391,15 @@ namespace Privatia.BELLALIN.ClientTrayApp
         {
             // Shows without taking focus, moves to the corner and starts from 0.5. Refresh paints
             // at that opacity before the first tick.
-            ShowWindow(this.Handle.ToInt32(), SW_SHOWNOACTIVATE);
+            try
+            {
+                ShowWindow(this.Handle.ToInt32(), SW_SHOWNOACTIVATE);
+            }
+            catch (EntryPointNotFoundException)
+            {
+                // No user32 off Windows (Mono): shown the plain way.
+                this.Show();
+            }
             this.Top = Screen.PrimaryScreen.WorkingArea.Height - this.Height;
             this.Left = Screen.PrimaryScreen.WorkingArea.Width - this.Width;
             this.Opacity = InitialOpacity;
@@ -437,7 +445,15 @@ namespace Privatia.BELLALIN.ClientTrayApp
         {
             // Raises the pop-up and shows the full info text, which may not fit the fixed-size
             // label.
-            CallNotificationForm.SwitchToThisWindow(this.Handle, true);
+            try
+            {
+                CallNotificationForm.SwitchToThisWindow(this.Handle, true);
+            }
+            catch (EntryPointNotFoundException)
+            {
+                // No user32 off Windows (Mono).
+                this.Activate();
+            }
             callInfoTooltip.Show(linkLabelCallInfo.Text, linkLabelCallInfo);
         }
 

@@ -40,7 +40,18 @@ namespace Privatia.BELLALIN.ClientTrayApp
 
         internal void RegisterHotKey(IntPtr handle, Action action, KeyModifiers keyModifiers, Keys key)
         {
-            if (RegisterHotKey(handle, ++id, keyModifiers, key))
+            bool registered;
+            try
+            {
+                registered = RegisterHotKey(handle, ++id, keyModifiers, key);
+            }
+            catch (EntryPointNotFoundException)
+            {
+                // No user32 off Windows (Mono): the hotkey counts as not registered.
+                registered = false;
+            }
+
+            if (registered)
             {
                 Logger.Instance.WriteLine(DebugLevelType.Info, string.Format("keyModifiers '{0}' + Key '{1}' were successfully registered", keyModifiers.ToString(), key.ToString()));
             }

@@ -267,7 +267,15 @@ namespace Privatia.BELLALIN.ClientTrayApp
         {
             // Shows without stealing focus and restarts the cycle from 0.5. Refresh paints before
             // the first tick.
-            ShowWindow(this.Handle.ToInt32(), SW_SHOWNOACTIVATE);
+            try
+            {
+                ShowWindow(this.Handle.ToInt32(), SW_SHOWNOACTIVATE);
+            }
+            catch (EntryPointNotFoundException)
+            {
+                // No user32 off Windows (Mono): shown the plain way.
+                this.Show();
+            }
             this.Top = Screen.PrimaryScreen.WorkingArea.Height - this.Height;
             this.Left = Screen.PrimaryScreen.WorkingArea.Width - this.Width;
             this.Opacity = InitialOpacity;
@@ -304,7 +312,15 @@ namespace Privatia.BELLALIN.ClientTrayApp
 
         private void linkLabelCallInfo_MouseHover(object sender, System.EventArgs e)
         {
-            NotificationForm.SwitchToThisWindow(this.Handle, true);
+            try
+            {
+                NotificationForm.SwitchToThisWindow(this.Handle, true);
+            }
+            catch (EntryPointNotFoundException)
+            {
+                // No user32 off Windows (Mono).
+                this.Activate();
+            }
         }
     }
 }

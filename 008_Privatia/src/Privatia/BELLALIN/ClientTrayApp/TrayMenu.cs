@@ -138,7 +138,7 @@ namespace Privatia.BELLALIN.ClientTrayApp
             // Binding the collection to menuItemGoReleased makes each release code a submenu entry
             // under it. ActOnHotKey relies on this: it reads menuItemGoReleased.MenuItems.Count to
             // decide whether to click the item or open the release-codes menu.
-            this.releaseCodesMenuItems = new Menu.MenuItemCollection(this.menuItemGoReleased);
+            this.releaseCodesMenuItems = this.menuItemGoReleased.MenuItems;
             this.AddMenuItemsToTrayMenu();
             this.AssignMenuItemsEventHandlers();
             this.InitConnector();

@@ -1,0 +1,22 @@
+namespace Privatia.BELLALIN.ClientTrayApp.Properties
+{
+    [System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "17.8.0.0")]
+    internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase
+    {
+        private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
+
+        public static Settings Default { get { return defaultInstance; } }
+
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCode()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://localhost:49071")]
+        public string ConnectorUrl
+        {
+            get
+            {
+                return ((string)(this["ConnectorUrl"]));
+            }
+        }
+    }
+}

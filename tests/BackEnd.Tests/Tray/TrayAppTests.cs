@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using BackEnd.Tests.Connector;
+using Newtonsoft.Json.Linq;
+using Privatia.BELLALIN.ConnectorAPI.App;
+using Privatia.BELLALIN.ConnectorAPI.App.Publishers;
+using Privatia.BELLALIN.ConnectorAPI.App.Subscribers;
+using Xunit;
+
+namespace BackEnd.Tests.Tray
+{
+    /// <summary>
+    /// The tray app (008) as a program under Xvfb, against the connector server in-process; the
+    /// test plays the browser agent on the tray's window id.
+    /// </summary>
+    public class TrayAppTests
+    {
+        const string Window = "tray-w1";
+
+        sealed class Agent : IDisposable
+        {
+            public readonly TouchPointCommandPublisher Publisher = new TouchPointCommandPublisher();
+            public readonly TouchPointEventSubscriber Subscriber = new TouchPointEventSubscriber();
+            public readonly BlockingCollection<string> FromTray = new BlockingCollection<string>();
+
+            public Agent(string url, params string[] trayMessages)
+            {
+                Publisher.Open(url);
+                Subscriber.Open(url);
+                foreach (var name in trayMessages)
+                    Subscriber.Subscribe<object>(name, Window, data => FromTray.Add(name));
+            }
+
+            public void Send(string name, object data) { Publisher.Publish(name, Window, data); }
+
+            /// <summary>Logs the agent in and answers the tray's two requests, as the browser agent does.</summary>
+            public void LogIn(string agentId)
+            {
+                Send("LoginSuccess", new UserIdData { UserId = agentId });
+                Send("GetClientTrayTranslationsSuccess", new TranslationsData(new List<TranslationData>
+                {
+                    new TranslationData("Incoming", "Incoming"), new TranslationData("VoiceCall", "Voice call"),
+                    new TranslationData("ANI", "ANI"), new TranslationData("Name", "Name"), new TranslationData("Message", "Message"),
+                    new TranslationData("SipWarningTitle", "Headset"), new TranslationData("SipInputDeviceNotAvailable", "%1 is not available"),
+                }));
+                Send("GetReleaseCodesSuccess", JObject.Parse("{response:{ConfigData:{Item:[{Id:'12',Item:[{Id:'Name',Value:'Lunch'}]},{Id:'7',Item:[{Id:'Name',Value:'Break'}]}]}}}"));
+            }
+
+            public void Dispose()
+            {
+                Publisher.Close();
+                Subscriber.Close();
+            }
+        }
+
+        [Fact]
+        public void StartsAnnouncesItselfAsksForLoginDataAndClosesOnlyForItsOwnAgent()
+        {
+            const string url = "http://localhost:50750";
+            using (ConnectorTestServer.Start(url))
+            using (var agent = new Agent(url, "ClientTrayIsAlive", "GetClientTrayTranslations", "GetReleaseCodes", "ClientTrayIsReady"))
+            using (var tray = new TrayProcess(url, Window))
+            {
+                Assert.Equal("ClientTrayIsAlive", agent.FromTray.Next(30000));
+
+                agent.Send("LoginSuccess", new UserIdData { UserId = "agent7" });
+                Assert.Equal("GetClientTrayTranslations", agent.FromTray.Next(20000));
+                Assert.Equal("GetReleaseCodes", agent.FromTray.Next(20000));
+                // Ready only once both answers are in.
+                agent.Send("GetReleaseCodesSuccess", JObject.Parse("{response:{ConfigData:{Item:{Id:'12',Item:[{Id:'Name',Value:'Lunch'}]}}}}"));
+                agent.FromTray.Nothing(1500);
+                agent.Send("GetClientTrayTranslationsSuccess", new TranslationsData(new List<TranslationData> { new TranslationData("ExitShell", "Exit") }));
+                Assert.Equal("ClientTrayIsReady", agent.FromTray.Next(20000));
+
+                agent.Send("ExitClientTrayApp", new UserIdData { UserId = "agent8" });
+                Assert.False(tray.App.WaitForExit(2000), "closed for another agent");
+                agent.Send("DuplicateLogon", new UserIdData { UserId = "agent7" });
+                Assert.True(tray.App.WaitForExit(20000), "still running");
+                Assert.True(tray.Logged("ClientTrayApp exit", 0));
+            }
+        }
+    }
+}
