@@ -16,9 +16,9 @@ namespace BackEnd.Tests.Tray
     /// </summary>
     public class TrayAppTests
     {
-        const string Window = "tray-w1";
+        internal const string Window = "tray-w1";
 
-        sealed class Agent : IDisposable
+        internal sealed class Agent : IDisposable
         {
             public readonly TouchPointCommandPublisher Publisher = new TouchPointCommandPublisher();
             public readonly TouchPointEventSubscriber Subscriber = new TouchPointEventSubscriber();

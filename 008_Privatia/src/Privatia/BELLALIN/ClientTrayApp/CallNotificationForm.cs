@@ -400,8 +400,8 @@ namespace Privatia.BELLALIN.ClientTrayApp
                 // No user32 off Windows (Mono): shown the plain way.
                 this.Show();
             }
-            this.Top = Screen.PrimaryScreen.WorkingArea.Height - this.Height;
-            this.Left = Screen.PrimaryScreen.WorkingArea.Width - this.Width;
+            this.Top = Screen.PrimaryScreen.WorkingArea.Top + Screen.PrimaryScreen.WorkingArea.Height - this.Height;
+            this.Left = Screen.PrimaryScreen.WorkingArea.Left + Screen.PrimaryScreen.WorkingArea.Width - this.Width;
             this.Opacity = InitialOpacity;
             this.Refresh();
             opacityMode_ = OpacityMode.Appear;

@@ -194,6 +194,8 @@ namespace Privatia.BELLALIN.ClientTrayApp
         internal void SetInformation(String title, String info)
         {
             labelTitle.Text = title;
+            // Done clears the picture, so it is restored each time the form is reused.
+            unavailableImg.Image = global::Privatia.BELLALIN.ClientTrayApp.Properties.Resources.unavailable;
             // HTML entities in info are decoded so they display as characters.
             linkLabelInfo.Text = HttpUtility.HtmlDecode(info);
             linkLabelInfo.TabStop = false;
@@ -276,8 +278,8 @@ namespace Privatia.BELLALIN.ClientTrayApp
                 // No user32 off Windows (Mono): shown the plain way.
                 this.Show();
             }
-            this.Top = Screen.PrimaryScreen.WorkingArea.Height - this.Height;
-            this.Left = Screen.PrimaryScreen.WorkingArea.Width - this.Width;
+            this.Top = Screen.PrimaryScreen.WorkingArea.Top + Screen.PrimaryScreen.WorkingArea.Height - this.Height;
+            this.Left = Screen.PrimaryScreen.WorkingArea.Left + Screen.PrimaryScreen.WorkingArea.Width - this.Width;
             this.Opacity = InitialOpacity;
             this.Refresh();
             opacityMode_ = OpacityMode.Appear;

@@ -209,6 +209,8 @@ namespace Privatia.BELLALIN.ClientTrayApp
             this.RegisterHotKeys();
 
             base.OnLoad(e);
+            // Mono shows the form after OnLoad whatever Visible was set to; hidden again once shown.
+            this.BeginInvoke(new MethodInvoker(this.Hide));
         }
 
         protected override void Dispose(bool isDisposing)
@@ -601,7 +603,7 @@ namespace Privatia.BELLALIN.ClientTrayApp
 
         private void TransferConference()
         {
-            Logger.Instance.WriteLine(Interfaces.Logging.DebugLevelType.All, "PutOnHold was called");
+            Logger.Instance.WriteLine(Interfaces.Logging.DebugLevelType.All, "TransferConference was called");
             var data = new StringData();
             data.Value = this.currentCallId;
             this.publisher.Publish("GoCallTransfer", this.windowId, data);
