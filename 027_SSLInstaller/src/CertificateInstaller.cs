@@ -70,12 +70,12 @@ namespace SSLInstaller
 
             if (File.Exists(certificateFilename))
             {
-                X509Certificate2 fileCertificate = new X509Certificate2();
                 byte[] certByteArray = ReadFile(certificateFilename);
                 // PersistKeySet keeps the private key in the machine key store after this object
                 // goes away. Without it, the copy added to the stores could lose its key, and
                 // HasPrivateKey would fail later in AddPortBindings.
-                fileCertificate.Import(certByteArray, "<certificate-password>", X509KeyStorageFlags.PersistKeySet);
+                // The constructor rather than Import, which Mono refuses (immutable certificates).
+                X509Certificate2 fileCertificate = new X509Certificate2(certByteArray, "<certificate-password>", X509KeyStorageFlags.PersistKeySet);
                 // Only the My store is checked. A certificate present in Root but not My is added
                 // to both again.
                 storedCertificate = GetCertificate(fileCertificate, StoreName.My);
@@ -86,7 +86,14 @@ namespace SSLInstaller
                     // UI. A name that comes from the file is kept.
                     if (fileCertificate.FriendlyName.Equals(string.Empty))
                     {
-                        fileCertificate.FriendlyName = "Privatia BELLALIN Client Services Certificate";
+                        try
+                        {
+                            fileCertificate.FriendlyName = "Privatia BELLALIN Client Services Certificate";
+                        }
+                        catch (PlatformNotSupportedException)
+                        {
+                            // Mono's stores keep no friendly names: the certificate goes in without one.
+                        }
                     }
                     X509Store storeTrusted = new X509Store(StoreName.Root, StoreLocation.LocalMachine);
                     X509Store storeIE = new X509Store(StoreName.My, StoreLocation.LocalMachine);
@@ -235,11 +242,10 @@ namespace SSLInstaller
         /// </summary>
         public void DeleteCertificate(string certificateFilename)
         {
-            X509Certificate2 fileCertificate = new X509Certificate2();
             storedCertificate = null;
 
             byte[] certByteArray = ReadFile(certificateFilename);
-            fileCertificate.Import(certByteArray, "<certificate-password>", X509KeyStorageFlags.DefaultKeySet);
+            X509Certificate2 fileCertificate = new X509Certificate2(certByteArray, "<certificate-password>", X509KeyStorageFlags.DefaultKeySet);
             DeleteCertificateFromStore(fileCertificate, StoreName.My);
             DeleteCertificateFromStore(fileCertificate, StoreName.Root);
         }

@@ -159,7 +159,6 @@ namespace SSLInstaller
             Console.WriteLine("/d \t\t - Delete certificate from trusted certificates store and remove port bindings (mutually exclusive with /a)");
             Console.WriteLine("/p \t\t - Comma delimited list of port numbers to bind to certificate");
             Console.WriteLine("/c \t\t - Filename of the certificate to import or remove");
-            Console.WriteLine("/c \t\t - Filename of the certificate to import or remove");
             Console.WriteLine("/removeCert \t - Delete certificate identified by given thumbprint from trusted certificates store");
         }
     }
