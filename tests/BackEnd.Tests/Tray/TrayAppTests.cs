@@ -16,23 +16,24 @@ namespace BackEnd.Tests.Tray
     /// </summary>
     public class TrayAppTests
     {
-        internal const string Window = "tray-w1";
-
         internal sealed class Agent : IDisposable
         {
             public readonly TouchPointCommandPublisher Publisher = new TouchPointCommandPublisher();
             public readonly TouchPointEventSubscriber Subscriber = new TouchPointEventSubscriber();
             public readonly BlockingCollection<string> FromTray = new BlockingCollection<string>();
+            readonly string window;
 
-            public Agent(string url, params string[] trayMessages)
+            /// <summary>Each test has its own window id, so messages of tests running side by side never cross.</summary>
+            public Agent(string url, string window, params string[] trayMessages)
             {
+                this.window = window;
                 Publisher.Open(url);
                 Subscriber.Open(url);
                 foreach (var name in trayMessages)
-                    Subscriber.Subscribe<object>(name, Window, data => FromTray.Add(name));
+                    Subscriber.Subscribe<object>(name, window, data => FromTray.Add(name));
             }
 
-            public void Send(string name, object data) { Publisher.Publish(name, Window, data); }
+            public void Send(string name, object data) { Publisher.Publish(name, window, data); }
 
             /// <summary>Logs the agent in and answers the tray's two requests, as the browser agent does.</summary>
             public void LogIn(string agentId)
@@ -59,8 +60,8 @@ namespace BackEnd.Tests.Tray
         {
             const string url = "http://localhost:50750";
             using (ConnectorTestServer.Start(url))
-            using (var agent = new Agent(url, "ClientTrayIsAlive", "GetClientTrayTranslations", "GetReleaseCodes", "ClientTrayIsReady"))
-            using (var tray = new TrayProcess(url, Window))
+            using (var agent = new Agent(url, "tray-w1", "ClientTrayIsAlive", "GetClientTrayTranslations", "GetReleaseCodes", "ClientTrayIsReady"))
+            using (var tray = new TrayProcess(url, "tray-w1"))
             {
                 Assert.Equal("ClientTrayIsAlive", agent.FromTray.Next(30000));
 
@@ -76,6 +77,29 @@ namespace BackEnd.Tests.Tray
                 agent.Send("ExitClientTrayApp", new UserIdData { UserId = "agent8" });
                 Assert.False(tray.App.WaitForExit(2000), "closed for another agent");
                 agent.Send("DuplicateLogon", new UserIdData { UserId = "agent7" });
+                Assert.True(tray.App.WaitForExit(20000), "still running");
+                Assert.True(tray.Logged("ClientTrayApp exit", 0));
+            }
+        }
+
+        [Fact]
+        public void ClosesWhenTheBrowserAgentStopsAnsweringKeepAlives()
+        {
+            const string url = "http://localhost:50752";
+            using (ConnectorTestServer.Start(url))
+            using (var agent = new Agent(url, "tray-w3", "ClientTrayIsAlive", "IsTPAlive"))
+            using (var tray = new TrayProcess(url, "tray-w3"))
+            {
+                Assert.Equal("ClientTrayIsAlive", agent.FromTray.Next(30000));
+                // A short keep-alive timeout and one answer start the tray's queries; none is answered after that.
+                bool asked = false;
+                for (int attempt = 0; attempt < 15 && !asked; attempt++)
+                {
+                    agent.Send("SetKeepAliveTimeout", new IntData { Value = 300 });
+                    agent.Send("TPIsAlive", new UserIdData { UserId = "agent7" });
+                    asked = agent.FromTray.TryTake(out _, 1000);
+                }
+                Assert.True(asked, "no IsTPAlive");
                 Assert.True(tray.App.WaitForExit(20000), "still running");
                 Assert.True(tray.Logged("ClientTrayApp exit", 0));
             }

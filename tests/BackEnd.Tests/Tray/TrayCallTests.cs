@@ -14,8 +14,8 @@ namespace BackEnd.Tests.Tray
         {
             const string url = "http://localhost:50751";
             using (ConnectorTestServer.Start(url))
-            using (var agent = new TrayAppTests.Agent(url, "ClientTrayIsAlive", "ClientTrayIsReady"))
-            using (var tray = new TrayProcess(url, TrayAppTests.Window))
+            using (var agent = new TrayAppTests.Agent(url, "tray-w2", "ClientTrayIsAlive", "ClientTrayIsReady"))
+            using (var tray = new TrayProcess(url, "tray-w2"))
             {
                 Assert.Equal("ClientTrayIsAlive", agent.FromTray.Next(30000));
                 agent.LogIn("agent7");
