@@ -194,6 +194,8 @@ namespace Privatia.BELLALIN.ClientTrayApp
         internal void SetInformation(String title, String info)
         {
             labelTitle.Text = title;
+            // Done clears the picture, so it is restored each time the form is reused.
+            unavailableImg.Image = global::Privatia.BELLALIN.ClientTrayApp.Properties.Resources.unavailable;
             // HTML entities in info are decoded so they display as characters.
             linkLabelInfo.Text = HttpUtility.HtmlDecode(info);
             linkLabelInfo.TabStop = false;
@@ -267,9 +269,17 @@ namespace Privatia.BELLALIN.ClientTrayApp
         {
             // Shows without stealing focus and restarts the cycle from 0.5. Refresh paints before
             // the first tick.
-            ShowWindow(this.Handle.ToInt32(), SW_SHOWNOACTIVATE);
-            this.Top = Screen.PrimaryScreen.WorkingArea.Height - this.Height;
-            this.Left = Screen.PrimaryScreen.WorkingArea.Width - this.Width;
+            try
+            {
+                ShowWindow(this.Handle.ToInt32(), SW_SHOWNOACTIVATE);
+            }
+            catch (EntryPointNotFoundException)
+            {
+                // No user32 off Windows (Mono): shown the plain way.
+                this.Show();
+            }
+            this.Top = Screen.PrimaryScreen.WorkingArea.Top + Screen.PrimaryScreen.WorkingArea.Height - this.Height;
+            this.Left = Screen.PrimaryScreen.WorkingArea.Left + Screen.PrimaryScreen.WorkingArea.Width - this.Width;
             this.Opacity = InitialOpacity;
             this.Refresh();
             opacityMode_ = OpacityMode.Appear;
@@ -304,7 +314,15 @@ namespace Privatia.BELLALIN.ClientTrayApp
 
         private void linkLabelCallInfo_MouseHover(object sender, System.EventArgs e)
         {
-            NotificationForm.SwitchToThisWindow(this.Handle, true);
+            try
+            {
+                NotificationForm.SwitchToThisWindow(this.Handle, true);
+            }
+            catch (EntryPointNotFoundException)
+            {
+                // No user32 off Windows (Mono).
+                this.Activate();
+            }
         }
     }
 }
