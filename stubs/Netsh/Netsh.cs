@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 
 namespace Netsh
 {
@@ -20,6 +21,20 @@ namespace Netsh
             string command = string.Join(" ", args.Take(3)).ToLowerInvariant();
             string ipport;
             values.TryGetValue("ipport", out ipport);
+            Directory.CreateDirectory(Path.GetDirectoryName(Bindings));
+            // SSLInstaller starts one netsh a port without waiting: one at a time changes the file.
+            string lockFile = Bindings + ".lock";
+            for (int tries = 0; ; tries++)
+            {
+                try { File.Open(lockFile, FileMode.CreateNew).Dispose(); break; }
+                catch (IOException) when (tries < 500) { Thread.Sleep(20); }
+            }
+            try { return Run(command, values, ipport); }
+            finally { File.Delete(lockFile); }
+        }
+
+        static int Run(string command, Dictionary<string, string> values, string ipport)
+        {
             List<string> lines = File.Exists(Bindings) ? File.ReadAllLines(Bindings).ToList() : new List<string>();
             int existing = lines.FindIndex(l => l.Split(' ')[0] == ipport);
 
@@ -32,7 +47,6 @@ namespace Netsh
                     if (existing >= 0)
                         return Fail("SSL Certificate add failed, Error: 183\nCannot create a file when that file already exists.");
                     lines.Add(ipport + " " + certhash + " " + appid);
-                    Directory.CreateDirectory(Path.GetDirectoryName(Bindings));
                     File.WriteAllLines(Bindings, lines);
                     Console.WriteLine("SSL Certificate successfully added");
                     return 0;
@@ -54,7 +68,7 @@ namespace Netsh
                     }
                     return 0;
                 default:
-                    return Fail("The following command was not found: " + string.Join(" ", args) + ".");
+                    return Fail("The following command was not found: " + command + ".");
             }
         }
 

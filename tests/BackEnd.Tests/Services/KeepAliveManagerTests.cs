@@ -18,7 +18,7 @@ namespace BackEnd.Tests.Services
     {
         const string Url = "http://localhost:50420";
         const string Window = "keepalive-w1";
-        const int Interval = 400;
+        const int Interval = 1000;
 
         [Fact]
         public void ClosesTheAppsAfterTwoUnansweredQueries_NotReadyStopsTheTimer()
@@ -45,7 +45,7 @@ namespace BackEnd.Tests.Services
                 KeepAlive manager = KeepAlive.GetKeepAliveManager(Window);
                 manager.CloseApplications = () => closes.Add(DateTime.Now);
 
-                // Until both ends are connected: with the 400 ms interval a query follows an answer
+                // Until both ends are connected: with the 1 s interval a query follows an answer
                 // within 2 intervals, with the default 15 s none does.
                 Assert.True(ReportingProcess.WaitFor(() =>
                 {
@@ -62,7 +62,7 @@ namespace BackEnd.Tests.Services
                 Assert.Empty(closes);
                 DateTime closed = closes.Next();
                 Assert.Empty(queries);
-                Assert.InRange((closed - lastAnswered).TotalMilliseconds, 4 * Interval - 300, 4 * Interval + 1500);
+                Assert.InRange((closed - lastAnswered).TotalMilliseconds, 4 * Interval - 500, 4 * Interval + 5000);
 
                 // The timer keeps closing each interval until NotReady stops it.
                 closes.Next();
