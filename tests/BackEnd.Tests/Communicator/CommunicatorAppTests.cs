@@ -136,7 +136,7 @@ namespace BackEnd.Tests.Communicator
 
                 var queries = new BlockingCollection<object>();
                 p.AgentEvents.Subscribe<object>("IsTPAlive", "", queries.Add);
-                Assert.True(Services.ReportingProcess.WaitFor(() =>
+                Assert.True(ProgramProcess.WaitFor(() =>
                 {
                     p.Agent.Publish("SetKeepAliveTimeout", "", new IntData { Value = 300 });
                     p.Agent.Publish("TPIsAlive", "", new UserIdData { UserId = "agent7" });

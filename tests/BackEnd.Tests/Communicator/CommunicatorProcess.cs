@@ -13,15 +13,12 @@ using Xunit;
 namespace BackEnd.Tests.Communicator
 {
     /// <summary>
-    /// A copy of 004's build (with the Lync plug-in in Communicators) in a temporary folder that is
-    /// also %ProgramData%, its config pointed at an in-process connector server, run under Mono as
-    /// README starts it; the test plays the browser agent on the connector.
+    /// A copy of 004's build (with the Lync plug-in in Communicators) as a <see cref="ProgramProcess"/>,
+    /// its config pointed at an in-process connector server, run as README starts it; the test plays
+    /// the browser agent on the connector.
     /// </summary>
-    public sealed class CommunicatorProcess : IDisposable
+    public sealed class CommunicatorProcess : ProgramProcess
     {
-        const string Exe = "Privatia.BELLALIN.ClientCommunicatorApp.exe";
-
-        public readonly string Dir = Path.Combine(Path.GetTempPath(), "backend-tests", "comm-" + Guid.NewGuid().ToString("N"));
         public readonly IDisposable Server;
         public readonly TouchPointCommandPublisher Agent = new TouchPointCommandPublisher();
         public readonly TouchPointEventSubscriber AgentEvents = new TouchPointEventSubscriber();
@@ -30,7 +27,6 @@ namespace BackEnd.Tests.Communicator
         public readonly BlockingCollection<ContactData> Updates = new BlockingCollection<ContactData>();
         public readonly BlockingCollection<CommunicatorListData> Lists = new BlockingCollection<CommunicatorListData>();
         public readonly BlockingCollection<string> Published = new BlockingCollection<string>();
-        public Process Process;
 
         /// <summary>The Lync client's data: Self, contacts Dana and Lee, group Team, distribution group All staff.</summary>
         public JObject Lync = JObject.Parse(@"{
@@ -46,16 +42,9 @@ namespace BackEnd.Tests.Communicator
                 { 'Name': 'All staff', 'Distribution': true, 'Contacts': [ 'sip:lee@example.com' ] } ],
             'Conversations': 0 }");
 
-        public CommunicatorProcess(string url, int maxContactsPerPublish = 100)
+        public CommunicatorProcess(string url, int maxContactsPerPublish = 100) : base("Privatia.BELLALIN.ClientCommunicatorApp.exe")
         {
-            var testDir = new DirectoryInfo(ConnectorTestServer.BaseDir.TrimEnd('/', '\\'));
-            string built = Path.Combine(testDir.Parent.Parent.Parent.Parent.Parent.FullName,
-                "004_PrivatiaBELLALINClientCommunicat", "bin", testDir.Parent.Name, testDir.Name);
-            Directory.CreateDirectory(Path.Combine(Dir, "Communicators"));
-            foreach (var file in Directory.GetFiles(built, "*", SearchOption.AllDirectories))
-                File.Copy(file, Path.Combine(Dir, file.Substring(built.Length + 1)));
-            string config = Path.Combine(Dir, Exe + ".config");
-            File.WriteAllText(config, File.ReadAllText(config).Replace("http://localhost:49071", url)
+            CopyBuild("004_PrivatiaBELLALINClientCommunicat", config => config.Replace("http://localhost:49071", url)
                 .Replace("<value>100</value>", "<value>" + maxContactsPerPublish + "</value>"));
 
             Server = ConnectorTestServer.Start(url);
@@ -80,11 +69,8 @@ namespace BackEnd.Tests.Communicator
         /// <summary>Starts the program and waits until it answers GetContactsPage for Lync (an empty page before EnableCommunicator).</summary>
         public CommunicatorProcess Start()
         {
-            var start = new ProcessStartInfo("mono", Exe) { WorkingDirectory = Dir, UseShellExecute = false };
-            start.EnvironmentVariables["MONO_IOMAP"] = "all";
-            start.EnvironmentVariables["ProgramData"] = Dir;
-            Process = Process.Start(start);
-            Assert.True(Services.ReportingProcess.WaitFor(() =>
+            Process = Process.Start(MonoStartInfo("", console: false));
+            Assert.True(WaitFor(() =>
             {
                 Agent.Publish("GetContactsPage", "", new FilterContactsData { ApplicationName = "Lync" });
                 return Pages.TryTake(out _, 1000);
@@ -105,23 +91,16 @@ namespace BackEnd.Tests.Communicator
         {
             get
             {
-                string file = Assert.Single(Directory.GetFiles(Path.Combine(Dir, "BELLALIN", "Logs", "ClientCommunicatorApp"), "*.txt"));
-                using (var reader = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
-                    return reader.ReadToEnd();
+                return ReadShared(Assert.Single(Directory.GetFiles(Path.Combine(Dir, "BELLALIN", "Logs", "ClientCommunicatorApp"), "*.txt")));
             }
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            if (Process != null && !Process.HasExited)
-            {
-                Process.Kill();
-                Process.WaitForExit(5000);
-            }
+            base.Dispose();
             Agent.Close();
             AgentEvents.Close();
             Server.Dispose();
-            try { Directory.Delete(Dir, true); } catch (IOException) { }
         }
     }
 }

@@ -4,7 +4,6 @@ using System.IO;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace BackEnd.Tests.Installation
@@ -16,29 +15,24 @@ namespace BackEnd.Tests.Installation
     /// msiexec.exe and net.exe on PATH that write their command lines to calls.log (msiexec fails for
     /// an MSI named Broken*). Www is served on http://127.0.0.1:(port + 2)/.
     /// </summary>
-    public sealed class InstallationProcess : IDisposable
+    public sealed class InstallationProcess : ProgramProcess
     {
-        private const string Exe = "Privatia.BELLALIN.ClientInstallationService.exe";
         private const string Certificate = "MIICHDCCAYWgAwIBAgIUQYhSpnrH1ZMVObAR5zwhmFJfz6YwDQYJKoZIhvcNAQELBQAwHzEdMBsGA1UEAwwUQkVMTEFMSU4gdGVzdCBzaWduZXIwIBcNMjYxMjEzMTMyMjE5WhgPMjEyNjExMTkxMzIyMTlaMB8xHTAbBgNVBAMMFEJFTExBTElOIHRlc3Qgc2lnbmVyMIGfMA0GCSqGSIb3DQEBAQUAA4GNADCBiQKBgQDGEJYzSelxProrXTGSmNl/ydxG+Zv41CxWrqwho1+A5YbOugIdGCY411AwVJwtocg/tG/gRtV5Xd94UK43QCxRjkyZOTlBENTNfucx5qhEuXx6UUT1uGRV0glmTo6pq3a0MbffIQ/PezjGi7c5afajPebieuLsxgcwinxH41+hLwIDAQABo1MwUTAdBgNVHQ4EFgQUjkjTYRYEIHDc11HLCDOn1XUE87IwHwYDVR0jBBgwFoAUjkjTYRYEIHDc11HLCDOn1XUE87IwDwYDVR0TAQH/BAUwAwEB/zANBgkqhkiG9w0BAQsFAAOBgQC7cWNHhbrDm1rmCW0jiEpygdOzPg/jgZ0pxraHV/VlgR9E96hlv2QXPQZ09WvX4MaQgetoe+/+P/pNDGDEQpdvTf5hliEdGY2zunliofGx0jKdjNDc4VDTQaDz5uDtFNWlXd6Be7cRnOXbyvHi8WtiuiGgATCEPB8bBx3IfeEIKQ==";
         private const string SignerKey = "<RSAKeyValue><Modulus>xhCWM0npcT66K10xkpjZf8ncRvmb+NQsVq6sIaNfgOWGzroCHRgmONdQMFScLaHIP7Rv4EbVeV3feFCuN0AsUY5MmTk5QRDUzX7nMeaoRLl8elFE9bhkVdIJZk6Oqat2tDG33yEPz3s4xou3OWn2oz3m4nri7MYHMIp8R+NfoS8=</Modulus><Exponent>AQAB</Exponent><P>/+YqzFhL2GUZUU+G3BMzgzn8TSqEB4NP+q4hZZwJITj5oJZP5iDndAV6g7c26XW3tA0oCbCg/fDpU7Vb0IVebQ==</P><Q>xiSUyjyMkRPsvqA/k3hJrFuha++fVol7QJ9yydl4gXiJaY5CPThWX+8EdUp3nx+gwN23hfY8H35AE1PwtoFMiw==</Q><DP>9/z/Js6+mbPH6ENwht/YwOg1uDZmgr1fiaisVsLzGg4T4+sm/PaQNqCEjRbFkVNyNnu1fEZ+jfmktGmB078btQ==</DP><DQ>TE0H8vzwEGoAz8N71/kJPdMnTR5AWJ2mldMQ7APPsOPO3pQGk/ae5GBxcg1UFTWjvMFki7SvoF0Ipai8WDtgUw==</DQ><InverseQ>nikuxr8SM3xPqyAtvaccxxxPxkImKEsflFtOCjgRpl+ZwtxFsG4v4XnxbAfaWzc24Q1HrlCXFrELGgSm3RYIPw==</InverseQ><D>IigeHv4yGet9Y5kQwX1GlPkU2dCWC1VbyB8bZDmucKYkl2YQkz/k54yKMauFu4DY7dOKL51Hl0SPE0qmoLSab6/TW1rnC31BIKWMWaYS+n5Xp9c+G0SlMCtKfLQMPJE2oIF4r6BZacj0x3sPf8Haa3E5tK8ojnK+tQxx+dM1LFE=</D></RSAKeyValue>";
 
-        public readonly string Dir = Path.Combine(Path.GetTempPath(), "backend-tests", Guid.NewGuid().ToString("N"));
-        public readonly string BaseUrl, ConnectorUrl, FilesUrl;
-        public Process Process;
+        public readonly string ConnectorUrl, FilesUrl;
         private readonly HttpListener files = new HttpListener();
 
-        public InstallationProcess(int port)
+        public InstallationProcess(int port) : base("Privatia.BELLALIN.ClientInstallationService.exe")
         {
             BaseUrl = "http://localhost:" + port + "/ClientInstallationService/";
             ConnectorUrl = "http://localhost:" + (port + 1);
             FilesUrl = "http://127.0.0.1:" + (port + 2) + "/";
-            string bin = AppDomain.CurrentDomain.BaseDirectory;
+            StopMilliseconds = 15000;
             Directory.CreateDirectory(Path.Combine(Dir, "bin"));
             Directory.CreateDirectory(Path.Combine(Dir, "www"));
             Directory.CreateDirectory(Path.Combine(Dir, @"registry/LocalMachine/software/wow6432node/microsoft/windows/currentversion/uninstall"));
-            File.Copy(Path.Combine(bin, Exe), ExePath);
-            File.WriteAllText(ExePath + ".config", File.ReadAllText(Path.Combine(bin, Exe + ".config"))
-                .Replace("49082", port.ToString()).Replace("localhost:49072", "localhost:" + (port + 1)));
+            CopyFromTestBin(config => config.Replace("49082", port.ToString()).Replace("localhost:49072", "localhost:" + (port + 1)));
             File.WriteAllBytes(Path.Combine(Dir, "bellalin.touchpoint.ds.cer"), Convert.FromBase64String(Certificate));
             Script("msiexec.exe", "case \"$*\" in *Broken*) exit 67;; esac");
             Script("net.exe", "");
@@ -48,7 +42,6 @@ namespace BackEnd.Tests.Installation
             Task.Run(() => Serve());
         }
 
-        public string ExePath { get { return Path.Combine(Dir, Exe); } }
         public string Downloads { get { return Path.Combine(Dir, "pf", "Privatia", "TouchPointDownloads"); } }
         public string Calls { get { string log = Path.Combine(Dir, "calls.log"); return File.Exists(log) ? File.ReadAllText(log) : ""; } }
         public string Config { get { return File.ReadAllText(ExePath + ".config"); } }
@@ -130,35 +123,13 @@ namespace BackEnd.Tests.Installation
 
         public InstallationProcess Start()
         {
-            var info = new ProcessStartInfo("mono", "\"" + ExePath + "\" /console")
-            {
-                UseShellExecute = false,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                WorkingDirectory = Dir
-            };
-            info.EnvironmentVariables["MONO_IOMAP"] = "all";
-            info.EnvironmentVariables["MONO_PATH"] = AppDomain.CurrentDomain.BaseDirectory;
+            ProcessStartInfo info = MonoStartInfo("/console");
             info.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(Dir, "registry");
-            info.EnvironmentVariables["ProgramData"] = Dir;
             info.EnvironmentVariables["PROGRAMFILES(X86)"] = Path.Combine(Dir, "pf");
             info.EnvironmentVariables["userprofile"] = Path.Combine(Dir, "home");
             info.EnvironmentVariables["PATH"] = Path.Combine(Dir, "bin") + ":" + Environment.GetEnvironmentVariable("PATH");
-            Process = Process.Start(info);
-            Task<string> line = Process.StandardOutput.ReadLineAsync();
-            if (!line.Wait(30000) || line.Result == null || !line.Result.Contains("started"))
-            {
-                throw new InvalidOperationException("023 did not start: " + (line.IsCompleted ? line.Result : "timeout"));
-            }
+            StartAndWaitForStarted(info, 30000);
             return this;
-        }
-
-        public string Get(string pathAndQuery)
-        {
-            using (var client = new WebClient())
-            {
-                return client.DownloadString(BaseUrl + pathAndQuery);
-            }
         }
 
         /// <summary>The HTTP status of a call.</summary>
@@ -168,15 +139,10 @@ namespace BackEnd.Tests.Installation
             catch (WebException e) when (e.Response != null) { return (int)((HttpWebResponse)e.Response).StatusCode; }
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            if (Process != null && !Process.HasExited)
-            {
-                Process.StandardInput.WriteLine();
-                if (!Process.WaitForExit(15000)) Process.Kill();
-            }
+            base.Dispose();
             files.Close();
-            try { Directory.Delete(Dir, true); } catch (IOException) { }
         }
     }
 }

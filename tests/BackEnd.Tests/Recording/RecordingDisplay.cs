@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using BackEnd.Tests.Services;
 
 namespace BackEnd.Tests.Recording
 {
@@ -15,7 +14,7 @@ namespace BackEnd.Tests.Recording
         {
             Name = ":" + number;
             xvfb = Process.Start(new ProcessStartInfo("Xvfb", Name + " -screen 0 640x480x24 -nolisten tcp") { UseShellExecute = false });
-            if (!ReportingProcess.WaitFor(() => File.Exists("/tmp/.X11-unix/X" + number) || xvfb.HasExited, 10000) || xvfb.HasExited)
+            if (!ProgramProcess.WaitFor(() => File.Exists("/tmp/.X11-unix/X" + number) || xvfb.HasExited, 10000) || xvfb.HasExited)
             {
                 throw new InvalidOperationException("Xvfb did not start on " + Name);
             }

@@ -1,11 +1,9 @@
-using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using BackEnd.Tests.Connector;
-using BackEnd.Tests.Services;
 using Privatia.BELLALIN.ConnectorAPI.App;
 using Privatia.BELLALIN.ConnectorAPI.App.Publishers;
 using Privatia.BELLALIN.ConnectorAPI.App.Subscribers;
@@ -18,7 +16,6 @@ namespace BackEnd.Tests.Recording
     [Collection("Logger.Instance")]
     public class ScreenRecordingProgramTests
     {
-        const string Exe = "Privatia.BELLALIN.ScreenRecordingService.exe";
         const string ConnectorUrl = "http://localhost:50652";
         const string ServiceUrl = "http://localhost:50651/ScreenRecordingService/";
         const string Window = "rec-window";
@@ -26,13 +23,7 @@ namespace BackEnd.Tests.Recording
         [Fact]
         public void RecordsOnTheConnectorsStartRecording_SetsTheUploadDirectory_StopScreenRecordingServiceCancelsAndExits()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "backend-tests", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            string bin = AppDomain.CurrentDomain.BaseDirectory;
-            File.Copy(Path.Combine(bin, Exe), Path.Combine(dir, Exe));
-            File.WriteAllText(Path.Combine(dir, Exe + ".config"), File.ReadAllText(Path.Combine(bin, Exe + ".config"))
-                .Replace("\"49081\"", "\"50651\"").Replace("http://localhost:49071", ConnectorUrl));
-
+            using (var program = new ProgramProcess("Privatia.BELLALIN.ScreenRecordingService.exe"))
             using (var display = new RecordingDisplay(651))
             using (ConnectorTestServer.Start(ConnectorUrl))
             {
@@ -43,17 +34,15 @@ namespace BackEnd.Tests.Recording
                 var statuses = new BlockingCollection<ScreenRecordingStatusData>();
                 agentEvents.Subscribe<ScreenRecordingStatusData>("ScreenRecordingStatus", Window, statuses.Add);
 
-                var info = new ProcessStartInfo("mono", "\"" + Path.Combine(dir, Exe) + "\" /guid=" + Window) { UseShellExecute = false };
-                info.EnvironmentVariables["MONO_IOMAP"] = "all";
-                info.EnvironmentVariables["MONO_PATH"] = bin;
-                info.EnvironmentVariables["Temp"] = dir;
-                info.EnvironmentVariables["ProgramData"] = dir;
+                program.CopyFromTestBin(config => config.Replace("\"49081\"", "\"50651\"").Replace("http://localhost:49071", ConnectorUrl));
+                ProcessStartInfo info = program.MonoStartInfo("/guid=" + Window, console: false);
+                info.EnvironmentVariables["Temp"] = program.Dir;
                 info.EnvironmentVariables["DISPLAY"] = display.Name;
-                Process process = Process.Start(info);
+                program.Process = Process.Start(info);
                 try
                 {
                     // Until the program has subscribed: a stop of no calls is answered with a status.
-                    Assert.True(ReportingProcess.WaitFor(() =>
+                    Assert.True(ProgramProcess.WaitFor(() =>
                     {
                         agent.Publish("StopRecording", Window, new StopRecordingData { CallsIds = new string[0] });
                         return statuses.TryTake(out _, 1000);
@@ -71,19 +60,18 @@ namespace BackEnd.Tests.Recording
                         web.DownloadString(ServiceUrl + "SetSrsVirtualDir/?virtualDir=http://localhost/recordings");
                         web.DownloadString(ServiceUrl + "StopScreenRecordingService");
                     }
-                    Assert.True(process.WaitForExit(20000));
+                    Assert.True(program.Process.WaitForExit(20000));
                 }
                 finally
                 {
-                    if (!process.HasExited) process.Kill();
                     agent.Close();
                     agentEvents.Close();
                 }
 
-                string canceled = Path.Combine(dir, "Privatia", "ScreenRecordingService", "Recordings", "Canceled Encodes");
+                string canceled = Path.Combine(program.Dir, "Privatia", "ScreenRecordingService", "Recordings", "Canceled Encodes");
                 Assert.True(RecordingDisplay.Duration(Path.Combine(canceled, "rec-c.mp4")) > 0);
                 Assert.Contains("\"31\"", File.ReadAllText(Path.Combine(canceled, "rec-c.json")));
-                string log = File.ReadAllText(Directory.GetFiles(Path.Combine(dir, "BELLALIN", "Logs", "ScreenRecordingService")).Single());
+                string log = File.ReadAllText(Directory.GetFiles(Path.Combine(program.Dir, "BELLALIN", "Logs", "ScreenRecordingService")).Single());
                 Assert.Contains("Set upload directory to: http://localhost/recordings.", log);
             }
         }

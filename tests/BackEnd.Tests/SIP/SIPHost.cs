@@ -13,45 +13,28 @@ using Xunit;
 namespace BackEnd.Tests.SIP
 {
     /// <summary>
-    /// A copy of 026's build in a temporary folder (which is also %ProgramData%), started as README
-    /// says with /console under Mono; its config points WCF, the SIP connector and the PJSIP
-    /// stand-in's SIP port at the test's ports (base, base+1, base+2), and AudioDevices.txt holds a
-    /// headset microphone and speakers.
+    /// A copy of 026's build as a <see cref="ProgramProcess"/>, started as README says with /console;
+    /// its config points WCF, the SIP connector and the PJSIP stand-in's SIP port at the test's ports
+    /// (base, base+1, base+2), and AudioDevices.txt holds a headset microphone and speakers.
     /// </summary>
-    public sealed class SIPHost : IDisposable
+    public sealed class SIPHost : ProgramProcess
     {
-        const string Exe = "Privatia.BELLALIN.SIPServiceHost.exe";
         public const string Devices = "Capture|Active|{mic-1}|Microphone (USB Headset)|0.5\nRender|Active|{spk-1}|Speakers (USB Headset)|\n";
 
-        public readonly string Dir = Path.Combine(Path.GetTempPath(), "sip-" + Guid.NewGuid().ToString("N"));
-        public readonly string BaseUrl, ConnectorUrl;
+        public readonly string ConnectorUrl;
         public readonly int SipPort;
-        public readonly Process Process;
         readonly BlockingCollection<string> output = new BlockingCollection<string>();
 
-        public SIPHost(int port)
+        public SIPHost(int port) : base("Privatia.BELLALIN.SIPServiceHost.exe")
         {
             BaseUrl = "http://localhost:" + port + "/SIPService/SIPService/";
             ConnectorUrl = "http://localhost:" + (port + 1);
             SipPort = port + 2;
-            var testDir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\'));
-            string built = Path.Combine(testDir.Parent.Parent.Parent.Parent.Parent.FullName,
-                "026_PrivatiaBELLALINSIPServiceHost", "bin", testDir.Parent.Name, testDir.Name);
-            Directory.CreateDirectory(Dir);
-            foreach (var file in Directory.GetFiles(built))
-                File.Copy(file, Path.Combine(Dir, Path.GetFileName(file)));
-            string config = Path.Combine(Dir, Exe + ".config");
-            File.WriteAllText(config, File.ReadAllText(config).Replace("49083", port.ToString())
+            CopyBuild("026_PrivatiaBELLALINSIPServiceHost", config => config.Replace("49083", port.ToString())
                 .Replace("http://localhost:49073", ConnectorUrl).Replace("\"5060\"", "\"" + SipPort + "\""));
             File.WriteAllText(Path.Combine(Dir, "AudioDevices.txt"), Devices);
 
-            var start = new ProcessStartInfo("mono", Exe + " /console")
-            {
-                WorkingDirectory = Dir, UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true
-            };
-            start.EnvironmentVariables["MONO_IOMAP"] = "all";
-            start.EnvironmentVariables["ProgramData"] = Dir;
-            Process = Process.Start(start);
+            Process = Process.Start(MonoStartInfo("/console"));
             Process.OutputDataReceived += (s, e) => { if (e.Data != null) output.Add(e.Data); };
             Process.BeginOutputReadLine();
             string line;
@@ -59,10 +42,9 @@ namespace BackEnd.Tests.SIP
             while (!line.Contains("started"));
         }
 
-        public JObject Get(string pathAndQuery)
+        public new JObject Get(string pathAndQuery)
         {
-            using (var client = new WebClient())
-                return JObject.Parse(client.DownloadString(BaseUrl + pathAndQuery));
+            return JObject.Parse(base.Get(pathAndQuery));
         }
 
         public JObject Initialize()
@@ -90,16 +72,6 @@ namespace BackEnd.Tests.SIP
             Assert.True(Process.WaitForExit(20000), "026 did not stop on Enter");
             Process.WaitForExit();
             return string.Join("\n", output);
-        }
-
-        public void Dispose()
-        {
-            if (!Process.HasExited)
-            {
-                Process.StandardInput.WriteLine();
-                if (!Process.WaitForExit(10000)) Process.Kill();
-            }
-            try { Directory.Delete(Dir, true); } catch (IOException) { }
         }
     }
 

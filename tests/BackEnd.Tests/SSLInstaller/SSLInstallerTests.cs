@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Security.Cryptography.X509Certificates;
-using BackEnd.Tests.Services;
 using Xunit;
 
 namespace BackEnd.Tests.SSLInstaller
@@ -97,11 +96,11 @@ namespace BackEnd.Tests.SSLInstaller
 
             string output = Installer("/removeCert:" + certificate.Thumbprint + " /p:50771,x,50772");
             Assert.Contains("Invalid port x", output);
-            Assert.True(ReportingProcess.WaitFor(() => !Bound().Contains(":50771 ") && !Bound().Contains(":50772 "), 10000), Bound());
+            Assert.True(ProgramProcess.WaitFor(() => !Bound().Contains(":50771 ") && !Bound().Contains(":50772 "), 10000), Bound());
             Assert.Contains("0.0.0.0:50773 ", Bound());
 
             Installer("/d /p:50773 /c:" + pfx);
-            Assert.True(ReportingProcess.WaitFor(() => !Bound().Contains(":50773 "), 10000), Bound());
+            Assert.True(ProgramProcess.WaitFor(() => !Bound().Contains(":50773 "), 10000), Bound());
         }
 
         [Theory]

@@ -47,7 +47,7 @@ namespace BackEnd.Tests.Services
 
                 // Until both ends are connected: with the 1 s interval a query follows an answer
                 // within 2 intervals, with the default 15 s none does.
-                Assert.True(ReportingProcess.WaitFor(() =>
+                Assert.True(ProgramProcess.WaitFor(() =>
                 {
                     agent.Publish("SetKeepAliveTimeout", Window, new IntData { Value = Interval });
                     agent.Publish("TPIsAlive", Window, new UserIdData { UserId = "agent7" });

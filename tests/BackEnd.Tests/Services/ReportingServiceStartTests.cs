@@ -36,14 +36,14 @@ namespace BackEnd.Tests.Services
 
                 try
                 {
-                    Assert.True(ReportingProcess.WaitFor(() => File.Exists(lockFile) && reporting.Answers()));
+                    Assert.True(ProgramProcess.WaitFor(() => File.Exists(lockFile) && reporting.Answers()));
                     Assert.Equal("false", reporting.Get("WriteLine/?message=x&applicationName=none&logId=1"));
                 }
                 finally
                 {
                     if (File.Exists(lockFile)) Process.Start("kill", File.ReadAllText(lockFile).Trim()).WaitForExit(5000);
                 }
-                Assert.True(ReportingProcess.WaitFor(() => !File.Exists(lockFile) && !reporting.Answers()));
+                Assert.True(ProgramProcess.WaitFor(() => !File.Exists(lockFile) && !reporting.Answers()));
             }
         }
 

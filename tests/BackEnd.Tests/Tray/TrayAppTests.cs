@@ -75,9 +75,9 @@ namespace BackEnd.Tests.Tray
                 Assert.Equal("ClientTrayIsReady", agent.FromTray.Next(20000));
 
                 agent.Send("ExitClientTrayApp", new UserIdData { UserId = "agent8" });
-                Assert.False(tray.App.WaitForExit(2000), "closed for another agent");
+                Assert.False(tray.Process.WaitForExit(2000), "closed for another agent");
                 agent.Send("DuplicateLogon", new UserIdData { UserId = "agent7" });
-                Assert.True(tray.App.WaitForExit(20000), "still running");
+                Assert.True(tray.Process.WaitForExit(20000), "still running");
                 Assert.True(tray.Logged("ClientTrayApp exit", 0));
             }
         }
@@ -100,7 +100,7 @@ namespace BackEnd.Tests.Tray
                     asked = agent.FromTray.TryTake(out _, 1000);
                 }
                 Assert.True(asked, "no IsTPAlive");
-                Assert.True(tray.App.WaitForExit(20000), "still running");
+                Assert.True(tray.Process.WaitForExit(20000), "still running");
                 Assert.True(tray.Logged("ClientTrayApp exit", 0));
             }
         }

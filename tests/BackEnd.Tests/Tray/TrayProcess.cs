@@ -2,31 +2,20 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
 
 namespace BackEnd.Tests.Tray
 {
     /// <summary>
-    /// A copy of the built tray app (008) with its config pointed at the test's connector, run
-    /// under Mono on its own Xvfb screen; %ProgramData% is the copy's folder, so the log lands in
-    /// Dir/BELLALIN/Logs/ClientTrayApp.
+    /// A copy of the built tray app (008) as a <see cref="ProgramProcess"/>, its config pointed at the
+    /// test's connector, on its own Xvfb screen; the log lands in Dir/BELLALIN/Logs/ClientTrayApp.
     /// </summary>
-    sealed class TrayProcess : IDisposable
+    sealed class TrayProcess : ProgramProcess
     {
-        const string Exe = "Privatia.BELLALIN.ClientTrayApp.exe";
-        public readonly string Dir = Path.Combine(Path.GetTempPath(), "tray-" + Guid.NewGuid().ToString("N"));
         readonly Process xvfb;
-        public readonly Process App;
 
-        public TrayProcess(string connectorUrl, string windowId)
+        public TrayProcess(string connectorUrl, string windowId) : base("Privatia.BELLALIN.ClientTrayApp.exe")
         {
-            var testDir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\'));
-            string built = Path.Combine(testDir.Parent.Parent.Parent.Parent.Parent.FullName, "008_Privatia", "bin", testDir.Parent.Name, testDir.Name);
-            Directory.CreateDirectory(Dir);
-            foreach (var file in Directory.GetFiles(built))
-                File.Copy(file, Path.Combine(Dir, Path.GetFileName(file)));
-            string config = Path.Combine(Dir, Exe + ".config");
-            File.WriteAllText(config, File.ReadAllText(config).Replace("http://localhost:49071", connectorUrl));
+            CopyBuild("008_Privatia", config => config.Replace("http://localhost:49071", connectorUrl));
 
             // Xvfb picks a free display and writes its number; the screen is also kept in Dir as an XWD file.
             var x = new ProcessStartInfo("Xvfb", "-displayfd 1 -br -nolisten tcp -screen 0 800x600x24 -fbdir " + Dir) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
@@ -34,30 +23,22 @@ namespace BackEnd.Tests.Tray
             xvfb.BeginErrorReadLine();
             string display = xvfb.StandardOutput.ReadLine();
 
-            var start = new ProcessStartInfo("mono", Exe + " /guid=" + windowId) { WorkingDirectory = Dir, UseShellExecute = false };
+            ProcessStartInfo start = MonoStartInfo("/guid=" + windowId, console: false);
             start.EnvironmentVariables["DISPLAY"] = ":" + display;
-            start.EnvironmentVariables["MONO_IOMAP"] = "all";
-            start.EnvironmentVariables["ProgramData"] = Dir;
-            App = Process.Start(start);
+            Process = Process.Start(start);
         }
 
         public string Log()
         {
             string folder = Path.Combine(Dir, "BELLALIN", "Logs", "ClientTrayApp");
             if (!Directory.Exists(folder)) return string.Empty;
-            using (var stream = new FileStream(Directory.GetFiles(folder).Single(), FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
-                return new StreamReader(stream).ReadToEnd();
+            return ReadShared(Directory.GetFiles(folder).Single());
         }
 
         /// <summary>Waits until the log holds the text.</summary>
         public bool Logged(string text, int milliseconds = 20000)
         {
-            for (int waited = 0; !Log().Contains(text); waited += 200)
-            {
-                if (waited >= milliseconds) return false;
-                Thread.Sleep(200);
-            }
-            return true;
+            return WaitFor(() => Log().Contains(text), milliseconds);
         }
 
         /// <summary>Share of lit (non-black) pixels of a screen rectangle, read from Xvfb's XWD screen file.</summary>
@@ -81,13 +62,11 @@ namespace BackEnd.Tests.Tray
             return (double)lit / (width * height);
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            if (!App.HasExited) App.Kill();
-            App.WaitForExit(5000);
+            base.Dispose();
             if (!xvfb.HasExited) xvfb.Kill();
             xvfb.WaitForExit(5000);
-            try { Directory.Delete(Dir, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
         }
     }
 }

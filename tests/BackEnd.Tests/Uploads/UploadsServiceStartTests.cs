@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.ServiceProcess;
-using BackEnd.Tests.Services;
 using Privatia.BELLALIN.ClientServices.AppControl;
 using Privatia.BELLALIN.ClientUploadsService;
 using Xunit;
@@ -22,13 +21,13 @@ namespace BackEnd.Tests.Uploads
                 Process.Start(service.StartInfo("mono-service", "-l:" + lockFile + " -d:" + service.Dir + " " + service.ExePath)).WaitForExit(10000);
                 try
                 {
-                    Assert.True(ReportingProcess.WaitFor(() => File.Exists(lockFile) && service.Log.Contains("virtual directory not set")));
+                    Assert.True(ProgramProcess.WaitFor(() => File.Exists(lockFile) && service.Log.Contains("virtual directory not set")));
                 }
                 finally
                 {
                     if (File.Exists(lockFile)) Process.Start("kill", File.ReadAllText(lockFile).Trim()).WaitForExit(5000);
                 }
-                Assert.True(ReportingProcess.WaitFor(() => !File.Exists(lockFile) && service.Log.Contains("ClientUploadsService stopped")));
+                Assert.True(ProgramProcess.WaitFor(() => !File.Exists(lockFile) && service.Log.Contains("ClientUploadsService stopped")));
             }
         }
 

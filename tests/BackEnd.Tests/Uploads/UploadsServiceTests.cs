@@ -7,7 +7,6 @@ using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using BackEnd.Tests.Connector;
-using BackEnd.Tests.Services;
 using Newtonsoft.Json.Linq;
 using Privatia.BELLALIN.ConnectorAPI.App;
 using Privatia.BELLALIN.ConnectorAPI.App.Publishers;
@@ -65,7 +64,7 @@ namespace BackEnd.Tests.Uploads
                 subscriber.Subscribe<StringData>("UpdateUploadStatus", "", statuses.Add);
 
                 string paths = Path.Combine(service.Dir, "screenrecording_paths.json");
-                Assert.True(ReportingProcess.WaitFor(() =>
+                Assert.True(ProgramProcess.WaitFor(() =>
                 {
                     publisher.Publish("AddScreenRecordingTempDir", "", new StringData { Value = recordings });
                     return File.Exists(paths);
