@@ -205,7 +205,8 @@ namespace Privatia.BELLALIN.ClientLyncLib
         private void InitialiseContacts()
         {
             // Contacts are subscribed before the own contact is wrapped, so _subscription exists
-            // before AddContact uses it.
+            // before AddContact uses it. A second enable starts again from an empty list.
+            RemoveAllContacts();
             SubscribeToContacts();
 
             _ownContact = new ContactWrapper(_client.Self.Contact, preferredEndpoints);

@@ -12,5 +12,10 @@ namespace Privatia.BELLALIN.ConnectorAPI.App.CommandHubs
             // The string "GoAvailable" must match the command name subscribers use.
             SendToSubscribers("GoAvailable", data);
         }
+
+        public void GoReleased(BaseCommandData data)
+        {
+            SendToSubscribers("GoReleased", data);
+        }
     }
 }

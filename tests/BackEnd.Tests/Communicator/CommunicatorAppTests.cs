@@ -55,6 +55,25 @@ namespace BackEnd.Tests.Communicator
         }
 
         [Fact]
+        public void ASecondEnableCommunicatorKeepsEachContactOnce()
+        {
+            using (var p = new CommunicatorProcess("http://localhost:50704"))
+            {
+                p.WriteLync();
+                p.Start();
+                p.Enable("agent7", null);
+                p.Enable("agent7", null);
+                p.Agent.Publish("StartSendingContactUpdates", "", new FilterContactsData { ApplicationName = "Lync" });
+                Assert.Equal(new[] { "Dana", "Lee" }, p.Pages.Next().Contacts.Select(c => c.DisplayName));
+
+                p.Lync["Contacts"][0]["Activity"] = "Away";
+                p.WriteLync();
+                Assert.Equal("UPDATE Dana Away", Describe(p.Updates.Next()));
+                p.Updates.Nothing(1500);
+            }
+        }
+
+        [Fact]
         public void PublishesPresenceGroupsCallsAndSignOut_ExitCommunicatorOfTheEnabledAgentStopsIt()
         {
             using (var p = new CommunicatorProcess("http://localhost:50701"))

@@ -16,7 +16,7 @@ namespace BackEnd.Tests.Connector
         public void Dispose() => server.Dispose();
 
         [Fact]
-        public void GoAvailableAndSendAgentCommandReachTheSubscribersOfGoAvailable()
+        public void GoAvailableAndSendAgentCommandReachTheSubscribersOfTheirCommand()
         {
             var agent = new ConnectorClient();
             agent.Open(Url + "AgentCommandHub");
@@ -29,6 +29,10 @@ namespace BackEnd.Tests.Connector
             Assert.Equal(EventEntity.Agent, commands.Next().Entity);
             publisher.SendAgentCommand(AgentCommandType.GoAvailable, new GoAvailableData { Id = "cmd2" });
             Assert.Equal("cmd2", commands.Next().Id);
+            var released = new BlockingCollection<BaseCommandData>();
+            agent.Subscribe<BaseCommandData>("GoReleased", released.Add);
+            publisher.SendAgentCommand(AgentCommandType.GoReleased, new BaseCommandData { Id = "cmd3" });
+            Assert.Equal("cmd3", released.Next().Id);
             publisher.Close();
             agent.Close();
         }
