@@ -141,7 +141,7 @@ namespace BELLALIN.Frameworks.Logging
                 {
                     if (entry.MessageLevel.HasValue)
                     {
-                        this.messageBuilder_.AppendFormat("[{0}] ", entry.MessageLevel);
+                        this.messageBuilder_.AppendFormat("[{0}] ", entry.MessageLevel.Value.Label());
                     }
                     else
                     {

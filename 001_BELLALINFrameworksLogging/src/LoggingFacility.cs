@@ -404,7 +404,7 @@ namespace BELLALIN.Frameworks.Logging
 				{
 					if (messageLevel != null)
 					{
-						messageBuilder_.AppendFormat("[{0}] ", messageLevel);
+						messageBuilder_.AppendFormat("[{0}] ", messageLevel.Value.Label());
 					}
 					else
 					{

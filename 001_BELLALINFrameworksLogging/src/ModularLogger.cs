@@ -19,7 +19,7 @@ namespace BELLALIN.Frameworks.Logging
 			_loggerName = loggerName;
 
 			// Forced, so the creation note appears whatever the shared logger's level is.
-			_logger.ForcedLog(DebugLevelType.Debug, string.Format("ModularLogger('{0}') - created with LogLevel: {1}", loggerName, LogLevel));
+			_logger.ForcedLog(DebugLevelType.Debug, string.Format("ModularLogger('{0}') - created with LogLevel: {1}", loggerName, LogLevel.Label()));
 		}
 
 		public DebugLevelType LogLevel { get; set; }

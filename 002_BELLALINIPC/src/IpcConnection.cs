@@ -667,7 +667,10 @@ namespace BELLALIN.IPC
             {
                 // make sure its application type is valid
                 if (resolvedRemoteAddress.AppType == ApplicationTypes.UNKNOWN_APP)
+                {
+                    Close();
                     throw new IPCException("Invalid client identifier");
+                }
 
                 if (!await MyIpcSocket.AsyncUponRemoteAddressResolved(true, this, RemoteIpcAddress, resolvedRemoteAddress))
                 { 

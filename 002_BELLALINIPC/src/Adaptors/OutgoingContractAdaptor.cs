@@ -260,7 +260,7 @@ namespace BELLALIN.IPC.Adaptors
             var subFcm = new FieldsContainerMessage(msgType);
             foreach (var item in _list)
             {
-                var nfsField = ConvertToField(item, new FieldIdAttribute(customAttribute.ItemFID, false, null));
+                var nfsField = ConvertToField(item, new FieldIdAttribute(customAttribute.ItemFID, false, customAttribute.CompatibleValueType));
                 if (nfsField != null)
                 {
                     subFcm.Append(nfsField);
@@ -273,8 +273,8 @@ namespace BELLALIN.IPC.Adaptors
 
         #region Private Methods
         /// <summary>
-        /// Arrays are copied into an object list and generic lists are cast directly. A null array
-        /// value throws.
+        /// Arrays and generic lists are copied into an object list. A null array value throws; a
+        /// null generic list gives null.
         /// </summary>
         private IList<object> GetList(IMsgData data, PropertyInfo propInfo)
         {
@@ -286,7 +286,7 @@ namespace BELLALIN.IPC.Adaptors
             }
             else if (propInfo.PropertyType.IsGenericList())
             {
-                _list = (IList<object>)propInfo.GetValue(data, null);
+                _list = ((IEnumerable)propInfo.GetValue(data, null))?.Cast<object>().ToList();
             }
             else
             {

@@ -5,8 +5,7 @@ namespace BELLALIN.IPC.Fields
 {
     public class EnumField<T> : Int32Field
     {
-        private T _enumValue;
-        public T EnumValue { get { return this._enumValue; } }
+        public T EnumValue { get { return (T)Enum.ToObject(typeof(T), this.Value); } }
 
         /// <summary>
         /// Stores the enum's numeric value; Enum.Parse throws if T is not an enum.
@@ -14,7 +13,6 @@ namespace BELLALIN.IPC.Fields
         public EnumField(FID fid, T value)
             : base(fid, (Int32)Enum.Parse(typeof(T), value.ToString()))
         {
-            this._enumValue = value;
         }
     }
 }

@@ -1,3 +1,5 @@
+using System.Reflection;
+
 namespace BELLALIN.Interfaces.Logging
 {
     /// <summary>
@@ -68,5 +70,24 @@ namespace BELLALIN.Interfaces.Logging
         All = 100,
         DBG_LEVEL_ALL = 100,
         DEBUG_LEVEL_MAX = 100
+    }
+
+    public static class DebugLevelTypeExtensions
+    {
+        /// <summary>
+        /// The first name declared for the level's value; formatting the value picks any of the
+        /// names that share it.
+        /// </summary>
+        public static string Label(this DebugLevelType level)
+        {
+            foreach (FieldInfo field in typeof(DebugLevelType).GetFields(BindingFlags.Public | BindingFlags.Static))
+            {
+                if ((DebugLevelType)field.GetValue(null) == level)
+                {
+                    return field.Name;
+                }
+            }
+            return level.ToString();
+        }
     }
 }

@@ -73,6 +73,29 @@ namespace BackEnd.Tests.IPC
         }
 
         [Fact]
+        public void Connect_FromAnUnknownApplicationType_FailsAtOnce()
+        {
+            var server = new IPCSocket(Conf(ApplicationTypes.CIS, 6, 50203));
+            var client = new IPCSocket(Conf(ApplicationTypes.UNKNOWN_APP, 1));
+            Bounded(() =>
+            {
+                server.Start();
+                client.Start();
+                try
+                {
+                    var watch = System.Diagnostics.Stopwatch.StartNew();
+                    Assert.ThrowsAny<System.Exception>(() => client.Connect("127.0.0.1", 50203, Wait));
+                    Assert.True(watch.ElapsedMilliseconds < Wait / 2, "waited for the timeout");
+                }
+                finally
+                {
+                    client.ShutDown();
+                    server.ShutDown();
+                }
+            });
+        }
+
+        [Fact]
         public void Send_ToAnUnknownAddressWithNoPeerToAsk_FailsInsteadOfHanging()
         {
             var client = new IPCSocket(Conf(ApplicationTypes.TP, 10));

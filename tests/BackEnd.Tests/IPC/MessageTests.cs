@@ -33,6 +33,12 @@ namespace BackEnd.Tests.IPC
         [List(FID.FID_SKILLS_LIST, FID.FID_SKILLNAME)] public string[] SkillList { get; set; }
     }
 
+    public class ClientListData : IMsgData
+    {
+        [List(FID.FID_SKILLS_LIST, FID.FID_CLIENT_ID)] public List<uint> Ids { get; set; }
+        [List(FID.FID_SKILLS_LIST, FID.FID_CLIENT_ID, false, typeof(uint))] public int[] Others { get; set; }
+    }
+
     public class MandatoryData : IMsgData
     {
         [FieldId(FID.FID_CALLER_NAME, true)] public string CallerName { get; set; }
@@ -113,6 +119,18 @@ namespace BackEnd.Tests.IPC
             offset = 0;
             field.DeSerialize(buffer, ref offset, true);
             Assert.Equal("Dana", field.Value);
+
+            var media = new MediaStreamType(MediaStreamTypes.MEDIASTREAM_VOIP);
+            buffer = new byte[media.SerializedSize];
+            offset = 0;
+            media.Serialize(buffer, ref offset);
+            foreach (bool lazy in new[] { false, true })
+            {
+                var parsed = new MediaStreamType();
+                offset = 0;
+                parsed.DeSerialize(buffer, ref offset, lazy);
+                Assert.Equal(MediaStreamTypes.MEDIASTREAM_VOIP, parsed.EnumValue);
+            }
         }
 
         [Fact]
@@ -155,6 +173,14 @@ namespace BackEnd.Tests.IPC
             var list = ((EmbeddedMessageField)fcm.GetFirst(SkillsList._fid)).Value;
             Assert.Equal(MessageTypes.CisEventISkillData, list.MessageType);
             Assert.Equal(new[] { "a", "b", "c" }, list[SkillName._fid].Select(f => ((StringField)f).Value));
+        }
+
+        [Fact]
+        public void ConvertToFcm_WritesGenericLists_AndItemsOfTheCompatibleValueType()
+        {
+            var fcm = new OutgoingContractAdaptor().ConvertToFcm(new ClientListData { Ids = new List<uint> { 4, 5 }, Others = new[] { 6 } }, MessageTypes.ECHO);
+            var lists = fcm[SkillsList._fid].Select(f => ((EmbeddedMessageField)f).Value[ClientId._fid].Select(i => ((ClientId)i).Value));
+            Assert.Equal(new[] { new uint[] { 4, 5 }, new uint[] { 6 } }, lists);
         }
 
         [Fact]

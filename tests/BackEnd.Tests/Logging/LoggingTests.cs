@@ -61,6 +61,9 @@ namespace BackEnd.Tests.Logging
                 Logger.Instance.WriteLine(DebugLevelType.Notice, "x");
                 Logger.Instance.WriteLine("y");
                 Assert.Equal("P: [42] [" + thread + "] [Always] y", second.Last());
+                Logger.Instance.WriteLine(DebugLevelType.Error, "e");
+                Logger.Instance.WriteLine(DebugLevelType.Critical, "c");
+                Assert.Equal(new[] { "[Error] e", "[Critical] c" }, second.Skip(second.Count - 2).Select(l => l.Substring(l.LastIndexOf(" [") + 1)));
                 Assert.DoesNotContain(second, l => l.EndsWith("x"));
             }
             finally
@@ -213,6 +216,7 @@ namespace BackEnd.Tests.Logging
                 logger.Log(DebugLevelType.Info, "filtered");
                 logger.LogException(DebugLevelType.Error, "ctx", new InvalidOperationException("bad state"));
 
+                Assert.Contains("created with LogLevel: Warning", trace.Text);
                 Assert.Contains("kept 7", trace.Text);
                 Assert.Contains("mod: ", trace.Text);
                 Assert.DoesNotContain("filtered", trace.Text);
