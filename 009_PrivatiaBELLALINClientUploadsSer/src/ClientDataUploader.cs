@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Timers;
+using BackgroundCopyManager;
 using Privatia.BELLALIN.ClientServices.Common;
 using BELLALIN.Interfaces.Logging;
 using Logger = BELLALIN.Frameworks.Logging.Logger;
@@ -13,7 +14,7 @@ namespace Privatia.BELLALIN.ClientUploadsService
     /// <summary>
     /// The client data uploader restores the saved upload service configuration, connects the service to the
     /// TouchPoint connector and on every upload timer tick queues the finished screen recordings of the
-    /// registered recording folders for upload through BITS.
+    /// registered recording folders for upload through BITS, then completes the uploads that BITS has transferred.
     /// </summary>
     public class ClientDataUploader
     {
@@ -78,6 +79,7 @@ namespace Privatia.BELLALIN.ClientUploadsService
             try
             {
                 UploadScreenRecordings();
+                CompleteUploadJobs();
             }
             catch (Exception ex)
             {
@@ -145,6 +147,45 @@ namespace Privatia.BELLALIN.ClientUploadsService
             if (queued + failed > 0)
             {
                 connectorClient.UpdateUploadServiceStatus(String.Format("{0} screen recordings queued for upload, {1} failed", queued, failed));
+            }
+        }
+
+        /// <summary>
+        /// Completes the BITS jobs of the recordings in the uploading folders (each job is named after its file): a
+        /// transferred upload is committed and its file deleted, a job in error is cancelled and its file renamed with
+        /// the ".crj" suffix, so that a later tick queues it again. Jobs still transferring are left alone.
+        /// </summary>
+        private void CompleteUploadJobs()
+        {
+            IEnumBackgroundCopyJobs jobs;
+            new BackgroundCopyManagerClass().EnumJobs(0, out jobs);
+            IBackgroundCopyJob job;
+            uint fetched;
+            for (jobs.Next(1, out job, out fetched); fetched == 1; jobs.Next(1, out job, out fetched))
+            {
+                string fileName;
+                BG_JOB_STATE state;
+                job.GetDisplayName(out fileName);
+                job.GetState(out state);
+                string file = UploadFileHelper.GetInstance().ScreenRecordingTempDir
+                    .Select(dir => Path.Combine(dir, Constants.logsCurrentlyUploadFolderName, fileName))
+                    .FirstOrDefault(File.Exists);
+                if (file == null)
+                {
+                    continue;
+                }
+                if (state == BG_JOB_STATE.BG_JOB_STATE_TRANSFERRED)
+                {
+                    job.Complete();
+                    File.Delete(file);
+                    Logger.Instance.WriteLine(DebugLevelType.DebugLevel3, "Uploaded " + file);
+                }
+                else if (state == BG_JOB_STATE.BG_JOB_STATE_ERROR)
+                {
+                    job.Cancel();
+                    File.Move(file, file + FailedUploadExtension);
+                    Logger.Instance.WriteLine(DebugLevelType.DebugLevel1, "Upload of " + file + " failed, queued again on a later tick");
+                }
             }
         }
     }

@@ -22,6 +22,7 @@ namespace Privatia.BELLALIN.ClientUploadsService
         private TouchPointCommandPublisher publisher;
         private TouchPointEventSubscriber subscriber;
         private object _ScreenRecordingFoldersLock = new object();
+        private string lastStatus = string.Empty;
 
         /// <summary>
         /// Initialises the connector client instance, that is the instance has been initialized
@@ -92,7 +93,7 @@ namespace Privatia.BELLALIN.ClientUploadsService
 
         void OnGetUploadStatus(StringData data)
         {
-          
+            UpdateUploadServiceStatus(lastStatus);
         }
         /// <summary>
         /// Handles message 'SetUploadServiceParameters' by updating upload service configuration parameters
@@ -174,6 +175,7 @@ namespace Privatia.BELLALIN.ClientUploadsService
         /// <param name="status"></param>
         public void UpdateUploadServiceStatus(string status)
         {
+            lastStatus = status;
             publisher.Publish<ConnectorAPI.App.StringData>("UpdateUploadStatus", "", new ConnectorAPI.App.StringData { Value = status});
         }
     }

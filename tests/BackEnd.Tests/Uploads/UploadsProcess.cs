@@ -1,6 +1,3 @@
-using System.IO;
-using System.Linq;
-
 namespace BackEnd.Tests.Uploads
 {
     /// <summary>009's exe and its shipped config (connector URL and upload timer set by the test) as a <see cref="ProgramProcess"/>.</summary>
@@ -10,16 +7,6 @@ namespace BackEnd.Tests.Uploads
         {
             CopyFromTestBin(config => config.Replace("http://localhost:49071", connectorUrl)
                 .Replace("\"UploadTimerIntervalInMilliseconds\" value=\"180000\"", "\"UploadTimerIntervalInMilliseconds\" value=\"300\""));
-        }
-
-        public string Log
-        {
-            get
-            {
-                string logs = Path.Combine(Dir, "BELLALIN", "Logs", "UploadsService");
-                if (!Directory.Exists(logs)) return "";
-                return string.Concat(Directory.GetFiles(logs).Select(ReadShared));
-            }
         }
 
         /// <summary>Starts the exe with /console and waits for its "started" line.</summary>

@@ -46,7 +46,7 @@ namespace BackEnd.Tests.Uploads
         }
 
         [Fact]
-        public void ConnectorMessages_RegisterFolderAndVirtualDir_FinishedRecordingIsUploadedAndStatusPublished()
+        public void ConnectorMessages_RegisterFolderAndVirtualDir_FinishedRecordingIsUploadedAndLeavesUploading_FailedIsRetried_StatusAnswered()
         {
             const string url = "http://localhost:50500";
             using (ConnectorTestServer.Start(url))
@@ -74,13 +74,24 @@ namespace BackEnd.Tests.Uploads
                 Thread.Sleep(1000);
                 Assert.True(File.Exists(Path.Combine(recordings, "call1.mp4")));
 
-                var uploads = ReceiveUploads("http://127.0.0.1:50501/recordings/", 1, () => publisher.Publish("SetUploadServiceParameters", "",
-                    new ClientUploadData { ScreenRecordingVirtualDir = "http://127.0.0.1:50501/recordings", UploadServiceProcessPriority = "BelowNormal", UploadServiceProcessAffinity = "" }));
+                string uploading = Path.Combine(recordings, "CurrentlyUploading", "call1.mp4");
+                var uploads = ReceiveUploads("http://127.0.0.1:50501/recordings/", 1, () =>
+                {
+                    // The listener answers 404 outside its prefix: the upload fails and is queued again.
+                    publisher.Publish("SetUploadServiceParameters", "", new ClientUploadData { ScreenRecordingVirtualDir = "http://127.0.0.1:50501/refused" });
+                    Assert.Equal("1 screen recordings queued for upload, 0 failed", statuses.Next().Value);
+                    Assert.Equal("1 screen recordings queued for upload, 0 failed", statuses.Next().Value);
+                    Assert.True(File.Exists(uploading) || File.Exists(uploading + ".crj"));
+                    publisher.Publish("SetUploadServiceParameters", "",
+                        new ClientUploadData { ScreenRecordingVirtualDir = "http://127.0.0.1:50501/recordings", UploadServiceProcessPriority = "BelowNormal", UploadServiceProcessAffinity = "" });
+                });
 
                 Assert.Equal("video", uploads["/recordings/call1.mp4"]);
-                Assert.Equal("1 screen recordings queued for upload, 0 failed", statuses.Next().Value);
-                Assert.True(File.Exists(Path.Combine(recordings, "CurrentlyUploading", "call1.mp4")));
+                Assert.True(ProgramProcess.WaitFor(() => !File.Exists(uploading) && !File.Exists(uploading + ".crj"), 5000), "the uploaded file stayed");
                 Assert.True(File.Exists(Path.Combine(recordings, "Temp", "call2.mp4")));
+                while (statuses.TryTake(out _, 1000)) { }
+                publisher.Publish("GetUploadStatus", "", new StringData());
+                Assert.Equal("1 screen recordings queued for upload, 0 failed", statuses.Next().Value);
                 JObject config = JObject.Parse(File.ReadAllText(Path.Combine(service.Dir, "client_upload_service_configuration.json")));
                 Assert.Equal("http://127.0.0.1:50501/recordings", (string)config["ScreenrecordingVirtualDir"]);
                 Assert.Equal("BelowNormal", (string)config["UploadServiceProcessPriority"]);
