@@ -5,14 +5,13 @@ namespace BELLALIN.IPC
 {
     /// <summary>
     /// An application address (type and instance) or a TCP address (host and port). Two addresses
-    /// are equal when their kind and identity match; the connection counter is not compared.
+    /// are equal when their kind and identity match; the connection counter is not kept.
     /// </summary>
     public class IPCAddress
     {
         public AddrType AddrType { get; private set; }
         public ApplicationTypes AppType { get; private set; }
         public long InstanceId { get; private set; }
-        public int Counter { get; private set; }
         public string Hostname { get; private set; }
         public int Port { get; private set; }
 
@@ -37,7 +36,6 @@ namespace BELLALIN.IPC
             AddrType = AddrType.TCP_ADDR;
             AppType = ApplicationTypes.UNKNOWN_APP;
             InstanceId = -1;
-            Counter = -1;
             Hostname = hostname;
             Port = port;
         }
@@ -50,7 +48,6 @@ namespace BELLALIN.IPC
             AddrType = AddrType.APP_ADDR;
             AppType = appType;
             InstanceId = instanceId;
-            Counter = counter;
         }
 
         /// <summary>
@@ -68,7 +65,6 @@ namespace BELLALIN.IPC
                 AddrType = AddrType.APP_ADDR;
                 AppType = appType;
                 InstanceId = instanceId;
-                Counter = -1;
                 return;
             }
 
@@ -78,7 +74,6 @@ namespace BELLALIN.IPC
                 AddrType = AddrType.TCP_ADDR;
                 AppType = ApplicationTypes.UNKNOWN_APP;
                 InstanceId = -1;
-                Counter = -1;
                 Hostname = address.Substring(0, colon);
                 Port = port;
                 return;

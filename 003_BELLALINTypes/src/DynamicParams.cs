@@ -32,8 +32,6 @@ namespace BELLALIN.Types
             return true;
         }
 
-        public override IEnumerable<string> GetDynamicMemberNames() => _values.Keys;
-
         /// <summary>The value as an int when it converts to one that is not negative; otherwise defaultValue.</summary>
         public static int ConvertToPositiveInt(object value, int defaultValue)
         {

@@ -2,7 +2,7 @@
 // WASAPI capture and playback), which cannot run off Windows; a Windows build references NAudio
 // 1.10.0 instead. Only the members 019 calls. The endpoints are the lines of AudioDevices.txt in
 // the working directory, Flow|State|Id|Name|Peak (Flow Capture or Render, State a DeviceState name,
-// Peak the level the endpoint's meter reads, 0 to 1); a registered notification client hears of
+// Peak the level the endpoint's meter reads, 0 to 1, read anew at each reading); a registered notification client hears of
 // every change to that file (polled every 200 ms) as Core Audio would report it. Playback reads
 // the wave file at its real rate into no speaker and then reports that it stopped.
 using System;
@@ -50,7 +50,10 @@ namespace NAudio.CoreAudioApi
 
     public class AudioMeterInformation
     {
-        public float MasterPeakValue { get; internal set; }
+        internal Func<float> Peak;
+
+        /// <summary>Read from the device's current line.</summary>
+        public float MasterPeakValue { get { return Peak(); } }
     }
 
     public class MMDevice
@@ -71,18 +74,24 @@ namespace NAudio.CoreAudioApi
         private Timer watcher;
         private Dictionary<string, MMDevice> known;
 
-        private List<MMDevice> Read()
+        private IEnumerable<string[]> Lines()
         {
             string[] lines;
             try { lines = File.Exists(path) ? File.ReadAllLines(path) : new string[0]; }
             catch (IOException) { lines = new string[0]; }
-            return lines.Select(l => l.Split('|')).Where(f => f.Length >= 4).Select(f => new MMDevice
+            return lines.Select(l => l.Split('|')).Where(f => f.Length >= 4);
+        }
+
+        private List<MMDevice> Read()
+        {
+            return Lines().Select(f => new MMDevice
             {
                 DataFlow = (DataFlow)Enum.Parse(typeof(DataFlow), f[0]),
                 State = (DeviceState)Enum.Parse(typeof(DeviceState), f[1]),
                 ID = f[2],
                 FriendlyName = f[3],
-                AudioMeterInformation = { MasterPeakValue = f.Length > 4 && f[4] != "" ? float.Parse(f[4], CultureInfo.InvariantCulture) : 0 }
+                AudioMeterInformation = { Peak = () => Lines().Where(g => g[2] == f[2])
+                    .Select(g => g.Length > 4 && g[4] != "" ? float.Parse(g[4], CultureInfo.InvariantCulture) : 0).FirstOrDefault() }
             }).ToList();
         }
 

@@ -57,16 +57,6 @@ namespace Netsh
                     File.WriteAllLines(Bindings, lines);
                     Console.WriteLine("SSL Certificate successfully deleted");
                     return 0;
-                case "http show sslcert":
-                    foreach (var line in lines.Where(l => ipport == null || l.Split(' ')[0] == ipport))
-                    {
-                        var parts = line.Split(' ');
-                        Console.WriteLine("    IP:port                      : " + parts[0]);
-                        Console.WriteLine("    Certificate Hash             : " + parts[1]);
-                        Console.WriteLine("    Application ID               : " + parts[2]);
-                        Console.WriteLine();
-                    }
-                    return 0;
                 default:
                     return Fail("The following command was not found: " + command + ".");
             }

@@ -60,12 +60,6 @@ namespace Microsoft.AspNet.SignalR
 
     internal class DefaultConfigurationManager : IConfigurationManager
     {
-        public DefaultConfigurationManager()
-        {
-            DefaultMessageBufferSize = 1000;
-            MaxIncomingWebSocketMessageSize = 64 * 1024;
-        }
-
         public int DefaultMessageBufferSize { get; set; }
         public int? MaxIncomingWebSocketMessageSize { get; set; }
     }

@@ -19,7 +19,6 @@ namespace Stubs.CFM
         {
             public string Hostname;
             public int Port;
-            public bool Active;
         }
 
         private readonly Dictionary<IPCAddress, Location> _table = new Dictionary<IPCAddress, Location>();
@@ -41,10 +40,10 @@ namespace Stubs.CFM
             });
         }
 
-        public void Add(IPCAddress address, string hostname, int port, bool active = true)
+        public void Add(IPCAddress address, string hostname, int port)
         {
             lock (_table)
-                _table[address] = new Location { Hostname = hostname, Port = port, Active = active };
+                _table[address] = new Location { Hostname = hostname, Port = port };
         }
 
         public void Start()
@@ -89,7 +88,7 @@ namespace Stubs.CFM
                 .Append(new IpcApplicationIpAddress(ipValue))
                 .Append(new IpcApplicationIpPort((uint)location.Port))
                 .Append(new IpcAddressNameport(location.Hostname))
-                .Append(new IpcApplicationActive(location.Active ? 1u : 0u));
+                .Append(new IpcApplicationActive(1u));
         }
     }
 }

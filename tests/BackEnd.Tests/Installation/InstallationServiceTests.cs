@@ -26,7 +26,9 @@ namespace BackEnd.Tests.Installation
                     Assert.True(connection.Start().Wait(20000));
                     Assert.True(hub.Invoke("RegisterForEvent", "ComponentUpdateStatus").Wait(20000));
 
-                    Assert.Contains("\"IsDigitalSignatureAvailable\":true", service.Get("GetServiceVersion"));
+                    string version = service.Get("GetServiceVersion");
+                    Assert.Contains("\"IsDigitalSignatureAvailable\":true", version);
+                    Assert.Contains("\"ServiceVersion\":\"7.0.0.14\"", version);
                     service.Get("SetServerRemoteParameters?" + InstallationProcess.Signed(service.FilesUrl + "updates/") + "&checkUpdatesInterval=5");
                     service.Get("DownloadUpdates");
 

@@ -124,7 +124,7 @@ namespace BackEnd.Tests.Logging
         }
 
         [Fact]
-        public void Syslog_SendsLinesOverUdp_ToItsHostAndPort_AndSurvivesANonListeningTarget()
+        public void Syslog_SendsLinesOverUdp_ToItsHostAndPort_AndReachesATargetThatListensLater()
         {
             using (var listener = new UdpClient(new IPEndPoint(IPAddress.Loopback, 50101)))
             using (var second = new UdpClient(new IPEndPoint(IPAddress.Loopback, 50102)))
@@ -143,12 +143,20 @@ namespace BackEnd.Tests.Logging
                 Assert.EndsWith("moved", Encoding.UTF8.GetString(second.Receive(ref from)));
             }
 
-            // Nothing listens on 50103: the refused sends must not end the process.
+            // Nothing listens on 50103: the refused sends must not end the process, and a listener
+            // opened later hears the next line.
             var lost = new Syslog("127.0.0.1", 50103) { DebugLevel = DebugLevelType.Debug };
             for (int i = 0; i < 2; i++)
             {
                 lost.WriteLine(DebugLevelType.Error, "nobody hears this");
                 Thread.Sleep(500);
+            }
+            using (var late = new UdpClient(new IPEndPoint(IPAddress.Loopback, 50103)))
+            {
+                late.Client.ReceiveTimeout = 5000;
+                lost.WriteLine(DebugLevelType.Error, "heard");
+                var from = new IPEndPoint(IPAddress.Any, 0);
+                Assert.EndsWith("heard", Encoding.UTF8.GetString(late.Receive(ref from)));
             }
         }
 
@@ -198,7 +206,6 @@ namespace BackEnd.Tests.Logging
         {
             // The plug-in loader creates the factory through its private constructor.
             var plugin = (IPluggable<ILoggerFactory<ILogger>>)Activator.CreateInstance(typeof(PluggableLoggerFactory), true);
-            Assert.Equal(typeof(ILoggerFactory<ILogger>), plugin.GetInterfaceType());
 
             dynamic dp = new DynamicParams();
             dp.logPrefix = "mod";

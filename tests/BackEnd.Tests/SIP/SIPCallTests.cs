@@ -171,9 +171,13 @@ namespace BackEnd.Tests.SIP
             {
                 // the meter reads 0.5: 0.5 x 100 x 32750 / 65500
                 Assert.Equal(25, (int)Next(events, "MicrophoneVolumePeakSample"));
+                // the meter follows the device: 0.8 x 100 x 32750 / 65500
+                File.WriteAllText(Path.Combine(host.Dir, "AudioDevices.txt"), SIPHost.Devices.Replace("|0.5", "|0.8"));
+                while ((int)Next(events, "MicrophoneVolumePeakSample") != 40) { }
             }
             finally
             {
+                File.WriteAllText(Path.Combine(host.Dir, "AudioDevices.txt"), SIPHost.Devices);
                 Assert.True((bool)host.Get("StopMicrophoneVisualization")["IsSuccessful"]);
             }
         }

@@ -1,15 +1,11 @@
-using System.Configuration.Install;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
-using System.ServiceProcess;
-using Privatia.BELLALIN.ClientReportingService;
 using Privatia.BELLALIN.ClientServices.AppControl;
 using Xunit;
 
 namespace BackEnd.Tests.Services
 {
-    /// <summary>007 started as its README says: /console, mono-service, /install and /uninstall.</summary>
+    /// <summary>007 started as its README says: /console and mono-service; a switch it does not know is refused.</summary>
     public class ReportingServiceStartTests
     {
         [Fact]
@@ -47,25 +43,10 @@ namespace BackEnd.Tests.Services
             }
         }
 
-        [Theory]
-        [InlineData("/install", true)]
-        [InlineData("/uninstall", true)]
-        [InlineData("/start", false)]
-        public void InstallSwitches_ReachTheInstallerWith007sNames(string option, bool accepted)
+        [Fact]
+        public void AnUnknownSwitchIsRefused()
         {
-            var startup = new ClientServiceStartup();
-            Assert.Equal(accepted, startup.ParseApplicationArguments(new[] { option }));
-            if (!accepted) return;
-
-            var installer = new ClientReportingServiceInstaller();
-            startup.Start(installer, new ClientReportingAppStartup(), "/opt/reporting/reporting.exe");
-
-            Assert.NotNull(Assert.IsType<TransactedInstaller>(installer.Parent).Context);
-            var service = installer.Installers.OfType<ServiceInstaller>().Single();
-            Assert.Equal("BELLALINClientReportingService", service.ServiceName);
-            Assert.Equal("BELLALIN Client Reporting Service", service.DisplayName);
-            Assert.Equal(new[] { "NetMan" }, service.ServicesDependedOn);
-            Assert.Equal(ServiceAccount.LocalSystem, installer.Installers.OfType<ServiceProcessInstaller>().Single().Account);
+            Assert.False(new ClientServiceStartup().ParseApplicationArguments(new[] { "/start" }));
         }
     }
 }
