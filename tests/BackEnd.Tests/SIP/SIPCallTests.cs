@@ -173,7 +173,9 @@ namespace BackEnd.Tests.SIP
                 Assert.Equal(25, (int)Next(events, "MicrophoneVolumePeakSample"));
                 // the meter follows the device: 0.8 x 100 x 32750 / 65500
                 File.WriteAllText(Path.Combine(host.Dir, "AudioDevices.txt"), SIPHost.Devices.Replace("|0.5", "|0.8"));
-                while ((int)Next(events, "MicrophoneVolumePeakSample") != 40) { }
+                var deadline = DateTime.UtcNow.AddSeconds(10);
+                while ((int)Next(events, "MicrophoneVolumePeakSample") != 40)
+                    Assert.True(DateTime.UtcNow < deadline, "the meter kept its old peak");
             }
             finally
             {
