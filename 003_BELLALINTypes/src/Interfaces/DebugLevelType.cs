@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 
 namespace BELLALIN.Interfaces.Logging
@@ -74,20 +75,29 @@ namespace BELLALIN.Interfaces.Logging
 
     public static class DebugLevelTypeExtensions
     {
+        /// <summary>Each value's first declared name, collected once.</summary>
+        private static readonly Dictionary<DebugLevelType, string> labels = new Dictionary<DebugLevelType, string>();
+
+        static DebugLevelTypeExtensions()
+        {
+            foreach (FieldInfo field in typeof(DebugLevelType).GetFields(BindingFlags.Public | BindingFlags.Static))
+            {
+                DebugLevelType value = (DebugLevelType)field.GetValue(null);
+                if (!labels.ContainsKey(value))
+                {
+                    labels.Add(value, field.Name);
+                }
+            }
+        }
+
         /// <summary>
         /// The first name declared for the level's value; formatting the value picks any of the
         /// names that share it.
         /// </summary>
         public static string Label(this DebugLevelType level)
         {
-            foreach (FieldInfo field in typeof(DebugLevelType).GetFields(BindingFlags.Public | BindingFlags.Static))
-            {
-                if ((DebugLevelType)field.GetValue(null) == level)
-                {
-                    return field.Name;
-                }
-            }
-            return level.ToString();
+            string label;
+            return labels.TryGetValue(level, out label) ? label : level.ToString();
         }
     }
 }
