@@ -27,12 +27,12 @@ namespace BackEnd.Tests.Tray
                     CallId = "c1", Type = "VoIP", Direction = "Incoming", State = CallState.Offered, Message = "Order &amp; billing",
                     Caller = new List<CallerData> { new CallerData("ANI", "5551234"), new CallerData("Name", "Dana") }
                 });
-                Assert.True(tray.Logged("Call Notification Title : Incoming (Voice call)"));
-                // One "label value" line per caller field (the log writes each line on its own).
+                // The description is the call's last line; one "label value" line per caller field.
+                Assert.True(tray.Logged("] Message Order &amp; billing"));
                 string log = tray.Log();
+                Assert.Contains("Call Notification Title : Incoming (Voice call)", log);
                 Assert.Contains("Call Notification Description : ANI 5551234", log);
                 Assert.Contains("] Name Dana", log);
-                Assert.Contains("] Message Order &amp; billing", log);
                 Assert.Contains("Pickup button is visible Reject button is visible", log);
                 Thread.Sleep(1500);
                 Assert.True(tray.Lit(480, 512, 320, 88) > 0.5, "no pop-up in the bottom-right corner");
