@@ -157,6 +157,8 @@ namespace Privatia.BELLALIN.ClientUploadsService
         /// </summary>
         private void CompleteUploadJobs()
         {
+            List<string> uploadingDirs = UploadFileHelper.GetInstance().ScreenRecordingTempDir
+                .Select(dir => Path.Combine(dir, Constants.logsCurrentlyUploadFolderName)).ToList();
             IEnumBackgroundCopyJobs jobs;
             new BackgroundCopyManagerClass().EnumJobs(0, out jobs);
             IBackgroundCopyJob job;
@@ -167,9 +169,7 @@ namespace Privatia.BELLALIN.ClientUploadsService
                 BG_JOB_STATE state;
                 job.GetDisplayName(out fileName);
                 job.GetState(out state);
-                string file = UploadFileHelper.GetInstance().ScreenRecordingTempDir
-                    .Select(dir => Path.Combine(dir, Constants.logsCurrentlyUploadFolderName, fileName))
-                    .FirstOrDefault(File.Exists);
+                string file = uploadingDirs.Select(dir => Path.Combine(dir, fileName)).FirstOrDefault(File.Exists);
                 if (file == null)
                 {
                     continue;
