@@ -148,6 +148,7 @@ namespace Privatia.BELLALIN.Connector.SignalRServer
 					Logger.Instance.Write(DebugLevelType.informational, "StartAsService() Further details: " + ex.InnerException.Message);
 					Logger.Instance.Write(ex.InnerException.StackTrace);
 				}
+				throw;
 			}
 		}
 

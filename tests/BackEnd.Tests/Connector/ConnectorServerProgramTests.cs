@@ -1,6 +1,7 @@
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
 using Privatia.BELLALIN.ConnectorAPI.App;
 using Privatia.BELLALIN.ConnectorAPI.App.Publishers;
 using Privatia.BELLALIN.ConnectorAPI.App.Subscribers;
@@ -44,6 +45,23 @@ namespace BackEnd.Tests.Connector
                 Assert.Contains("Added Privatia.BELLALIN.ConnectorAPI.App.CommandHubs", File.ReadAllText(log));
                 program.Process.StandardInput.WriteLine();
                 Assert.True(program.Process.WaitForExit(30000), "the server did not stop on Enter");
+            }
+        }
+
+        /// <summary>A server that cannot listen, its URL being taken, stops with an error instead of waiting for Enter.</summary>
+        [Fact]
+        public void ServerProgramWhoseUrlIsTakenStopsWithAnError()
+        {
+            using (var taken = new HttpListener())
+            using (var program = new ProgramProcess("Privatia.BELLALIN.Connector.SignalRServer.exe"))
+            {
+                taken.Prefixes.Add(Url + "/");
+                taken.Start();
+                program.CopyBuild("012_PrivatiaBELLALINConnectorSignalR", config => config.Replace("http://localhost:49071", Url)
+                    .Replace("<value>Logs</value>", "<value>" + program.Dir + "/Logs</value>"));
+                program.Process = Process.Start(program.MonoStartInfo(""));
+                Assert.True(program.Process.WaitForExit(30000), "the server kept running with nothing listening");
+                Assert.NotEqual(0, program.Process.ExitCode);
             }
         }
     }
