@@ -124,9 +124,16 @@ namespace Privatia.BELLALIN.ClientLyncLib
                         _client.Self.BeginPublishContactInformation(publishState,
                             ar =>
                             {
-                                // Runs on the Lync callback thread, where exceptions are not
-                                // caught by the surrounding try block.
-                                _client.Self.EndPublishContactInformation(ar);
+                                // Runs on the Lync callback thread, where the surrounding try
+                                // block does not reach, so a rejected publish is caught here.
+                                try
+                                {
+                                    _client.Self.EndPublishContactInformation(ar);
+                                }
+                                catch (Exception ex)
+                                {
+                                    LogMessage("Error", ex.ToString());
+                                }
                             }, null);
                     }
                 }
@@ -353,9 +360,9 @@ namespace Privatia.BELLALIN.ClientLyncLib
             {
                 case LyncModel.ClientState.SignedIn:
                     callConnectionUpdate = true;
-                    // Contacts are loaded only when coming from unavailable; the flag is true from
-                    // Initialise, so the first sign-in relies on InitialiseWithConfig.
-                    if (!previouslyAvailable)
+                    // Contacts are loaded when coming from unavailable, or when none are loaded yet:
+                    // the flag is true from Initialise, also while the client is signed out.
+                    if (!previouslyAvailable || _ownContact == null)
                     {
                         InitialiseContacts();
                     }

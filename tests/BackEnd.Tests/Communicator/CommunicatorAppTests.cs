@@ -73,6 +73,24 @@ namespace BackEnd.Tests.Communicator
             }
         }
 
+        /// <summary>Enabled while the Lync client is signed out, the plug-in loads its own contact and the contacts at sign-in.</summary>
+        [Fact]
+        public void EnabledWhileSignedOut_LoadsTheContactsWhenTheUserSignsIn()
+        {
+            using (var p = new CommunicatorProcess("http://localhost:50705"))
+            {
+                p.Lync["State"] = "SignedOut";
+                p.WriteLync();
+                p.Start();
+                p.Enable("agent7", null);
+                p.Lync["State"] = "SignedIn";
+                p.WriteLync();
+                Assert.Equal("CommunicatorClientPresenceUpdated Available", p.Published.Next());
+                p.Agent.Publish("StartSendingContactUpdates", "", new FilterContactsData { ApplicationName = "Lync" });
+                Assert.Equal(new[] { "Dana", "Lee" }, p.Pages.Next().Contacts.Select(c => c.DisplayName));
+            }
+        }
+
         [Fact]
         public void PublishesPresenceGroupsCallsAndSignOut_ExitCommunicatorOfTheEnabledAgentStopsIt()
         {
