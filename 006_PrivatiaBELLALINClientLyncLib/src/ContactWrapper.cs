@@ -86,22 +86,27 @@ namespace Privatia.BELLALIN.ClientLyncLib
                         try
                         {
                             //Attempt to look up line number.
-                            DirectorySearcher ds = new DirectorySearcher();
-                            // A directory line number for the contact is looked up by matching
-                            // their SIP address against the primary user address attribute.
-                            ds.PropertiesToLoad.Add("msRTCSIP-Line");
-                            // The URI is escaped so characters such as '*' or ')' in an address
-                            // cannot change the filter.
-                            ds.Filter = string.Format("(&(objectclass=user)(msRTCSIP-PrimaryUserAddress={0}))", EscapeLdapFilterValue(LyncContact.Uri));
-                            SearchResult sr = ds.FindOne();
-                            if (sr != null)
+                            using (DirectorySearcher ds = new DirectorySearcher())
                             {
-                                if (sr.GetDirectoryEntry().Properties.Contains("msRTCSIP-Line"))
+                                // A directory line number for the contact is looked up by matching
+                                // their SIP address against the primary user address attribute.
+                                ds.PropertiesToLoad.Add("msRTCSIP-Line");
+                                // The URI is escaped so characters such as '*' or ')' in an address
+                                // cannot change the filter.
+                                ds.Filter = string.Format("(&(objectclass=user)(msRTCSIP-PrimaryUserAddress={0}))", EscapeLdapFilterValue(LyncContact.Uri));
+                                SearchResult sr = ds.FindOne();
+                                if (sr != null)
                                 {
-                                    var line = sr.GetDirectoryEntry().Properties["msRTCSIP-Line"].Value.ToString();
-                                    // The line value serves as both display name and URI of the
-                                    // endpoint.
-                                    ClientContact.Endpoints.Add(new Clc.CommunicatorEndpoint(line, line, "Line"));
+                                    using (DirectoryEntry entry = sr.GetDirectoryEntry())
+                                    {
+                                        if (entry.Properties.Contains("msRTCSIP-Line"))
+                                        {
+                                            var line = entry.Properties["msRTCSIP-Line"].Value.ToString();
+                                            // The line value serves as both display name and URI of
+                                            // the endpoint.
+                                            ClientContact.Endpoints.Add(new Clc.CommunicatorEndpoint(line, line, "Line"));
+                                        }
+                                    }
                                 }
                             }
                         }
@@ -109,9 +114,6 @@ namespace Privatia.BELLALIN.ClientLyncLib
                         {
                             RaiseContactLogMessage("Warning", string.Format("Could not retrieve required Line URI for {0}, {1}", ClientContact.DisplayName, ClientContact.SIPAddress));
                         }
-                        // The line lookup ends the loop, so preferences listed after "line" are
-                        // ignored; "work|line|mobile" yields work and line only.
-                        break;
                     }
                     else
                     {
