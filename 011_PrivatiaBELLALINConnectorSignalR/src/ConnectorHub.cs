@@ -5,6 +5,7 @@ using Microsoft.AspNet.SignalR;
 using Microsoft.AspNet.SignalR.Hubs;
 using BELLALIN.Frameworks.Logging;
 using System.Collections.Concurrent;
+using System.Threading.Tasks;
 
 
 namespace Privatia.BELLALIN.Connector.SignalRHubs
@@ -40,6 +41,19 @@ namespace Privatia.BELLALIN.Connector.SignalRHubs
                 Logger.Instance.Write(global::BELLALIN.Interfaces.Logging.DebugLevelType.DEBUG, "ConnectorHub.UnregisterForEvent Could not find" + eventName + ", for connectionID: " + Context.ConnectionId + " to unregister");
             }
             RemoveSubscriber(Context.ConnectionId, eventName);
+        }
+
+        /// <summary>
+        /// A connection that ends without unregistering leaves no entries behind.
+        /// </summary>
+        public override Task OnDisconnected(bool stopCalled)
+        {
+            bool temp;
+            foreach (string key in subscribers.Keys.Where(k => k.StartsWith(Context.ConnectionId + ":")))
+            {
+                subscribers.TryRemove(key, out temp);
+            }
+            return base.OnDisconnected(stopCalled);
         }
 
         protected void AddSubscriber(String connectionId, string eventName)

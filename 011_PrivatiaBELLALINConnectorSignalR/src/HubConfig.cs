@@ -38,7 +38,7 @@ namespace Privatia.BELLALIN.Connector.SignalRHubs
                     {
                         HubTypes.Add(hubType);
                         // register a new resolver for our hub type
-                        GlobalHost.DependencyResolver.Register(hubType, () =>
+                        resolver.Register(hubType, () =>
                         {
                             // Needs a public parameterless constructor; each resolve creates a
                             // fresh instance.

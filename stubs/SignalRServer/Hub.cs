@@ -15,6 +15,12 @@ namespace Microsoft.AspNet.SignalR
         public HubCallerContext Context { get; set; }
         public IGroupManager Groups { get; set; }
         public IHubCallerConnectionContext<dynamic> Clients { get; set; }
+
+        /// <summary>Called when a connection ends: stopped by its client, or not heard from for the disconnect timeout.</summary>
+        public virtual Task OnDisconnected(bool stopCalled)
+        {
+            return Task.FromResult(true);
+        }
     }
 
     /// <summary>Group membership of the connections of one hub.</summary>

@@ -1,7 +1,7 @@
 // Stand-in replacement for the SignalR 2 server (package Microsoft.AspNet.SignalR.Core, not served here).
 // No namespace of theirs: the hub dispatch of the replacement. It finds the hub among the types registered
-// with GlobalHost.DependencyResolver, runs the method on a new hub instance and builds the reply; it also
-// backs Hub.Groups and Hub.Clients.Group(...).
+// with GlobalHost.DependencyResolver, runs the method on a new hub instance and builds the reply, runs the
+// hubs' OnDisconnected when a connection ends; it also backs Hub.Groups and Hub.Clients.Group(...).
 using System;
 using System.Linq;
 using System.Reflection;
@@ -77,6 +77,25 @@ namespace SignalRServer
                 reply["E"] = detailedErrors ? error.Message : "There was an error invoking Hub method '" + hubType.Name + "." + method.Name + "'.";
             }
             return reply;
+        }
+
+        /// <summary>Runs OnDisconnected of each hub for the connection that has ended.</summary>
+        public void Disconnected(string connectionId, bool stopCalled)
+        {
+            foreach (Type hubType in GlobalHost.RegisteredTypes.Where(t => typeof(Hub).IsAssignableFrom(t)).ToList())
+            {
+                try
+                {
+                    var hub = (Hub)GlobalHost.DependencyResolver.GetService(hubType);
+                    hub.Context = new HubCallerContext(connectionId);
+                    hub.Groups = new GroupManager(listener, hubType.Name);
+                    hub.Clients = new HubClients(listener, hubType.Name);
+                    hub.OnDisconnected(stopCalled).Wait();
+                }
+                catch (Exception)
+                {
+                }
+            }
         }
 
         internal static JObject ClientMessage(string hub, string method, object[] args)

@@ -152,7 +152,8 @@ namespace SignalRServer
                         break;
                     case "abort":
                         ClientConnection removed;
-                        connections.TryRemove(token, out removed);
+                        if (connections.TryRemove(token, out removed))
+                            dispatcher.Disconnected(token, true);
                         connection.Wake();
                         await Respond(context, 200, null).ConfigureAwait(false);
                         break;
@@ -224,15 +225,15 @@ namespace SignalRServer
             connections.GetOrAdd(connectionId, id => new ClientConnection(id, Interlocked.Read(ref cursor))).ChangeGroup(group, add);
         }
 
-        /// <summary>Connections not heard from for DisconnectTimeout are dropped with their groups.</summary>
+        /// <summary>Connections not heard from for DisconnectTimeout are dropped with their groups, and the hubs told.</summary>
         private void DropStaleConnections()
         {
             DateTime limit = DateTime.UtcNow.AddSeconds(-DisconnectTimeout);
             foreach (ClientConnection connection in connections.Values)
             {
                 ClientConnection removed;
-                if (!connection.Polling && connection.LastSeen < limit)
-                    connections.TryRemove(connection.Id, out removed);
+                if (!connection.Polling && connection.LastSeen < limit && connections.TryRemove(connection.Id, out removed))
+                    dispatcher.Disconnected(connection.Id, false);
             }
         }
 

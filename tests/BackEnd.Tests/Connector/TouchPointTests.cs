@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Concurrent;
+using System.Linq;
+using System.Reflection;
+using Privatia.BELLALIN.Connector.SignalRHubs;
 using Privatia.BELLALIN.ConnectorAPI.App;
 using Privatia.BELLALIN.ConnectorAPI.App.Publishers;
 using Privatia.BELLALIN.ConnectorAPI.App.Subscribers;
@@ -48,6 +51,19 @@ namespace BackEnd.Tests.Connector
             publisher.Close();
             tray.Close();
             otherTray.Close();
+        }
+
+        /// <summary>A subscriber that closes without unsubscribing leaves no registration behind in the hub.</summary>
+        [Fact]
+        public void ASubscriberThatClosesLeavesNoRegistration()
+        {
+            var registrations = (ConcurrentDictionary<string, bool>)typeof(ConnectorHub).GetField("subscribers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            var tray = new TouchPointEventSubscriber();
+            tray.Open(Url);
+            tray.Subscribe<UserIdData>("LoginSuccess", "closing", data => { });
+            Assert.True(ProgramProcess.WaitFor(() => registrations.Keys.Any(k => k.EndsWith(":LoginSuccess_closing"))), "not registered");
+            tray.Close();
+            Assert.True(ProgramProcess.WaitFor(() => !registrations.Keys.Any(k => k.EndsWith(":LoginSuccess_closing")), 10000), "registration left");
         }
     }
 }
