@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
 using BackEnd.Tests.Connector;
 using Newtonsoft.Json.Linq;
 using Privatia.BELLALIN.ConnectorAPI.App;
@@ -80,6 +82,17 @@ namespace BackEnd.Tests.Tray
                 Assert.True(tray.Process.WaitForExit(20000), "still running");
                 Assert.True(tray.Logged("ClientTrayApp exit", 0));
             }
+        }
+
+        /// <summary>A tagged menu item merged into a new one keeps its text and tag and holds each of its items once.</summary>
+        [Fact]
+        public void MergedTaggedMenuItemHoldsEachItemOnce()
+        {
+            Type tagged = typeof(Privatia.BELLALIN.ClientTrayApp.TrayMenu).Assembly.GetType("System.Windows.Forms.TaggedMenuItem");
+            var released = (MenuItem)Activator.CreateInstance(tagged, "Go released", new[] { new MenuItem("Lunch"), new MenuItem("Break") });
+            released.Tag = "12";
+            MenuItem merged = released.MergeMenu();
+            Assert.Equal("Go released 12 Lunch,Break", merged.Text + " " + merged.Tag + " " + string.Join(",", merged.MenuItems.Cast<MenuItem>().Select(m => m.Text)));
         }
 
         [Fact]

@@ -989,13 +989,14 @@ namespace Privatia.BELLALIN.ClientTrayApp
         public void OnAgentStateChange(string data)
         {
             Logger.Instance.WriteLine(Interfaces.Logging.DebugLevelType.All, "Received AgentStateChange event. Status : " + data);
-            // Parsing ignores case. On failure, TryParse writes the default AgentState into the
-            // field before the early return.
-            if (!Enum.TryParse(data, true, out this.agentState))
+            // Parsing ignores case. On failure the stored state is kept.
+            AgentState newAgentState;
+            if (!Enum.TryParse(data, true, out newAgentState))
             {
                 Logger.Instance.WriteLine(Interfaces.Logging.DebugLevelType.All, "Failed converting " + data + " to its enum type");
                 return;
             }
+            this.agentState = newAgentState;
 
             switch (this.agentState)
             {

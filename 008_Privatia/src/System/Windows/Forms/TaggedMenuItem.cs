@@ -30,8 +30,9 @@ namespace System.Windows.Forms
             // The cast relies on CloneMenu always returning a TaggedMenuItem; a subclass override
             // returning otherwise would make tmi null.
             TaggedMenuItem tmi = CloneMenu() as TaggedMenuItem;
-            // Tag is already copied by CloneMenu; this repeats it before merging in the items of
-            // this menu.
+            // The clone's copies of the items are dropped, so that merging adds the items of this
+            // menu once. Tag is already copied by CloneMenu; this repeats it.
+            tmi.MenuItems.Clear();
             tmi.Tag = this.Tag;
             tmi.MergeMenu(this);
             return tmi;
