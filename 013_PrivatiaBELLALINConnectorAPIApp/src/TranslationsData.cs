@@ -31,7 +31,7 @@ namespace Privatia.BELLALIN.ConnectorAPI.App
         {
             try
             {
-                return Value.FirstOrDefault(translation => translation.Key.Equals(key)).Value.Replace("\\t","\t");
+                return Value.FirstOrDefault(translation => string.Equals(translation.Key, key)).Value.Replace("\\t","\t");
             }
             catch (Exception)
             {

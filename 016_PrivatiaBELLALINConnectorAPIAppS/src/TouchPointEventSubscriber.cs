@@ -24,12 +24,9 @@ namespace Privatia.BELLALIN.ConnectorAPI.App.Subscribers
             where T : class
         {
             var param = new TouchPointEventData(eventName, eventContext);
-            // Repeat subscriptions for the same name and context keep the original type instead of
-            // throwing.
-            if (!eventDataTypeMap.ContainsKey(param.NameAndContext()))
-            {
-                eventDataTypeMap.Add(param.NameAndContext(), typeof(T));
-            }
+            // A repeat subscription for the same name and context replaces the callback, and its
+            // type with it.
+            eventDataTypeMap[param.NameAndContext()] = typeof(T);
 
             rtfClient.Subscribe<TouchPointEventData>(param.NameAndContext(),
                 (data) =>
@@ -39,8 +36,7 @@ namespace Privatia.BELLALIN.ConnectorAPI.App.Subscribers
                     {
                         var type = eventDataTypeMap[key];
                         // The payload is serialized back to JSON and deserialized into the type
-                        // recorded for this key, so the first type registered for a name and
-                        // context wins.
+                        // recorded for this key, the one of the latest subscription.
                         var evt = (T)JsonConvert.DeserializeObject(JsonConvert.SerializeObject(data.EventObject), type);
                         if (evt != null)
                         {
