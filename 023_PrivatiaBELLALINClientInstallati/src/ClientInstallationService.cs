@@ -310,18 +310,28 @@ namespace Privatia.BELLALIN.ClientInstallationService
                         //Monitor runs the DownloadAndInstallServiceSelfUpdate code in a serially order (by blocking threads even if they are downloading different update types)
                         if (Monitor.TryEnter(updatesLock))
                         {
-                            LogWrite(global::BELLALIN.Interfaces.Logging.DebugLevelType.Verbose, "ClientInstallationService.DownloadAndInstallServiceSelfUpdate(): Monitor Enter with updatesLock");
-                            if (mClientServicesUpdater.AreUpdatesRequired(UpdateType.ServiceUpdate))
+                            try
                             {
-                                mClientServicesUpdater.InstallUpdates(new RemoteUriParameters("ClientInstallationService.xml", mClientServicesUpdater.ServiceRemoteUpdateUri), 0);
+                                LogWrite(global::BELLALIN.Interfaces.Logging.DebugLevelType.Verbose, "ClientInstallationService.DownloadAndInstallServiceSelfUpdate(): Monitor Enter with updatesLock");
+                                if (mClientServicesUpdater.AreUpdatesRequired(UpdateType.ServiceUpdate))
+                                {
+                                    mClientServicesUpdater.InstallUpdates(new RemoteUriParameters("ClientInstallationService.xml", mClientServicesUpdater.ServiceRemoteUpdateUri), 0);
+                                }
+                                else
+                                {
+                                    LogWrite(global::BELLALIN.Interfaces.Logging.DebugLevelType.Verbose, "ClientInstallationService.DownloadAndInstallServiceSelfUpdate(): Reset Install in progress flag to false");
+                                    isInstallInProgress = false;
+                                }
                             }
-                            else
+                            catch (Exception ex)
                             {
-                                LogWrite(global::BELLALIN.Interfaces.Logging.DebugLevelType.Verbose, "ClientInstallationService.DownloadAndInstallServiceSelfUpdate(): Reset Install in progress flag to false");
-                                isInstallInProgress = false;
+                                LogWrite(global::BELLALIN.Interfaces.Logging.DebugLevelType.Warning, "ClientInstallationService.DownloadAndInstallServiceSelfUpdate(): Error occurred: " + ex.Message);
                             }
-                            LogWrite(global::BELLALIN.Interfaces.Logging.DebugLevelType.Verbose, "ClientInstallationService.DownloadAndInstallServiceSelfUpdate(): Monitor Exit with updatesLock");
-                            Monitor.Exit(updatesLock);
+                            finally
+                            {
+                                LogWrite(global::BELLALIN.Interfaces.Logging.DebugLevelType.Verbose, "ClientInstallationService.DownloadAndInstallServiceSelfUpdate(): Monitor Exit with updatesLock");
+                                Monitor.Exit(updatesLock);
+                            }
                         }
                         else
                         {
@@ -459,6 +469,11 @@ namespace Privatia.BELLALIN.ClientInstallationService
                     {
                         throw new ArgumentException("Certificate file name must refer to a file inside the service folder.", "CertificateFileName");
                     }
+                    // The public key that verifies the signed calls is not replaced by an unsigned download.
+                    if (System.IO.File.Exists(currentCertFullyPath) && String.Equals(Path.GetFullPath(currentCertFullyPath), Path.GetFullPath(Path.Combine(localDownloadPath, publicKeyCertName)), StringComparison.OrdinalIgnoreCase))
+                    {
+                        throw new ArgumentException("The signing certificate is not replaced by a download.", "CertificateFileName");
+                    }
 
                     if (!System.IO.File.Exists(currentCertFullyPath))
                     {
@@ -571,6 +586,8 @@ namespace Privatia.BELLALIN.ClientInstallationService
                     Monitor.Enter(updatesLock);
                     Monitor.Exit(updatesLock);
                     LogWrite(global::BELLALIN.Interfaces.Logging.DebugLevelType.Verbose, "ClientInstallationService.InstallServiceSelfUpdate(): Monitor Exit whilst updatesLock active.");
+                    LogWrite(global::BELLALIN.Interfaces.Logging.DebugLevelType.Verbose, "ClientInstallationService.InstallServiceSelfUpdate(): Reset Install in progress flag to false");
+                    isInstallInProgress = false;
                 }
             }
             else

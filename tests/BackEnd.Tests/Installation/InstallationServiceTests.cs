@@ -41,7 +41,7 @@ namespace BackEnd.Tests.Installation
         }
 
         [Fact]
-        public void Certificates_DownloadedIntoTheServiceFolderWhenNewer_ServiceMsiCopiedFromDownloads()
+        public void Certificates_DownloadedIntoTheServiceFolderWhenNewer_NotOverTheSigningKey_ServiceMsiCopiedFromDownloads()
         {
             using (var service = new InstallationProcess(50553).Start())
             {
@@ -57,6 +57,11 @@ namespace BackEnd.Tests.Installation
 
                 Assert.Equal(500, service.Status(query + "../new.cer&CertificateDate=2026-03-01"));
                 Assert.False(File.Exists(Path.Combine(service.Dir, "..", "new.cer")));
+
+                // The key that verifies the signed calls stays as it was.
+                service.Serve("certs/bellalin.touchpoint.ds.cer", "other key");
+                Assert.Equal(500, service.Status(query + "bellalin.touchpoint.ds.cer&CertificateDate=2026-03-01"));
+                Assert.Contains("\"IsDigitalSignatureAvailable\":true", service.Get("GetServiceVersion"));
 
                 // The self-update folder as an earlier download left it.
                 Directory.CreateDirectory(Path.Combine(service.Downloads, "ClientInstallationService"));
