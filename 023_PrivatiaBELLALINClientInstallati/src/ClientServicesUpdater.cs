@@ -185,6 +185,10 @@ namespace Privatia.BELLALIN.ClientInstallationService
                 LogWrite(DebugLevelType.Verbose, "ClientServicesUpdater.GetServiceVersion() for CCClientService");
                 string xmlFileUri = new Uri(new Uri(ServiceRemoteUpdateUri), "ClientInstallationService.xml").ToString();
                 XmlNodeList componentsToUpdateList = GetComponentsToUpdateList(xmlFileUri);
+                if (componentsToUpdateList == null)
+                {
+                    return serviceVersion.ToString();
+                }
                 foreach (XmlNode componentNode in componentsToUpdateList)
                 {
                     string componentCodebase = componentNode.Attributes.GetNamedItem("codebase", String.Empty).Value;
@@ -285,7 +289,14 @@ namespace Privatia.BELLALIN.ClientInstallationService
         {
             string localDownloadDirectory = GetLocalDirectoryPath(folderRemoteUri);
             string localPath = Path.Combine(localDownloadDirectory, fileName);
-            return DownloadAndReplaceFileLocally(folderRemoteUri, fileName, localDownloadDirectory, localPath);
+            try
+            {
+                return DownloadAndReplaceFileLocally(folderRemoteUri, fileName, localDownloadDirectory, localPath);
+            }
+            catch (WebException)
+            {
+                return false;
+            }
         }
 
         public bool DownloadAndReplaceFileLocally(string folderRemoteUri, string fileName, string localDownloadDirectory, string localPath)
@@ -460,6 +471,11 @@ namespace Privatia.BELLALIN.ClientInstallationService
             else
             {
                 SetComponentUpdateStatus(componentUpdateFileName, DownloadedFailedStr);
+                lock (installFailuresListLockObject)
+                {
+                    _downloadFailuresList.Add(componentUpdateFileName.Replace(".msi", String.Empty));
+                    _InstallFailuresList.Add(componentUpdateFileName.Replace(".msi", String.Empty));
+                }
                 return downloaded;
             }
         }
@@ -503,6 +519,10 @@ namespace Privatia.BELLALIN.ClientInstallationService
                 LogWrite(DebugLevelType.Verbose, "ClientServicesUpdater.CheckForUpdatesOnUserLoggedIn() install previously downloaded msi files");
                 string xmlFileUri = new Uri(new Uri(remoteParams.FolderRemoteUri), remoteParams.XmlFileName).ToString();
                 XmlNodeList serverComponentsToUpdateList = GetComponentsToUpdateList(xmlFileUri);
+                if (serverComponentsToUpdateList == null)
+                {
+                    return;
+                }
                 string installationServiceXmlFile = new Uri(new Uri(ServiceRemoteUpdateUri), ClientInstallationServiceXml).ToString();
                 XmlNode wcfConfigNode = GetWCFConfig(installationServiceXmlFile);
                 InstallUpdates(updatesLocalDirectory, 

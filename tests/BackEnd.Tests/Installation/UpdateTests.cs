@@ -8,13 +8,14 @@ namespace BackEnd.Tests.Installation
     public class UpdateTests
     {
         [Fact]
-        public void DownloadUpdates_FetchesWhatTheRegistryLacksOrTheServerRenewed()
+        public void DownloadUpdates_FetchesWhatTheRegistryLacksOrTheServerRenewed_PastAFailedDownload()
         {
             using (var service = new InstallationProcess(50560))
             {
                 string updates = service.FilesUrl + "updates/";
                 service.Installed("Agent", "1.0.0.0");
-                service.Serve("updates/ClientServices.xml", InstallationProcess.UpdateList("Agent.msi 1.0.0.0", "Recorder.msi 2.0.0.0"));
+                // Lost.msi is listed but not served.
+                service.Serve("updates/ClientServices.xml", InstallationProcess.UpdateList("Agent.msi 1.0.0.0", "Lost.msi 1.0.0.0", "Recorder.msi 2.0.0.0"));
                 service.Serve("updates/ClientInstallationService/ClientInstallationService.xml", InstallationProcess.UpdateList("BELLALINClientInstallationService.msi 3.0.0.0"));
                 service.Serve("updates/ClientInstallationService/BELLALINClientInstallationService.msi", "msi");
                 service.Serve("updates/Agent.msi", "msi");
@@ -25,12 +26,12 @@ namespace BackEnd.Tests.Installation
                 Assert.Contains("\"ServerRemoteUri\" value=\"" + updates + "\"", service.Config);
                 Assert.Contains("\"CheckUpdatesInterval\" value=\"5\"", service.Config);
 
-                Assert.Equal("{\"DownloadFailuresList\":[],\"IsComponentUpdateDownloaded\":true,\"IsServiceUpdateDownloaded\":true}", service.Get("DownloadUpdates"));
-                Assert.Equal("\"{BELLALINClientInstallationService :Downloaded|Agent :UpToDate|Recorder :Downloaded}\"", service.Get("GetComponentsUpdateStatus"));
+                Assert.Equal("{\"DownloadFailuresList\":[\"Lost\"],\"IsComponentUpdateDownloaded\":true,\"IsServiceUpdateDownloaded\":true}", service.Get("DownloadUpdates"));
+                Assert.Equal("\"{BELLALINClientInstallationService :Downloaded|Agent :UpToDate|Lost :DownloadFailed|Recorder :Downloaded}\"", service.Get("GetComponentsUpdateStatus"));
                 Assert.False(File.Exists(Path.Combine(service.Downloads, "Agent.msi")));
                 Assert.True(File.Exists(Path.Combine(service.Downloads, "ClientInstallationService", "BELLALINClientInstallationService.msi")));
 
-                service.Serve("updates/ClientServices.xml", InstallationProcess.UpdateList("Agent.msi 1.0.0.0", "Recorder.msi 2.1.0.0"));
+                service.Serve("updates/ClientServices.xml", InstallationProcess.UpdateList("Agent.msi 1.0.0.0", "Lost.msi 1.0.0.0", "Recorder.msi 2.1.0.0"));
                 service.Serve("updates/Recorder.msi", "2.1");
                 service.Get("DownloadUpdates");
                 Assert.Equal("2.1", File.ReadAllText(Path.Combine(service.Downloads, "Recorder.msi")));
@@ -39,12 +40,12 @@ namespace BackEnd.Tests.Installation
         }
 
         [Fact]
-        public void InstallComponentsUpdates_StopsTheServiceAndRunsMsiexecPerMsi_ReportsFailures()
+        public void InstallComponentsUpdates_StopsTheServiceAndRunsMsiexecPerMsi_ReportsFailures_WaitsForTheUpdateList()
         {
             using (var service = new InstallationProcess(50563))
             {
-                service.Serve("updates/ClientServices.xml", InstallationProcess.UpdateList(
-                    "BELLALINClientReportingService.msi 1.0.0.0 usesWCF=\"true\" installParameters=\"LOGS=1\"", "Broken.msi 1.0.0.0"));
+                string list = InstallationProcess.UpdateList("BELLALINClientReportingService.msi 1.0.0.0 usesWCF=\"true\" installParameters=\"LOGS=1\"", "Broken.msi 1.0.0.0");
+                service.Serve("updates/ClientServices.xml", list);
                 service.Serve("updates/ClientInstallationService/ClientInstallationService.xml", "<objectsList><wcfConfig><usingHttps>false</usingHttps>" +
                     "<wcfHttpPort>49082</wcfHttpPort><wcfHttpsPort>%WCF_HTTPS_PORT%</wcfHttpsPort></wcfConfig></objectsList>");
                 service.Serve("updates/BELLALINClientReportingService.msi", "msi");
@@ -52,6 +53,12 @@ namespace BackEnd.Tests.Installation
                 service.Start();
                 service.Get("SetServerRemoteParameters?" + InstallationProcess.Signed(service.FilesUrl + "updates/") + "&checkUpdatesInterval=5");
                 service.Get("DownloadUpdates");
+
+                // While the update list cannot be read nothing is installed, and the downloads stay.
+                File.Delete(Path.Combine(service.Dir, "www", "updates", "ClientServices.xml"));
+                Assert.Equal("[]", service.Get("InstallComponentsUpdates?keepLegacyProduct=1"));
+                Assert.Equal("", service.Calls);
+                service.Serve("updates/ClientServices.xml", list);
 
                 Assert.Equal("[\"Broken\"]", service.Get("InstallComponentsUpdates?keepLegacyProduct=1"));
 
