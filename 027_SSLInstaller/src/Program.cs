@@ -21,9 +21,8 @@ namespace SSLInstaller
             bool add = false;
             bool delete = false;
             bool deleteByThumbprint = false;
-            // At least two arguments are required, so a lone /removeCert:<thumbprint> shows usage
-            // even though it would be a complete command.
-            if (args.Length > 1)
+            // A lone /removeCert:<thumbprint> is a complete command.
+            if (args.Length > 0)
             {
                 for (int i = 0; i < args.Length && done; i++)
                 {
@@ -96,7 +95,8 @@ namespace SSLInstaller
                     }
                 }
                 // Exactly one of /a or /d is allowed together with a file name, or a thumbprint
-                // removal on its own. A thumbprint removal is still accepted alongside /a or /d.
+                // removal on its own. A thumbprint removal is still accepted alongside /a or /d, which
+                // then still need their file (checked below).
                 done = done && ((!certFilename.Equals(string.Empty) && (add ^ delete)) || deleteByThumbprint && thumbPrint != null);
             }
             else
@@ -104,8 +104,9 @@ namespace SSLInstaller
                 done = false;
             }
 
-            // The file check is skipped for thumbprint removal, which needs no file.
-            if (done && !deleteByThumbprint && !File.Exists(certFilename))
+            // /a and /d need their file, also beside /removeCert (they run instead of it); a
+            // thumbprint removal alone needs none.
+            if (done && (add || delete) && !File.Exists(certFilename))
             {
                 Console.WriteLine("File " + certFilename + " not found");
                 done = false;

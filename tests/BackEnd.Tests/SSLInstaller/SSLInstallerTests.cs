@@ -104,11 +104,11 @@ namespace BackEnd.Tests.SSLInstaller
         }
 
         [Theory]
-        [InlineData("/removeCert:AB12")]                 // at least two arguments
         [InlineData("/a /d /c:client.pfx")]              // /a and /d exclude each other
         [InlineData("/a /p:50774 /c:a.c")]               // too short a file name
         [InlineData("/REMOVECERT:AB12 /p:50774")]        // the prefix is case-sensitive
         [InlineData("/a /p:50774")]                      // no certificate file
+        [InlineData("/d /removeCert:AB12 /p:50774")]     // no certificate file for /d beside /removeCert
         public void WrongCommandLinesShowTheUsage(string arguments)
         {
             Assert.Contains("Usage: sslinstaller", Installer(arguments));
