@@ -214,6 +214,12 @@ namespace Privatia.BELLALIN.ScreenRecordingService
                 }
                 else
                 {
+                    // A capture that comes up after the wait is stopped, as no list holds its recorder.
+                    task.Wait();
+                    if (!curFfmpegRecorder._process.HasExited)
+                    {
+                        curFfmpegRecorder.StopScreenCapture();
+                    }
                     // Thrown so the catch below logs it and returns null, just like a failure
                     // while creating or starting the recorder.
                     throw new Exception("ffmpeg process could not be started for unknown reason or excceded the time period of waiting timeout");

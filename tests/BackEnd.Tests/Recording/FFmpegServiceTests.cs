@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Privatia.BELLALIN.ConnectorAPI.App;
 using Privatia.BELLALIN.ScreenRecordingService;
@@ -75,6 +77,25 @@ namespace BackEnd.Tests.Recording
             Assert.False(service.IsRecording());
             Assert.Empty(service.CallsRecordingStatus);
             Assert.Empty(Directory.GetFiles(Defaults.TempRecDir));
+        }
+
+        [Fact]
+        public void FfmpegSlowerThanTheWait_IsStoppedBeforeStartRecordingReturns()
+        {
+            // ffmpeg waits for its input's connection, so no file is there when the 10 s wait ends;
+            // 13 s after the start the input connects and closes, which ends it in any case.
+            FFmpegRecorder.Input = "-f image2pipe -listen 1 -i tcp://127.0.0.1:50653";
+            var service = new FFmpegService(new ManualResetEvent(false), "rec-w3");
+            Task input = Task.Delay(13000).ContinueWith(_ => { try { new TcpClient("127.0.0.1", 50653).Close(); } catch (SocketException) { } });
+
+            Assert.Empty(service.StartRecording(new[] { Call("31", "rec-slow") }));
+            Assert.DoesNotContain(Directory.GetDirectories("/proc"), process => ReadCommandLine(process).Contains("tcp://127.0.0.1:50653"));
+            input.Wait();
+        }
+
+        static string ReadCommandLine(string process)
+        {
+            try { return File.ReadAllText(Path.Combine(process, "cmdline")); } catch (Exception) { return ""; }
         }
     }
 }
