@@ -20,6 +20,8 @@ namespace BELLALIN.IPC
         }
 
         private static readonly int _serializedSize = Marshal.SizeOf(typeof(HeaderLayout));
+        // The largest handshake body is a UserInfo block.
+        private static readonly int _maxBodySize = Marshal.SizeOf(typeof(UserInfo.UserInfoLayout));
 
         public int Type { get; private set; }
         public int BodySize { get; set; }
@@ -49,7 +51,7 @@ namespace BELLALIN.IPC
         {
             HeaderLayout l = new HeaderLayout();
             Utils.DeSerializeLayout(src, ref offset, ref l);
-            if (l.version != (int)IPCMessageVersion.UserInfo || l.size < _serializedSize)
+            if (l.version != (int)IPCMessageVersion.UserInfo || l.size < _serializedSize || l.size - _serializedSize > _maxBodySize)
                 throw new IPCException("Not a handshake message");
             Type = l.type;
             BodySize = l.size - _serializedSize;
