@@ -103,7 +103,8 @@ namespace BELLALIN.IPC.Fields
             this._fid = other._fid;
             this._baseType = other._baseType;
 
-            if (copyBuffer)
+            // A field with no body (a boolean, for one) has no buffer to copy.
+            if (copyBuffer && other.BodyBuffer != null)
             {
                 _bodyOffset = 0;
                 this._bodyBuffer = new byte[other.DataSize];
