@@ -381,9 +381,9 @@ namespace BELLALIN.IPC
 
             int end;
 
-            // Special check for lazy case, we deserialize only the required body restricting the
-            // deserialization operation to the message size.
-            end = lazy ? offset + header.BodySize : src.Length;
+            // Lazy or not, we deserialize only the required body restricting the deserialization
+            // operation to the message size.
+            end = offset + header.BodySize;
 
             while (offset < end)
             {

@@ -109,6 +109,27 @@ namespace BackEnd.Tests.IPC
         }
 
         [Fact]
+        public void Message_ParsedFromABufferHoldingTwo_StopsAtItsOwnBody()
+        {
+            var first = new FieldsContainerMessage(MessageTypes.ECHO).Append(new AgentFirstName("Dana"));
+            var second = new FieldsContainerMessage(MessageTypes.ECHO_ACK).Append(new AgentLastName("Levi"));
+            var buffer = new byte[first.SerializedSize + second.SerializedSize];
+            int offset = 0;
+            first.Serialize(buffer, ref offset);
+            second.Serialize(buffer, ref offset);
+
+            offset = 0;
+            var back = new FieldsContainerMessage();
+            back.DeSerialize(buffer, ref offset, false);
+            Assert.Equal(first.SerializedSize, offset);
+            Assert.Null(back[AgentLastName._fid]);
+            var next = new FieldsContainerMessage();
+            next.DeSerialize(buffer, ref offset, false);
+            Assert.Equal(MessageTypes.ECHO_ACK, next.MessageType);
+            Assert.Equal("Levi", Text(next, AgentLastName._fid));
+        }
+
+        [Fact]
         public void Field_ParsedLazily_ReportsTheParsedValue()
         {
             var wire = new AgentFirstName("Dana");
