@@ -98,7 +98,7 @@ namespace BELLALIN.IPC.Fields
             {
                 try
                 {
-                    ipcAddress_ = new IPCAddress((new IPAddress(Value.ipAddr)).ToString(), Value.port);
+                    ipcAddress_ = new IPCAddress((new IPAddress((uint)Value.ipAddr)).ToString(), Value.port);
                 }
                 catch
                 {

@@ -152,6 +152,20 @@ namespace BackEnd.Tests.IPC
                 parsed.DeSerialize(buffer, ref offset, lazy);
                 Assert.Equal(MediaStreamTypes.MEDIASTREAM_VOIP, parsed.EnumValue);
             }
+
+            // A TCP address (type 2) whose last octet is over 127 packs into a negative int.
+            var address = new SenderAddress(new IPCAddress(ApplicationTypes.TP, 1));
+            buffer = new byte[address.SerializedSize];
+            offset = 0;
+            address.Serialize(buffer, ref offset);
+            int body = buffer.Length - (int)address.DataSize;
+            BitConverter.GetBytes(2).CopyTo(buffer, body);
+            new byte[] { 10, 0, 0, 200 }.CopyTo(buffer, body + 8);
+            BitConverter.GetBytes(5060).CopyTo(buffer, body + 12);
+            var tcp = new SenderAddress();
+            offset = 0;
+            tcp.DeSerialize(buffer, ref offset, false);
+            Assert.Equal(new IPCAddress("10.0.0.200", 5060), tcp.IpcAddress);
         }
 
         [Fact]
