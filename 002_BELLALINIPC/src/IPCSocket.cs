@@ -756,6 +756,7 @@ namespace BELLALIN.IPC
             {
                 IpcLogger.Log(DebugLevelType.DEBUG, "{0}:UponApplicationMessage - Shutting down (null)", this );
                 ShutdownRequest();
+                return;
             }
             IpcLogger.Log(DebugLevelType.DONTKNOWME, "{0}:UponApplicationMessage - Main thread got message - {1}", this, appMsg.msgType);
             CheckThread(true, null);
