@@ -26,8 +26,7 @@ namespace BELLALIN.IPC
             {
                 NonResolvedAddress nonResolvedAddress = new NonResolvedAddress(hostname, port, active);
 
-                // Storing an address again replaces its host entry, but the address is added to
-                // the type list once more.
+                // Storing an address again replaces its host entry; the type list keeps it once.
                 _dictionary[addr] = nonResolvedAddress;
 
 				if (addr.AddrType ==  AddrType.APP_ADDR && addr.AppType != ApplicationTypes.APP_INVALID)
@@ -44,7 +43,8 @@ namespace BELLALIN.IPC
 						lappTypeAddressess = _dictionaryAppTypes[addr.AppType];
 					}
 
-					lappTypeAddressess.Add(addr);
+					if (!lappTypeAddressess.Contains(addr))
+						lappTypeAddressess.Add(addr);
 				}
 			}
         }
@@ -53,8 +53,10 @@ namespace BELLALIN.IPC
         {
             StringBuilder sb = new StringBuilder();
 
-            // Reads the dictionary without taking the lock.
-            _dictionary.ForEach(x => sb.AppendLine(String.Format("{0} - {1}:{2} - IsActive: {3}", x.Key.ToString(), x.Value.Hostname, x.Value.Port, x.Value.Active)));
+            lock (this)
+            {
+                _dictionary.ForEach(x => sb.AppendLine(String.Format("{0} - {1}:{2} - IsActive: {3}", x.Key.ToString(), x.Value.Hostname, x.Value.Port, x.Value.Active)));
+            }
 
             return sb.ToString();
 		}

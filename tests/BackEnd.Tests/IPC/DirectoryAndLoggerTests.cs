@@ -46,6 +46,24 @@ namespace BackEnd.Tests.IPC
         }
 
         [Fact]
+        public void ServicesDirectory_DumpsWhileAnotherThreadStoresLocations()
+        {
+            var directory = new ServicesDirectory();
+            var storing = System.Threading.Tasks.Task.Run(() =>
+            {
+                for (int i = 0; i < 2000; i++)
+                {
+                    directory.storeServiceLocation(new IPCAddress(ApplicationTypes.CIS, i), "host", 1000, true);
+                    if (i % 40 == 0)
+                        System.Threading.Thread.Sleep(1);
+                }
+            });
+            while (!storing.IsCompleted)
+                directory.DumpDirectory();
+            Assert.True(storing.Wait(IpcTestHelpers.Wait));
+        }
+
+        [Fact]
         public void IpcLogger_WritesThroughItsILogger_AboveTheLevelOnlyErrors()
         {
             var logger = new RecordingLogger();
