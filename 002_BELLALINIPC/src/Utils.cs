@@ -16,20 +16,19 @@ namespace BELLALIN.IPC
         /// </summary>
         public static int DeSerializeLayout<L>(byte[] src, ref int offset, int dataSize, ref L l) where L : struct
         {
-            const ulong test64 = (0ul);
             var beginning = offset;
             var readSize = Math.Min(Marshal.SizeOf(typeof(L)), dataSize);
             if (offset < 0 || readSize < 0 || readSize > src.Length - offset)
                 throw new IPCParsingException("Data size exceeds buffer length");
             IntPtr dataSrc;
             GCHandle h;
-            // A short wire value is copied into a pinned 8-byte zeroed buffer so the layout reads
-            // its missing high bytes as zero; wire values over 8 bytes cannot be widened this way.
+            // A short wire value is copied into a pinned zeroed buffer of the layout's size so the
+            // layout reads its missing high bytes as zero; wire values over 8 bytes are not widened.
             if (Marshal.SizeOf(typeof(L)) > dataSize)
             {
                 if (dataSize > 8)
                     throw new IPCParsingException("Do not know how to decode");
-                h = GCHandle.Alloc(test64, GCHandleType.Pinned);
+                h = GCHandle.Alloc(new byte[Marshal.SizeOf(typeof(L))], GCHandleType.Pinned);
                 Marshal.Copy(src, offset, h.AddrOfPinnedObject(), dataSize);
                 dataSrc = h.AddrOfPinnedObject();
             }

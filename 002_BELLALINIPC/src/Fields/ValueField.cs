@@ -68,7 +68,6 @@ namespace BELLALIN.IPC.Fields
         /// </summary>
         protected int DeSerializeBlittableType(byte[] src, int offset)
         {
-            ulong tempVar = 0;
             int startOffset = offset;
             GCHandle handle;
             IntPtr intptr;
@@ -76,8 +75,8 @@ namespace BELLALIN.IPC.Fields
             // check for alignment issues.
             if(Marshal.SizeOf(typeof(T)) > DataSize)
             {
-                // A body shorter than T is widened through an 8-byte temporary, so only bodies of
-                // up to 8 bytes can be decoded this way.
+                // A body shorter than T is widened through a temporary of T's size; only bodies of
+                // up to 8 bytes are decoded this way.
                 if(DataSize > 0x08)
                 {
                     throw new IPCParsingException("Do not know how to decode");
@@ -85,7 +84,7 @@ namespace BELLALIN.IPC.Fields
                 
                 // The temporary starts at zero, so bytes past DataSize read as zero, for example a
                 // 4-byte body read into a ulong.
-                handle = GCHandle.Alloc(tempVar, GCHandleType.Pinned);
+                handle = GCHandle.Alloc(new byte[Marshal.SizeOf(typeof(T))], GCHandleType.Pinned);
                 Marshal.Copy(src, offset, handle.AddrOfPinnedObject(), (int)DataSize);
                 intptr = handle.AddrOfPinnedObject();
             }
