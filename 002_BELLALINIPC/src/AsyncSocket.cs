@@ -310,14 +310,14 @@ namespace BELLALIN.IPC
         }
 
         /// <summary>
-        /// The timeout result is ignored; if the wait times out, EndBind still runs against an
-        /// incomplete request.
+        /// On timeout the bind request stays queued and may still complete later.
         /// </summary>
         public void Bind(int timeout)
         {
             CheckThread(false);
             IAsyncResult r = BeginBind();
-            r.AsyncWaitHandle.WaitOne(timeout);
+            if (!r.AsyncWaitHandle.WaitOne(timeout))
+                throw new IPCException("Timeout");
             EndBind(r);
         }
              

@@ -489,12 +489,13 @@ namespace BELLALIN.IPC
         /// <returns>Void</returns> 
         protected async Task AsyncWriteLoop()
         {
+            IPCSendReq currentRequest = null;
             try
             {
                 IpcLogger.Log(BELLALIN.Interfaces.Logging.DebugLevelType.ALWAYS, "{0}:AsyncWriteLoop - Starting.", this);
                 while (true)
                 {
-                    IPCSendReq currentRequest = await SendRequestsQueue.ReceiveAsync();
+                    currentRequest = await SendRequestsQueue.ReceiveAsync();
 
                     if (currentRequest == null || CancelRequested)
                     {
@@ -519,6 +520,9 @@ namespace BELLALIN.IPC
             {
                 if (!MyIpcSocket.ShutDownFlag)
                     IpcLogger.WriteException(string.Format("{0}:AsyncWriteLoop", this), e);
+                // the request being written fails with the error, so its caller does not wait forever
+                if (currentRequest != null && !currentRequest.IsCompleted)
+                    currentRequest.CompleteIoErr(e, false);
                 // any exception or loop termination would be interpreted as a transport failure 
             }
             finally

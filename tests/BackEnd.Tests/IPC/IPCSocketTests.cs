@@ -1,4 +1,5 @@
 using System.Collections.Concurrent;
+using System.Threading.Tasks;
 using BELLALIN.IPC;
 using BELLALIN.Types;
 using Xunit;
@@ -91,6 +92,41 @@ namespace BackEnd.Tests.IPC
                 {
                     client.ShutDown();
                     server.ShutDown();
+                }
+            });
+        }
+
+        [Fact]
+        public void Send_ThatFailsWhileWriting_AndBind_PastItsTimeout_Fail()
+        {
+            var server = new IPCSocket(Conf(ApplicationTypes.CIS, 12, 50204));
+            var client = new IPCSocket(Conf(ApplicationTypes.TP, 13));
+            // A host name that does not resolve: the bind never completes.
+            IPCConfiguration unresolved = Conf(ApplicationTypes.CIS, 14, 50205);
+            unresolved.LocalHostname = "unresolved.invalid";
+            unresolved.BindTimeout = 2000;
+            var listener = new IPCSocket(unresolved);
+            Bounded(() =>
+            {
+                server.Start();
+                client.Start();
+                try
+                {
+                    Assert.Throws<IPCException>(() => listener.Start());
+                    IPCAddress serverAddress = client.Connect("127.0.0.1", 50204, Wait);
+                    // A message parsed from bytes is sealed: writing it, which appends the IPC postfix, fails.
+                    var echo = new FieldsContainerMessage(MessageTypes.ECHO);
+                    var bytes = new byte[echo.SerializedSize];
+                    int offset = 0;
+                    echo.Serialize(bytes, ref offset);
+                    var send = Task.Run(() => client.Send(new FieldsContainerMessage(bytes), serverAddress));
+                    Assert.Throws<System.AggregateException>(() => send.Wait(Wait));
+                }
+                finally
+                {
+                    client.ShutDown();
+                    server.ShutDown();
+                    listener.ShutDown();
                 }
             });
         }
