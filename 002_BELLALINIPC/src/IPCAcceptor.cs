@@ -74,6 +74,13 @@ namespace BELLALIN.IPC
             {
                 addrList = await AsyncResolveDns(Hostname, IpcSocket.Conf.AddressFamily);
             }
+
+            // Disposed while the name was resolving: no socket to close, so fail the bind here.
+            if (disposed)
+            {
+                BindRequest.CompleteIoErr(new IPCException("shutdown while binding"), false);
+                return;
+            }
             
             bool isBindOk = false;
             // Tries each address in order and stops at the first successful bind. Non IPv4
@@ -104,7 +111,7 @@ namespace BELLALIN.IPC
                 {
                     IpcLogger.Log(DebugLevelType.ERROR, "{0}:AsyncAcceptLoop ### failed to Bind: {1}:{2} ", this, a, Port);
                     IpcLogger.Log(DebugLevelType.KEEP_ALIVE, "{0}:AsyncAcceptLoop - Bind exception:{1} ", this, ex);
-                    
+                    ServerSocket?.Close();
                 }       
             }
 

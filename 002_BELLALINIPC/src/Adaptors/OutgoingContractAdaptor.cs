@@ -316,6 +316,7 @@ namespace BELLALIN.IPC.Adaptors
                 if (embedded_data == null)
                 {
                     Logger.Log(DebugLevelType.ERROR, "OutgoingContractAdaptor.ConvertToField - embedded_data = null");
+                    throw new MissingFieldException($"embedded_data is null - FID={fieldAttribute.FID}");
                 }
 
                 var msgTypeAtrr = embedded_data.GetType().GetCustomAttributes(typeof(MessageTypeAttribute), true);
