@@ -70,15 +70,15 @@ namespace BELLALIN.Types
     {
         public bool Equals(CallerOptionalParameterBase x, CallerOptionalParameterBase y)
         {
-            if (x == null && y == null)
-                return true;
+            if (x == null || y == null)
+                return x == y;
 
-            return x.Key.CompareTo(y.Key) == 0;
+            return String.Compare(x.Key, y.Key) == 0;
         }
 
         public int GetHashCode(CallerOptionalParameterBase x)
         {
-            return x.Key.GetHashCode();
+            return (x.Key ?? String.Empty).GetHashCode();
         }
     }
 }

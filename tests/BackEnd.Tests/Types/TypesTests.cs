@@ -41,6 +41,18 @@ namespace BackEnd.Tests.Types
             Assert.Throws<ArgumentException>(() => scoped.GetExternalParameters(ParameterScope.Internal));
         }
 
+        [Fact]
+        public void SameKeyComparer_KeepsOneParameterPerKey_WithKeylessAndNullParameters()
+        {
+            var comparer = new IsCallerOptionalParameterBaseHasSameKeyComparer();
+            var queue = new CallerOptionalParameterBase { Key = "queue", Value = "sales" };
+            var keyless = new CallerOptionalParameterBase { Value = "x" };
+            var list = new[] { queue, new CallerOptionalParameterBase { Key = "queue", Value = "support" }, keyless, new CallerOptionalParameterBase() };
+            Assert.Equal(new[] { queue, keyless }, list.Distinct(comparer));
+            Assert.False(comparer.Equals(queue, null));
+            Assert.False(comparer.Equals(null, queue));
+        }
+
         [Theory]
         [InlineData("5", 1, 5)]
         [InlineData("-2", 1, 1)]
