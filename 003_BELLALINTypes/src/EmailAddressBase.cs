@@ -79,6 +79,8 @@ namespace BELLALIN.Types
         {
             MailAddress mailAddr = new MailAddress(address);
             bool valid = hostReg.IsMatch(mailAddr.Host);
+            if (!valid)
+                throw new FormatException("The host of the address has no domain part: " + mailAddr.Host);
             return address;
         }
 

@@ -28,7 +28,10 @@ namespace BELLALIN.Types.Parameters
         /// </summary>
         private ScopedParams(ScopedParams dp)
         {
-            this._dictionary = new Dictionary<string, ParameterInfo>(dp._dictionary);
+            lock (dp.syncLock)
+            {
+                this._dictionary = new Dictionary<string, ParameterInfo>(dp._dictionary);
+            }
         }
 
         public int Count
@@ -241,7 +244,7 @@ namespace BELLALIN.Types.Parameters
 
         public override bool TrySetMember(SetMemberBinder binder, object value)
         {
-            this[binder.Name.ToLower()] = value;
+            this[binder.Name] = value;
             return true;
         }
         #endregion //DynamicObject_Imp
@@ -251,7 +254,10 @@ namespace BELLALIN.Types.Parameters
             get
             {
                 // Returns a snapshot of the lower-cased keys, not the original spellings.
-                return new List<string>(_dictionary.Keys);
+                lock (syncLock)
+                {
+                    return new List<string>(_dictionary.Keys);
+                }
             }
         }
 
@@ -270,7 +276,7 @@ namespace BELLALIN.Types.Parameters
 
         /// <summary>
         /// Copies src entries by reference, overwriting matching keys and keeping keys that exist
-        /// only here. The lock is taken on this bag only, not on src.
+        /// only here. Both bags' locks are taken.
         /// </summary>
         public void CopyFrom(ScopedParams src)
         {
@@ -279,6 +285,7 @@ namespace BELLALIN.Types.Parameters
                 return;
             }
             lock (syncLock)
+            lock (src.syncLock)
             {
                 foreach (var keyValue in src._dictionary)
                 {

@@ -59,12 +59,12 @@ namespace BELLALIN.Types.Performance
 
             // Once the buffer is full, the sample being overwritten is removed from the average.
             // For example, with maxSamples 4 and Avg 10, dropping 8 and adding 12 gives 10 - 2 + 3
-            // = 11. The float casts lose precision, which can add up over time.
+            // = 11.
             if (NumOfSamples > (ulong)_maxSamples)
             {
                 // Compute average without the dropped sample. 
-                float dropped = (float)_samples[_indexer] / _maxSamples;
-                float id = (float)sample / _maxSamples;
+                double dropped = _samples[_indexer] / _maxSamples;
+                double id = sample / _maxSamples;
 
                 Avg = Avg - dropped + id;
             }
