@@ -102,8 +102,8 @@ namespace Privatia.BELLALIN.KeepAliveManager
 
         /// <summary>
         /// The first expiry after an answer only clears the flag. Each later expiry sends a query
-        /// until two are sent, then closes. With the 15000 ms default, that closes about 60 s after
-        /// the last answer.
+        /// until two are sent, then stops the timer and closes. With the 15000 ms default, that
+        /// closes about 60 s after the last answer. The next answer starts the timer again.
         /// </summary>
         private void KeepAliveTimeoutExpired(object sender, ElapsedEventArgs e)
         {
@@ -127,7 +127,8 @@ namespace Privatia.BELLALIN.KeepAliveManager
                 {
                     Logger.Instance.WriteLine(DebugLevelType.Verbose,
                         "KeepAliveManager.KeepAliveTimeoutExpired closing applications");
-                    CloseApplications();
+                    _KeepAliveTimer.Stop();
+                    CloseApplications?.Invoke();
                 }
             }
 

@@ -64,11 +64,13 @@ namespace BackEnd.Tests.Services
                 Assert.Empty(queries);
                 Assert.InRange((closed - lastAnswered).TotalMilliseconds, 4 * Interval - 500, 4 * Interval + 5000);
 
-                // The timer keeps closing each interval until NotReady stops it.
-                closes.Next();
+                // Closing stops the timer. An answer starts it again, and NotReady stops it.
+                closes.Nothing(2 * Interval);
+                agent.Publish("TPIsAlive", Window, new UserIdData { UserId = "agent7" });
+                queries.Next();
                 agent.Publish("AgentStateChange", Window, "NotReady");
                 Thread.Sleep(1000);
-                while (closes.TryTake(out _)) { }
+                while (queries.TryTake(out _)) { }
                 closes.Nothing(4 * Interval);
                 queries.Nothing(0);
 
