@@ -59,7 +59,7 @@ namespace Privatia.BELLALIN.ClientReportingService
         {
             try
             {
-                if (FilePath == "%LOGFILEPATH%" || !FilePath.Contains("\\"))
+                if (FilePath == null || FilePath == "%LOGFILEPATH%" || !FilePath.Contains("\\"))
                 {
                     FilePath = mLogFileDefaultPath;
                 }
@@ -77,35 +77,38 @@ namespace Privatia.BELLALIN.ClientReportingService
 
                 if (directoryInfo.Exists)
                 {
-                    if (!mApplicationLogFiles.ContainsKey(ApplicationName))
+                    lock (mApplicationLogFiles)
                     {
-                        mApplicationLogFiles.Add(ApplicationName, new LocalLogs());
+                        if (!mApplicationLogFiles.ContainsKey(ApplicationName))
+                        {
+                            mApplicationLogFiles.Add(ApplicationName, new LocalLogs());
+                        }
+
+                        id = mIDCount.ToString();
+                        if (mIDCount == int.MaxValue)
+                        {
+                            mIDCount = 1;
+                        }
+                        else
+                        {
+                            mIDCount++;
+                        }
+
+                        FileLog fileLog = new FileLog(FilePath, BackupToRetain);
+
+                        LocalLog localLog = new LocalLog(filePath, fileLog, id);
+
+                        mApplicationLogFiles[ApplicationName].Add(localLog.ID, localLog);
+
+                        UploadFileHelper.GetInstance().AddLogFilesTempDir(filePath);
+
+                        fileLog.TimeFormatString = "MM/dd HH:mm:ss:fff ";
+                        fileLog.DebugLevel = global::BELLALIN.Interfaces.Logging.DebugLevelType.DBG_LEVEL_ALL;
+
+                        WriteLine("Current Log file location = " + filePath, ApplicationName, id);
+                        WriteLine("Current Log file name = " + mApplicationLogFiles[ApplicationName][id].FileLog.Filename, ApplicationName, id);
+                        WriteLine("Current Log file Id = " + id, ApplicationName, id);
                     }
-
-                    id = mIDCount.ToString();
-                    if (mIDCount == int.MaxValue)
-                    {
-                        mIDCount = 1;
-                    }
-                    else
-                    {
-                        mIDCount++;
-                    }
-
-                    FileLog fileLog = new FileLog(FilePath, BackupToRetain);
-
-                    LocalLog localLog = new LocalLog(filePath, fileLog, id);
-
-                    mApplicationLogFiles[ApplicationName].Add(localLog.ID, localLog);
-
-                    UploadFileHelper.GetInstance().AddLogFilesTempDir(filePath);
-
-                    fileLog.TimeFormatString = "MM/dd HH:mm:ss:fff ";
-                    fileLog.DebugLevel = global::BELLALIN.Interfaces.Logging.DebugLevelType.DBG_LEVEL_ALL;
-
-                    WriteLine("Current Log file location = " + filePath, ApplicationName, id);
-                    WriteLine("Current Log file name = " + mApplicationLogFiles[ApplicationName][id].FileLog.Filename, ApplicationName, id);
-                    WriteLine("Current Log file Id = " + id, ApplicationName, id);
                 }
                 else
                 {
@@ -125,21 +128,24 @@ namespace Privatia.BELLALIN.ClientReportingService
         {
             bool success = true;
 
-            if (applicationName != null
-                && mApplicationLogFiles.ContainsKey(applicationName)
-                && logID != null
-                && mApplicationLogFiles[applicationName].ContainsKey(logID))
+            lock (mApplicationLogFiles)
             {
-                string currentFilename = string.IsNullOrEmpty(newFilename) ? null : mApplicationLogFiles[applicationName][logID].FileLog.Filename;
-                string timestamp = currentFilename == null ? null : mApplicationLogFiles[applicationName][logID].Timestamp;
-
-                mApplicationLogFiles[applicationName][logID].FileLog.Dispose();
-                mApplicationLogFiles[applicationName][logID].FileLog = null;
-                mApplicationLogFiles[applicationName].Remove(logID);
-                
-                if (currentFilename != null)
+                if (applicationName != null
+                    && mApplicationLogFiles.ContainsKey(applicationName)
+                    && logID != null
+                    && mApplicationLogFiles[applicationName].ContainsKey(logID))
                 {
-                    success = RenameFile(currentFilename, newFilename, timestamp);
+                    string currentFilename = string.IsNullOrEmpty(newFilename) ? null : mApplicationLogFiles[applicationName][logID].FileLog.Filename;
+                    string timestamp = currentFilename == null ? null : mApplicationLogFiles[applicationName][logID].Timestamp;
+
+                    mApplicationLogFiles[applicationName][logID].FileLog.Dispose();
+                    mApplicationLogFiles[applicationName][logID].FileLog = null;
+                    mApplicationLogFiles[applicationName].Remove(logID);
+                
+                    if (currentFilename != null)
+                    {
+                        success = RenameFile(currentFilename, newFilename, timestamp);
+                    }
                 }
             }
             return success;
@@ -149,15 +155,18 @@ namespace Privatia.BELLALIN.ClientReportingService
         {
             try
             {
-                if (applicationName != null
-                && mApplicationLogFiles.ContainsKey(applicationName)
-                && !string.IsNullOrEmpty(logID)
-                && mApplicationLogFiles[applicationName].ContainsKey(logID))
+                lock (mApplicationLogFiles)
                 {
-                    mApplicationLogFiles[applicationName][logID].FileLog.WriteLine(message);
-                    return true;
+                    if (applicationName != null
+                    && mApplicationLogFiles.ContainsKey(applicationName)
+                    && !string.IsNullOrEmpty(logID)
+                    && mApplicationLogFiles[applicationName].ContainsKey(logID))
+                    {
+                        mApplicationLogFiles[applicationName][logID].FileLog.WriteLine(message);
+                        return true;
+                    }
+                    return false;
                 }
-                return false;
             }
             catch (Exception)
             {
@@ -185,12 +194,16 @@ namespace Privatia.BELLALIN.ClientReportingService
 
         public bool ReportProblem(string applicationName, string logID)
         {
-            if (applicationName == null || logID == null || !mApplicationLogFiles.ContainsKey(applicationName) || !mApplicationLogFiles[applicationName].ContainsKey(logID))
+            string logFilePath;
+            lock (mApplicationLogFiles)
             {
-                return false;
-            }
+                if (applicationName == null || logID == null || !mApplicationLogFiles.ContainsKey(applicationName) || !mApplicationLogFiles[applicationName].ContainsKey(logID))
+                {
+                    return false;
+                }
 
-            var logFilePath = mApplicationLogFiles[applicationName][logID].Path;
+                logFilePath = mApplicationLogFiles[applicationName][logID].Path;
+            }
 
             try
             {

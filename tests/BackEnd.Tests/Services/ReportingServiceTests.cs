@@ -25,7 +25,8 @@ namespace BackEnd.Tests.Services
 
         private string Init(string filePath, string application)
         {
-            return reporting.Get("InitLogFile/?FilePath=" + Uri.EscapeDataString(filePath) + "&BackupToRetain=3&ApplicationName=" + application).Trim('"');
+            string path = filePath == null ? "" : "FilePath=" + Uri.EscapeDataString(filePath) + "&";
+            return reporting.Get("InitLogFile/?" + path + "BackupToRetain=3&ApplicationName=" + application).Trim('"');
         }
 
         private string Call(string operation, string application, string id, string more = "")
@@ -41,10 +42,11 @@ namespace BackEnd.Tests.Services
         [Theory]
         [InlineData("%LOGFILEPATH%", "BELLALIN/Logs")]
         [InlineData("NoBackslash.txt", "BELLALIN/Logs")]
+        [InlineData(null, "BELLALIN/Logs")]
         [InlineData("\\own\\App.txt", "own")]
         public void InitLogFile_CreatesTheLog_WriteLineAppends(string filePath, string folder)
         {
-            string id = Init(filePath.StartsWith("\\") ? Dir + filePath : filePath, "InitApp");
+            string id = Init(filePath != null && filePath.StartsWith("\\") ? Dir + filePath : filePath, "InitApp");
             string message = Guid.NewGuid().ToString();
 
             Assert.Equal("true", reporting.Get("WriteLine/?message=" + message + "&applicationName=InitApp&logId=" + id));
