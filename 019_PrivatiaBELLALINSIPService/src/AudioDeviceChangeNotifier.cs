@@ -123,9 +123,9 @@ namespace Privatia.BELLALIN.SIPService
                     OutputDeviceStateChanged?.Invoke(deviceId, _renderDevices[deviceId].FriendlyName, newState);
                 }
 
-                // Reached only for IDs not yet tracked, so the remove branch below can never find
-                // the ID in either map.
-                if (!inputChanged && !outputChanged)
+                // A new ID is added when it reports Active; a tracked one that goes away is
+                // dropped from its map.
+                if (!inputChanged && !outputChanged || newState != DeviceState.Active)
                 {
                     if (newState == DeviceState.Active)
                     {
@@ -159,18 +159,6 @@ namespace Privatia.BELLALIN.SIPService
                             _renderDevices.Remove(deviceId);
                         }
                     }
-                }
-
-                // For a tracked or newly added device, this raises the input or output event a
-                // second time for the same change, so subscribers should tolerate duplicates.
-                if (inputChanged)
-                {
-                    InputDeviceStateChanged?.Invoke(deviceId, _captureDevices[deviceId].FriendlyName, newState);
-                }
-
-                if (outputChanged)
-                {
-                    OutputDeviceStateChanged?.Invoke(deviceId, _renderDevices[deviceId].FriendlyName, newState);
                 }
             }
         }
