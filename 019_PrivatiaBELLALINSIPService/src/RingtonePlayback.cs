@@ -62,7 +62,6 @@ namespace Privatia.BELLALIN.SIPService
                         var device = FindDevice(outputDeviceId, outputDeviceName);
                         if (device != null)
                         {
-                            this.isPlaying = true;
                             // Shared mode with event sync; a latency of 0 leaves the buffer size
                             // to the device's default.
                             this.wasapiOut = new WasapiOut(device, AudioClientShareMode.Shared, true, 0);
@@ -74,6 +73,7 @@ namespace Privatia.BELLALIN.SIPService
                                 // volume.
                                 this.audio.Volume = speakerVolume / (float)65500;
                                 this.wasapiOut.Init(this.audio);
+                                this.isPlaying = true;
                                 // The handler is attached after Init and before Play, so the end
                                 // of the file always triggers cleanup.
                                 this.wasapiOut.PlaybackStopped += this.RingtonePlaybackStopped;
@@ -82,6 +82,7 @@ namespace Privatia.BELLALIN.SIPService
                             else
                             {
                                 mFileLog.WriteLine(DebugLevelType.Error, "RingtonePlayback.StartPlayingRingtone() throw FileNotFoundException");
+                                this.wasapiOut.Dispose();
                                 throw new Exception("FileNotFoundException");
                             }
                         }

@@ -124,6 +124,8 @@ namespace BackEnd.Tests.SIP
             {
                 WriteDevices(devices, SIPHost.Devices);
             }
+            // Each change is published once: next comes the device's return, not the same change again.
+            Assert.Equal("AudioDeviceChanged", (string)events.Next(20000)["event"]);
             Assert.Equal("Microphone (USB Headset)", (string)Next(events, "SelectedMicrophoneAvailable"));
         }
 
@@ -138,6 +140,10 @@ namespace BackEnd.Tests.SIP
         public void Ringtone_UploadedThenPlayed_ReportsTheEndOfPlayback()
         {
             var events = host.Subscribe("PlaybackStoppedEvent");
+            // A start without the file fails and leaves no playback behind.
+            File.Delete(Path.Combine(host.Dir, "ring.wav"));
+            Assert.Equal("Error while playing ringtone. FileNotFoundException",
+                (string)host.Get("StartPlayingRingtone/?outputDeviceId=2&outputDeviceName=Speakers")["ErrorDescription"]);
             // 0.3 s of 8 kHz 8-bit mono silence
             byte[] wav = new byte[44 + 2400];
             Array.Copy(System.Text.Encoding.ASCII.GetBytes("RIFF"), wav, 4);
