@@ -27,12 +27,12 @@ namespace Privatia.BELLALIN.SIPService
         }
 
         /// <summary>
-        /// IsSuccessful stays true from the default constructor; only ErrorCode and
-        /// ErrorDescription are set here.
+        /// An error result: IsSuccessful is false, with the given code and description.
         /// </summary>
         public CommandResult(int errorCode, String errorDescription) :
             this()
         {
+            this.IsSuccessful = false;
             this.ErrorCode = errorCode;
             this.ErrorDescription = errorDescription;
         }

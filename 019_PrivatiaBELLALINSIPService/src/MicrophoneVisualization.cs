@@ -81,9 +81,9 @@ namespace Privatia.BELLALIN.SIPService
                         var device = FindDevice(microphoneId, microphoneName);
                         if (device != null)
                         {
-                            this.isVisualizing = true;
                             this.wasapiCapture = new WasapiCapture(device);
                             this.wasapiCapture.StartRecording();
+                            this.isVisualizing = true;
                             // Called after isVisualizing and wasapiCapture are set, because
                             // SetMicrophoneRatio ignores the volume until both are in place.
                             this.SetMicrophoneRatio(microphoneVolume);
