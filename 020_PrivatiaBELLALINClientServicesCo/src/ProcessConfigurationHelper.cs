@@ -24,8 +24,9 @@ namespace Privatia.BELLALIN.ClientServices.Common
                 affinityValue = CalculateAffinityBinaryValue(processorsList);
             }
 
-            // Zero means the list failed validation or produced no bits, so nothing is applied.
-            if (affinityValue != 0 && allCPUAffinityValue != 0)
+            // Zero means the list failed validation or named no existing processor, so nothing is
+            // applied.
+            if ((affinityValue & allCPUAffinityValue) != 0)
             {
                 // A mask that already matches is left alone and not written again.
                 if (p.ProcessorAffinity.ToInt64() != affinityValue)
