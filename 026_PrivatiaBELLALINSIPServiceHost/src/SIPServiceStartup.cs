@@ -64,6 +64,7 @@ namespace Privatia.BELLALIN.SIPServiceHost
         Console.WriteLine("An exception occurred: {0}", ex.Message);
         // Abort rather than Close, because Close can itself throw on a host that failed to open.
         selfHost.Abort();
+        throw;
       }
     }
 
