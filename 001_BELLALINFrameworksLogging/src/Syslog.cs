@@ -112,7 +112,16 @@ namespace BELLALIN.Frameworks.Logging
 				if (data.Length > 0)
 				{
 					// Sends are fire and forget; completions arrive on a thread-pool thread.
-					udpClient_.BeginSend(data, data.Length, SendComplete, null);
+					try
+					{
+						udpClient_.BeginSend(data, data.Length, SendComplete, null);
+					}
+					catch (SocketException)
+					{
+						// An earlier refused line can leave the socket disconnected until its
+						// completion connects again: this line is lost as well.
+						Connect(host_, port_);
+					}
 				}
 			}
 		}
@@ -187,7 +196,14 @@ namespace BELLALIN.Frameworks.Logging
 
 				if (data.Length > 0)
 				{
-					udpClient_.BeginSend(data, data.Length, SendComplete, null);
+					try
+					{
+						udpClient_.BeginSend(data, data.Length, SendComplete, null);
+					}
+					catch (SocketException)
+					{
+						Connect(host_, port_);
+					}
 				}
 			}
 		}

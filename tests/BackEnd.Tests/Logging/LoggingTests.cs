@@ -143,6 +143,20 @@ namespace BackEnd.Tests.Logging
                 Assert.EndsWith("moved", Encoding.UTF8.GetString(second.Receive(ref from)));
             }
 
+            // Nothing listens on 50104: lines refused while two threads write for a second fail
+            // none of them.
+            var refused = new Syslog("127.0.0.1", 50104) { DebugLevel = DebugLevelType.Debug };
+            var errors = new List<Exception>();
+            var until = DateTime.UtcNow.AddSeconds(1);
+            var writers = Enumerable.Range(0, 2).Select(_ => new Thread(() =>
+            {
+                try { while (DateTime.UtcNow < until) refused.WriteLine(DebugLevelType.Error, "a\nb\nc"); }
+                catch (Exception e) { lock (errors) errors.Add(e); }
+            })).ToArray();
+            foreach (var t in writers) t.Start();
+            foreach (var t in writers) t.Join();
+            Assert.Empty(errors);
+
             // Nothing listens on 50103: the refused sends must not end the process, and a listener
             // opened later hears the next line.
             var lost = new Syslog("127.0.0.1", 50103) { DebugLevel = DebugLevelType.Debug };
