@@ -25,7 +25,10 @@ namespace BELLALIN.Frameworks.Logging
             public TextWriter textWriter_;
         }
 
-        private readonly object outputLock_ = new object();
+        /// <summary>
+        /// Static like files_, so it guards the shared writers and their counts across instances.
+        /// </summary>
+        private static readonly object outputLock_ = new object();
         private readonly TextWriter textWriter_;
         /// <summary>
         /// Static and keyed by the final path, so every instance in the process that resolves to
@@ -78,7 +81,7 @@ namespace BELLALIN.Frameworks.Logging
             }
 
 
-            lock (this.outputLock_)
+            lock (outputLock_)
             {
                 SharedTextWriter s;
 
@@ -104,7 +107,7 @@ namespace BELLALIN.Frameworks.Logging
             // Example: "C:\Logs\app.log" becomes "C:\Logs\app_20150817_134727_481.log". The
             // timestamp is fixed-width, which makes names sort chronologically.
             return string.Format("{0}\\{1}_{2}{3}",
-                                   Path.GetDirectoryName(fileName),
+                                   Path.GetDirectoryName(Path.GetFullPath(fileName)),
                                    Path.GetFileNameWithoutExtension(fileName),
                                    DateTime.Now.ToString("yyyyMMdd_HHmmss_fff"),
                                    Path.GetExtension(fileName));
@@ -113,8 +116,8 @@ namespace BELLALIN.Frameworks.Logging
         // Create subdirectories for Logs. Clean old log files.
         private void PrepareDirectory(string fileName, Int32 backUpsToRetain)
         {
-            // Get the directory name.
-            var directoryName = Path.GetDirectoryName(fileName);
+            // Get the directory name; a bare file name lies in the current directory.
+            var directoryName = Path.GetDirectoryName(Path.GetFullPath(fileName));
 
             if (!Directory.Exists(directoryName))
             {
@@ -127,7 +130,7 @@ namespace BELLALIN.Frameworks.Logging
 
         public void Dispose()
         {
-            lock (this.outputLock_)
+            lock (outputLock_)
             {
                 SharedTextWriter s;
 
@@ -159,7 +162,7 @@ namespace BELLALIN.Frameworks.Logging
             {
                 if (s != null)
                 {
-                    lock (this.outputLock_)
+                    lock (outputLock_)
                     {
                         formattedMessageToLog = PrepareMessage(null, s);
                         this.textWriter_.WriteLine(formattedMessageToLog);
@@ -203,7 +206,7 @@ namespace BELLALIN.Frameworks.Logging
             {
                 if (s != null)
                 {
-                    lock (this.outputLock_)
+                    lock (outputLock_)
                     {
                         formattedMessageToLog = PrepareMessage(messageLevel, s);
                         this.textWriter_.WriteLine(formattedMessageToLog);

@@ -37,6 +37,12 @@ namespace BELLALIN.Frameworks.Logging
         /// a limit of 0 disables them.
         /// </summary>
         private int autoDumpCount_;
+        private readonly object autoDumpLock_ = new object();
+        /// <summary>
+        /// Held while a dump picks and creates its file, so dumps at the same time get different
+        /// names.
+        /// </summary>
+        private static readonly object dumpFileNameLock_ = new object();
 
         private class HistoryEntry
         {
@@ -61,8 +67,8 @@ namespace BELLALIN.Frameworks.Logging
 
         private static void PrepareDirectory(string fileName)
         {
-            // Get the directory name.
-            var directoryName = Path.GetDirectoryName(fileName);
+            // Get the directory name; a bare file name lies in the current directory.
+            var directoryName = Path.GetDirectoryName(Path.GetFullPath(fileName));
 
             if (!Directory.Exists(directoryName))
             {
@@ -165,14 +171,20 @@ namespace BELLALIN.Frameworks.Logging
             int fileCounterForTheSecond = 0;
             // Example: "app_20150817_134727_481_0000.log" exists, so the next name tried ends in
             // "_0001", and so on until an unused name is found.
-            do
+            lock (dumpFileNameLock_)
             {
-                dumpFileName = string.Format("{0}\\{1}_{2}_{3:0000}{4}",
-                    Path.GetDirectoryName(fileName),
-                    Path.GetFileNameWithoutExtension(fileName),
-                    DateTime.Now.ToString("yyyyMMdd_HHmmss_fff"), fileCounterForTheSecond++,
-                    Path.GetExtension(fileName));
-            } while (File.Exists(dumpFileName));
+                do
+                {
+                    dumpFileName = string.Format("{0}\\{1}_{2}_{3:0000}{4}",
+                        Path.GetDirectoryName(Path.GetFullPath(fileName)),
+                        Path.GetFileNameWithoutExtension(fileName),
+                        DateTime.Now.ToString("yyyyMMdd_HHmmss_fff"), fileCounterForTheSecond++,
+                        Path.GetExtension(fileName));
+                } while (File.Exists(dumpFileName));
+
+                // Created at once, so the next dump sees the name taken.
+                File.Create(dumpFileName).Dispose();
+            }
 
             return dumpFileName;
         }
@@ -238,10 +250,13 @@ namespace BELLALIN.Frameworks.Logging
             // For a null level the lifted comparison is false, so unlevelled writes never trigger
             // a dump. Levelled writes dump when they are at or below the trigger level, up to the
             // limit.
-            if (messageLevel <= this.triggerLevel_ && this.autoDumpCount_ < this.autoDumpLimit_)
+            lock (this.autoDumpLock_)
             {
-                this.Dump();
-                this.autoDumpCount_++;
+                if (messageLevel <= this.triggerLevel_ && this.autoDumpCount_ < this.autoDumpLimit_)
+                {
+                    this.Dump();
+                    this.autoDumpCount_++;
+                }
             }
         }
 
@@ -272,10 +287,13 @@ namespace BELLALIN.Frameworks.Logging
 
             // Forced lines dump whatever their level is, but they still count against
             // autoDumpLimit_.
-            if (this.autoDumpCount_ < this.autoDumpLimit_)
+            lock (this.autoDumpLock_)
             {
-                this.Dump();
-                this.autoDumpCount_++;
+                if (this.autoDumpCount_ < this.autoDumpLimit_)
+                {
+                    this.Dump();
+                    this.autoDumpCount_++;
+                }
             }
         }
     }

@@ -124,6 +124,54 @@ namespace BackEnd.Tests.Logging
         }
 
         [Fact]
+        public void FileLog_AndHistoryLog_TakeABareFileName_InTheCurrentDirectory()
+        {
+            string name = "bare-" + Guid.NewGuid().ToString("N");
+            var log = new FileLog(name + ".log", 1);
+            log.WriteLine("kept here");
+            log.Dispose();
+            new HistoryLog(DebugLevelType.Error, name + ".dump", 10, 1).WriteLine(DebugLevelType.Error, "dumped here");
+
+            var files = Directory.GetFiles(Environment.CurrentDirectory, name + "_*");
+            try
+            {
+                Assert.Equal(2, files.Length);
+                Assert.Contains(files, f => f.EndsWith(".log") && File.ReadAllText(f).Contains("kept here"));
+                Assert.Contains(files, f => f.EndsWith(".dump") && File.ReadAllText(f).Contains("dumped here"));
+            }
+            finally
+            {
+                foreach (var f in files) File.Delete(f);
+            }
+        }
+
+        [Fact]
+        public void FileLog_LogsOnOneFile_WriteWholeLinesFromTheirThreads()
+        {
+            string path = Path.Combine(NewDir(), "shared.log");
+            var logs = Enumerable.Range(0, 4).Select(_ => new FileLog(path)).ToArray();
+            var errors = new List<Exception>();
+            var start = new Barrier(logs.Length);
+            var threads = logs.Select((log, n) => new Thread(() =>
+            {
+                try
+                {
+                    start.SignalAndWait();
+                    for (int i = 0; i < 5000; i++) log.WriteLine(n + " " + new string('x', 300));
+                }
+                catch (Exception e) { lock (errors) errors.Add(e); }
+            })).ToArray();
+            foreach (var t in threads) t.Start();
+            foreach (var t in threads) t.Join();
+            foreach (var log in logs) log.Dispose();
+
+            Assert.Empty(errors);
+            var lines = File.ReadAllLines(path);
+            Assert.Equal(20000, lines.Length);
+            Assert.All(lines, l => Assert.Matches(@"^[0-3] x{300}$", l));
+        }
+
+        [Fact]
         public void Syslog_SendsLinesOverUdp_ToItsHostAndPort_AndReachesATargetThatListensLater()
         {
             using (var listener = new UdpClient(new IPEndPoint(IPAddress.Loopback, 50101)))
