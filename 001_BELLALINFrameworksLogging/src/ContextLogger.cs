@@ -45,14 +45,9 @@ namespace BELLALIN.Frameworks.Logging
 		{
 			if(enabled)
 			{
-				// When enabled, even ForcedLog is filtered here against the wrapped logger's
-				// level.
-				if(LogLevel >= level)
-				{
-					// The context joins the format string before formatting, so braces in the
-					// context are parsed as placeholders.
-					decoratedLogger.ForcedLog(level, SurroundWithContext(format), args);
-				}
+				// Not filtered by level, as with no context. The context joins the format string
+				// before formatting, so braces in the context are parsed as placeholders.
+				decoratedLogger.ForcedLog(level, SurroundWithContext(format), args);
 			}
 			else
 			{

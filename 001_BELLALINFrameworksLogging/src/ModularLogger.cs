@@ -36,10 +36,7 @@ namespace BELLALIN.Frameworks.Logging
 
 		public void ForcedLog(DebugLevelType level, string format, params object[] args)
 		{
-			if(level <= LogLevel)
-			{
-				_logger.ForcedLog(level, format, args);
-			}
+			_logger.ForcedLog(level, format, args);
 		}
 
 		public void LogException(DebugLevelType level, string contextTag, Exception ex)

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using BELLALIN.Frameworks.Logging;
@@ -291,6 +292,19 @@ namespace BackEnd.Tests.Logging
                 Assert.DoesNotContain("filtered", trace.Text);
                 Assert.Contains("bad state", trace.Text);
             }
+        }
+
+        [Fact]
+        public void ContextLogger_ForcedLog_PassesWhateverTheLevel()
+        {
+            var inner = new BackEnd.Tests.IPC.RecordingLogger { LogLevel = DebugLevelType.Error };
+            var type = typeof(FileLog).Assembly.GetType("BELLALIN.Frameworks.Logging.ContextLogger");
+            var suffix = Enum.Parse(type.GetNestedType("ContextPosition", BindingFlags.Public), "Suffix");
+            var logger = (ILogger)Activator.CreateInstance(type, inner, "ctx", suffix);
+
+            logger.Log(DebugLevelType.Debug, "filtered");
+            logger.ForcedLog(DebugLevelType.Debug, "forced");
+            Assert.Equal(new[] { "8 forced (ctx)" }, inner.Lines);
         }
 
         [Fact]
