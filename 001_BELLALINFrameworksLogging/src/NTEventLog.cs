@@ -26,7 +26,8 @@ namespace BELLALIN.Frameworks.Logging
         #region Fields
 
         /// <summary>
-        /// Indexed by (int)DebugLevelType, so it needs one entry for each level value from 0 to 8.
+        /// Indexed by (int)DebugLevelType, one entry for each level value from 0 to 8; more verbose
+        /// levels take the last entry.
         /// </summary>
         private readonly EventLogEntryType[] eventLogEntryTypeMap_ = {
                                                                          EventLogEntryType.Error, // 0
@@ -55,6 +56,7 @@ namespace BELLALIN.Frameworks.Logging
 				eventLog_ = new EventLog(logName);
 				eventLog_.Source = eventSource;
 				eventMessages_ = new EventMessages.EventMessages();
+				eventModule_ = new EventModule();
 				IsInitialized = true;
 			}
 			catch (SecurityException ex)
@@ -90,9 +92,10 @@ namespace BELLALIN.Frameworks.Logging
 				eventFilePath_ = eventMessagesPath;
 				var serializer = new XmlSerializer(typeof(EventMessages.EventMessages));
 
-				var fs = new FileStream(eventMessagesPath, FileMode.Open, FileAccess.Read);
-				eventMessages_ = (EventMessages.EventMessages)serializer.Deserialize(fs);
-				fs.Close();
+				using (var fs = new FileStream(eventMessagesPath, FileMode.Open, FileAccess.Read))
+				{
+					eventMessages_ = (EventMessages.EventMessages)serializer.Deserialize(fs);
+				}
 
 				if (eventMessages_.Modules.Count > 0)
 				{
@@ -196,7 +199,7 @@ namespace BELLALIN.Frameworks.Logging
 			{
 				eventLog_?.WriteEntry(
 					PrepareMessage(messageLevel, Environment.NewLine + message),
-					eventLogEntryTypeMap_[(int) messageLevel]);
+					eventLogEntryTypeMap_[Math.Min((int) messageLevel, eventLogEntryTypeMap_.Length - 1)]);
 			}
 			catch (Win32Exception ex)
 			{
@@ -215,7 +218,7 @@ namespace BELLALIN.Frameworks.Logging
 			{
 				eventLog_?.WriteEntry(
 					PrepareMessage(messageLevel, Environment.NewLine + message),
-					eventLogEntryTypeMap_[(int)messageLevel]);
+					eventLogEntryTypeMap_[Math.Min((int) messageLevel, eventLogEntryTypeMap_.Length - 1)]);
 			}
 			catch (Win32Exception ex)
 			{

@@ -255,8 +255,18 @@ namespace BackEnd.Tests.Logging
             {
                 var log = new NTEventLog("Application", "BackEndTests") { DebugLevel = DebugLevelType.Info };
                 log.WriteLine(DebugLevelType.Warning, "event text");
-                Assert.Contains(Directory.GetFiles(dir, "*", SearchOption.AllDirectories),
-                    f => File.ReadAllText(f).Contains("event text"));
+                log.DebugLevel = DebugLevelType.All;
+                log.WriteLine(DebugLevelType.Verbose, "verbose text");
+                var entries = Directory.GetFiles(dir, "*", SearchOption.AllDirectories).Select(File.ReadAllText).ToArray();
+                Assert.Contains(entries, e => e.Contains("event text"));
+                Assert.Contains(entries, e => e.Contains("verbose text"));
+
+                // No catalogue loaded yet: a numbered write does nothing, and logs no fault.
+                using (var trace = new TraceCapture())
+                {
+                    log.Write(1000, "arg");
+                    Assert.DoesNotContain("Exception", trace.Text);
+                }
             }
             finally
             {
