@@ -82,37 +82,39 @@ namespace BELLALIN.Frameworks.Logging
 
         public override void Write(DebugLevelType messageLevel, string message)
         {
-            try
+            // The lock covers the colours too, so another line is not written in them or resets
+            // them mid-write.
+            lock (outputLock_)
             {
-                // The colour is chosen before the level check. The finally block resets it even
-                // when the message is filtered out.
-                if (messageLevel == DebugLevelType.ALERT
-                    || messageLevel == DebugLevelType.CRITICAL
-                    || messageLevel == DebugLevelType.EMERGENCY
-                    || messageLevel == DebugLevelType.ERROR
-                    || messageLevel == DebugLevelType.WARNING)
+                try
                 {
-                    System.Console.BackgroundColor = ConsoleColor.DarkMagenta;
-                    System.Console.ForegroundColor = ConsoleColor.White;
-                }
-
-                // Lower DebugLevelType values are more severe. A message passes when its level is
-                // at or below the configured threshold.
-                if (messageLevel <= this.DebugLevel)
-                {
-                    message = this.PrepareMessage(messageLevel, message);
-
-                    lock (outputLock_)
+                    // The colour is chosen before the level check. The finally block resets it even
+                    // when the message is filtered out.
+                    if (messageLevel == DebugLevelType.ALERT
+                        || messageLevel == DebugLevelType.CRITICAL
+                        || messageLevel == DebugLevelType.EMERGENCY
+                        || messageLevel == DebugLevelType.ERROR
+                        || messageLevel == DebugLevelType.WARNING)
                     {
+                        System.Console.BackgroundColor = ConsoleColor.DarkMagenta;
+                        System.Console.ForegroundColor = ConsoleColor.White;
+                    }
+
+                    // Lower DebugLevelType values are more severe. A message passes when its level is
+                    // at or below the configured threshold.
+                    if (messageLevel <= this.DebugLevel)
+                    {
+                        message = this.PrepareMessage(messageLevel, message);
+
                         System.Console.Write(message);
                     }
                 }
-            }
-            finally
-            {
-                // Resetting in finally means a failed write does not leave later console output in
-                // the warning colours.
-                System.Console.ResetColor();
+                finally
+                {
+                    // Resetting in finally means a failed write does not leave later console output in
+                    // the warning colours.
+                    System.Console.ResetColor();
+                }
             }
         }
 
@@ -132,28 +134,28 @@ namespace BELLALIN.Frameworks.Logging
         /// </summary>
         public override void ForcedWriteLine(DebugLevelType messageLevel, string message)
         {
-            try
+            lock (outputLock_)
             {
-                if (messageLevel == DebugLevelType.ALERT
-                    || messageLevel == DebugLevelType.CRITICAL
-                    || messageLevel == DebugLevelType.EMERGENCY
-                    || messageLevel == DebugLevelType.ERROR
-                    || messageLevel == DebugLevelType.WARNING)
+                try
                 {
-                    System.Console.BackgroundColor = ConsoleColor.DarkMagenta;
-                    System.Console.ForegroundColor = ConsoleColor.White;
-                }
+                    if (messageLevel == DebugLevelType.ALERT
+                        || messageLevel == DebugLevelType.CRITICAL
+                        || messageLevel == DebugLevelType.EMERGENCY
+                        || messageLevel == DebugLevelType.ERROR
+                        || messageLevel == DebugLevelType.WARNING)
+                    {
+                        System.Console.BackgroundColor = ConsoleColor.DarkMagenta;
+                        System.Console.ForegroundColor = ConsoleColor.White;
+                    }
 
-                message = this.PrepareMessage(messageLevel, message);
+                    message = this.PrepareMessage(messageLevel, message);
 
-                lock (outputLock_)
-                {
                     System.Console.WriteLine(message);
                 }
-            }
-            finally
-            {
-                System.Console.ResetColor();
+                finally
+                {
+                    System.Console.ResetColor();
+                }
             }
         }
     }
