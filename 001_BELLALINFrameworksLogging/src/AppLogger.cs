@@ -24,8 +24,7 @@ namespace BELLALIN.Frameworks.Logging
 
 		public static DebugLevelType ConvertFromInt(int loglevel)
 		{
-			try { return (DebugLevelType) loglevel; }
-			catch(Exception) { return DebugLevelType.Debug; }
+			return Enum.IsDefined(typeof(DebugLevelType), loglevel) ? (DebugLevelType) loglevel : DebugLevelType.Debug;
 		}
 
 		public DebugLevelType LogLevel
