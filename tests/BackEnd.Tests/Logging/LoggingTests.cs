@@ -128,21 +128,21 @@ namespace BackEnd.Tests.Logging
         public void FileLog_AndHistoryLog_TakeABareFileName_InTheCurrentDirectory()
         {
             string name = "bare-" + Guid.NewGuid().ToString("N");
-            var log = new FileLog(name + ".log", 1);
-            log.WriteLine("kept here");
-            log.Dispose();
-            new HistoryLog(DebugLevelType.Error, name + ".dump", 10, 1).WriteLine(DebugLevelType.Error, "dumped here");
-
-            var files = Directory.GetFiles(Environment.CurrentDirectory, name + "_*");
             try
             {
+                var log = new FileLog(name + ".log", 1);
+                log.WriteLine("kept here");
+                log.Dispose();
+                new HistoryLog(DebugLevelType.Error, name + ".dump", 10, 1).WriteLine(DebugLevelType.Error, "dumped here");
+
+                var files = Directory.GetFiles(Environment.CurrentDirectory, name + "_*");
                 Assert.Equal(2, files.Length);
                 Assert.Contains(files, f => f.EndsWith(".log") && File.ReadAllText(f).Contains("kept here"));
                 Assert.Contains(files, f => f.EndsWith(".dump") && File.ReadAllText(f).Contains("dumped here"));
             }
             finally
             {
-                foreach (var f in files) File.Delete(f);
+                foreach (var f in Directory.GetFiles(Environment.CurrentDirectory, name + "_*")) File.Delete(f);
             }
         }
 
