@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using BELLALIN.Frameworks.Logging;
@@ -124,6 +125,54 @@ namespace BackEnd.Tests.Logging
         }
 
         [Fact]
+        public void FileLog_AndHistoryLog_TakeABareFileName_InTheCurrentDirectory()
+        {
+            string name = "bare-" + Guid.NewGuid().ToString("N");
+            try
+            {
+                var log = new FileLog(name + ".log", 1);
+                log.WriteLine("kept here");
+                log.Dispose();
+                new HistoryLog(DebugLevelType.Error, name + ".dump", 10, 1).WriteLine(DebugLevelType.Error, "dumped here");
+
+                var files = Directory.GetFiles(Environment.CurrentDirectory, name + "_*");
+                Assert.Equal(2, files.Length);
+                Assert.Contains(files, f => f.EndsWith(".log") && File.ReadAllText(f).Contains("kept here"));
+                Assert.Contains(files, f => f.EndsWith(".dump") && File.ReadAllText(f).Contains("dumped here"));
+            }
+            finally
+            {
+                foreach (var f in Directory.GetFiles(Environment.CurrentDirectory, name + "_*")) File.Delete(f);
+            }
+        }
+
+        [Fact]
+        public void FileLog_LogsOnOneFile_WriteWholeLinesFromTheirThreads()
+        {
+            string path = Path.Combine(NewDir(), "shared.log");
+            var logs = Enumerable.Range(0, 4).Select(_ => new FileLog(path)).ToArray();
+            var errors = new List<Exception>();
+            var start = new Barrier(logs.Length);
+            var threads = logs.Select((log, n) => new Thread(() =>
+            {
+                try
+                {
+                    start.SignalAndWait();
+                    for (int i = 0; i < 5000; i++) log.WriteLine(n + " " + new string('x', 300));
+                }
+                catch (Exception e) { lock (errors) errors.Add(e); }
+            })).ToArray();
+            foreach (var t in threads) t.Start();
+            foreach (var t in threads) t.Join();
+            foreach (var log in logs) log.Dispose();
+
+            Assert.Empty(errors);
+            var lines = File.ReadAllLines(path);
+            Assert.Equal(20000, lines.Length);
+            Assert.All(lines, l => Assert.Matches(@"^[0-3] x{300}$", l));
+        }
+
+        [Fact]
         public void Syslog_SendsLinesOverUdp_ToItsHostAndPort_AndReachesATargetThatListensLater()
         {
             using (var listener = new UdpClient(new IPEndPoint(IPAddress.Loopback, 50101)))
@@ -142,6 +191,20 @@ namespace BackEnd.Tests.Logging
                 syslog.WriteLine(DebugLevelType.Info, "moved");
                 Assert.EndsWith("moved", Encoding.UTF8.GetString(second.Receive(ref from)));
             }
+
+            // Nothing listens on 50104: lines refused while two threads write for a second fail
+            // none of them.
+            var refused = new Syslog("127.0.0.1", 50104) { DebugLevel = DebugLevelType.Debug };
+            var errors = new List<Exception>();
+            var until = DateTime.UtcNow.AddSeconds(1);
+            var writers = Enumerable.Range(0, 2).Select(_ => new Thread(() =>
+            {
+                try { while (DateTime.UtcNow < until) refused.WriteLine(DebugLevelType.Error, "a\nb\nc"); }
+                catch (Exception e) { lock (errors) errors.Add(e); }
+            })).ToArray();
+            foreach (var t in writers) t.Start();
+            foreach (var t in writers) t.Join();
+            Assert.Empty(errors);
 
             // Nothing listens on 50103: the refused sends must not end the process, and a listener
             // opened later hears the next line.
@@ -192,8 +255,18 @@ namespace BackEnd.Tests.Logging
             {
                 var log = new NTEventLog("Application", "BackEndTests") { DebugLevel = DebugLevelType.Info };
                 log.WriteLine(DebugLevelType.Warning, "event text");
-                Assert.Contains(Directory.GetFiles(dir, "*", SearchOption.AllDirectories),
-                    f => File.ReadAllText(f).Contains("event text"));
+                log.DebugLevel = DebugLevelType.All;
+                log.WriteLine(DebugLevelType.Verbose, "verbose text");
+                var entries = Directory.GetFiles(dir, "*", SearchOption.AllDirectories).Select(File.ReadAllText).ToArray();
+                Assert.Contains(entries, e => e.Contains("event text"));
+                Assert.Contains(entries, e => e.Contains("verbose text"));
+
+                // No catalogue loaded yet: a numbered write does nothing, and logs no fault.
+                using (var trace = new TraceCapture())
+                {
+                    log.Write(1000, "arg");
+                    Assert.DoesNotContain("Exception", trace.Text);
+                }
             }
             finally
             {
@@ -229,6 +302,19 @@ namespace BackEnd.Tests.Logging
                 Assert.DoesNotContain("filtered", trace.Text);
                 Assert.Contains("bad state", trace.Text);
             }
+        }
+
+        [Fact]
+        public void ContextLogger_ForcedLog_PassesWhateverTheLevel()
+        {
+            var inner = new BackEnd.Tests.IPC.RecordingLogger { LogLevel = DebugLevelType.Error };
+            var type = typeof(FileLog).Assembly.GetType("BELLALIN.Frameworks.Logging.ContextLogger");
+            var suffix = Enum.Parse(type.GetNestedType("ContextPosition", BindingFlags.Public), "Suffix");
+            var logger = (ILogger)Activator.CreateInstance(type, inner, "ctx", suffix);
+
+            logger.Log(DebugLevelType.Debug, "filtered");
+            logger.ForcedLog(DebugLevelType.Debug, "forced");
+            Assert.Equal(new[] { "8 forced (ctx)" }, inner.Lines);
         }
 
         [Fact]
