@@ -44,7 +44,7 @@ namespace BackEnd.Tests.Communicator
 
         public CommunicatorProcess(string url, int maxContactsPerPublish = 100) : base("Privatia.BELLALIN.ClientCommunicatorApp.exe")
         {
-            CopyBuild("004_PrivatiaBELLALINClientCommunicat", config => config.Replace("http://localhost:49071", url)
+            CopyBuild("Privatia.BELLALIN.ClientCommunicatorApp", config => config.Replace("http://localhost:49071", url)
                 .Replace("<value>100</value>", "<value>" + maxContactsPerPublish + "</value>"));
 
             Server = ConnectorTestServer.Start(url);
