@@ -15,7 +15,7 @@ namespace BackEnd.Tests.Tray
 
         public TrayProcess(string connectorUrl, string windowId) : base("Privatia.BELLALIN.ClientTrayApp.exe")
         {
-            CopyBuild("008_Privatia", config => config.Replace("http://localhost:49071", connectorUrl));
+            CopyBuild("Privatia.BELLALIN.ClientTrayApp", config => config.Replace("http://localhost:49071", connectorUrl));
 
             // Xvfb picks a free display and writes its number; the screen is also kept in Dir as an XWD file.
             var x = new ProcessStartInfo("Xvfb", "-displayfd 1 -br -nolisten tcp -screen 0 800x600x24 -fbdir " + Dir) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
