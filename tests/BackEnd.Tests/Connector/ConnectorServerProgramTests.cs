@@ -22,7 +22,7 @@ namespace BackEnd.Tests.Connector
         {
             using (var program = new ProgramProcess("Privatia.BELLALIN.Connector.SignalRServer.exe"))
             {
-                program.CopyBuild("012_PrivatiaBELLALINConnectorSignalR", config => config.Replace("http://localhost:49071", Url)
+                program.CopyBuild("Privatia.BELLALIN.Connector.SignalRServer", config => config.Replace("http://localhost:49071", Url)
                     .Replace("<value>Logs</value>", "<value>" + program.Dir + "/Logs</value>"));
                 program.Process = Process.Start(program.MonoStartInfo(""));
                 var publisher = new TouchPointCommandPublisher { AutoReconnectDelay = 250, AutoReconnectMaxAttempts = 120 };
@@ -57,7 +57,7 @@ namespace BackEnd.Tests.Connector
             {
                 taken.Prefixes.Add(Url + "/");
                 taken.Start();
-                program.CopyBuild("012_PrivatiaBELLALINConnectorSignalR", config => config.Replace("http://localhost:49071", Url)
+                program.CopyBuild("Privatia.BELLALIN.Connector.SignalRServer", config => config.Replace("http://localhost:49071", Url)
                     .Replace("<value>Logs</value>", "<value>" + program.Dir + "/Logs</value>"));
                 program.Process = Process.Start(program.MonoStartInfo(""));
                 Assert.True(program.Process.WaitForExit(30000), "the server kept running with nothing listening");
