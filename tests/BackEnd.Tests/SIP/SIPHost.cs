@@ -30,7 +30,7 @@ namespace BackEnd.Tests.SIP
             BaseUrl = "http://localhost:" + port + "/SIPService/SIPService/";
             ConnectorUrl = "http://localhost:" + (port + 1);
             SipPort = port + 2;
-            CopyBuild("026_PrivatiaBELLALINSIPServiceHost", config => config.Replace("49083", port.ToString())
+            CopyBuild("Privatia.BELLALIN.SIPServiceHost", config => config.Replace("49083", port.ToString())
                 .Replace("http://localhost:49073", ConnectorUrl).Replace("\"5060\"", "\"" + SipPort + "\""));
             File.WriteAllText(Path.Combine(Dir, "AudioDevices.txt"), Devices);
 
