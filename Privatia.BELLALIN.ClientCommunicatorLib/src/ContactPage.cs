@@ -11,7 +11,7 @@ namespace Privatia.BELLALIN.ClientCommunicatorLib
         public string Id
         {
             // Every property has a private setter and the class has no constructor that sets them,
-            // so from the code shown a page always has a null Id, Title and Contacts list and both
+            // so a page always has a null Id, Title and Contacts list and both
             // flags false.
             get; private set;
         }
