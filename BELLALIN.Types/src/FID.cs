@@ -1218,7 +1218,7 @@ namespace BELLALIN.Types
         FID_TEST_CALLINFO_LIST = 56065,
         FID_TEST_CALLINFO = 56066,
         /// <summary>
-        /// Names the IPC code (002) and the screen recorder (018) use for codes listed above.
+        /// Names the IPC code and the screen recorder use for codes listed above.
         /// </summary>
         embeddedMessage = EMBEDDED_RAW_BINARY_MESSAGE,
         userArgName = IPC_USER_ARG,

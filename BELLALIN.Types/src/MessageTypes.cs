@@ -1278,7 +1278,7 @@ namespace BELLALIN.Types
         MAXIMUM_MESSAGE_TYPE = 56067,
 
         /// <summary>
-        /// Names used by the IPC library (002) for types listed above under other names; each
+        /// Names used by the IPC library for types listed above under other names; each
         /// takes the value of the member of the same meaning, so both names stay equal.
         /// </summary>
         NONE = NULL_TYPE,

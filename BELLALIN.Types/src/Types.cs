@@ -143,7 +143,7 @@ namespace BELLALIN.Types
     }
 
     /// <summary>
-    /// Direction of a recorded call. The screen recording service (018) uses two sets of names;
+    /// Direction of a recorded call. The screen recording service uses two sets of names;
     /// the second set takes the value of the member of the same meaning.
     /// </summary>
     public enum CallDirectionTypes
