@@ -64,9 +64,9 @@ namespace BELLALIN.Types.Performance
             {
                 // Compute average without the dropped sample. 
                 double dropped = _samples[_indexer] / _maxSamples;
-                double id = sample / _maxSamples;
+                double added = sample / _maxSamples;
 
-                Avg = Avg - dropped + id;
+                Avg = Avg - dropped + added;
             }
             else
             {
