@@ -6,7 +6,7 @@ using BELLALIN.Types.Connectors.Enums;
 
 namespace BELLALIN.Types.Connectors
 {
-    using MediaTypeDictionary = Dictionary<ItemTypes, HashSet<FolderRole>>;
+    using ItemTypeToFolderRoles = Dictionary<ItemTypes, HashSet<FolderRole>>;
     using MediaStreamStore = Dictionary<FolderRole, MediaStreamTypes>;
     using FolderRoleItemTypes = Dictionary<FolderRole, HashSet<ItemTypes>>;
     using MediaStreamToFolderRoles = Dictionary<MediaStreamTypes, HashSet<FolderRole>>;
@@ -75,7 +75,7 @@ namespace BELLALIN.Types.Connectors
         /// </summary>
         private static MediaStreamToFolderRoles FolderRolesStore { get; set; } = new MediaStreamToFolderRoles();
 
-        private static MediaTypeDictionary ItemTypesFolderRoles { get; set; } = new MediaTypeDictionary();
+        private static ItemTypeToFolderRoles ItemTypesFolderRoles { get; set; } = new ItemTypeToFolderRoles();
 
         /// <summary>
         /// Builds media stream to roles and item type to roles. A role lands in every set matching
@@ -86,7 +86,7 @@ namespace BELLALIN.Types.Connectors
             // Recalculate reverse-lookup dictionary MediaStreamStore
             FolderMediaStore.ForEach(elementInDict =>
                                      {
-                                         var folderRoleList = elementInDict.Key;
+                                         var folderRole = elementInDict.Key;
                                          var mediaStreamType = elementInDict.Value;
 
                                          HashSet<FolderRole> typesSet;
@@ -100,13 +100,13 @@ namespace BELLALIN.Types.Connectors
                                              typesSet = FolderRolesStore[mediaStreamType];
                                          }
 
-                                         typesSet.Add(folderRoleList);
+                                         typesSet.Add(folderRole);
                                      });
 
             FolderRolesItemTypes.ForEach(
                 elementInDict =>
                 {
-                    var folderRoleList = elementInDict.Key;
+                    var folderRole = elementInDict.Key;
                     HashSet<FolderRole> typesSet;
                     foreach (var itemType in elementInDict.Value)
                     {
@@ -120,7 +120,7 @@ namespace BELLALIN.Types.Connectors
                             typesSet = ItemTypesFolderRoles[itemType];
                         }
 
-                        typesSet.Add(folderRoleList);
+                        typesSet.Add(folderRole);
                     }
                 });
 
