@@ -26,11 +26,11 @@ namespace BELLALIN.Types.Parameters
         /// Copies only the dictionary. The ParameterInfo entries are shared with the source, so
         /// changing a Value through the index setter of one bag also changes it in the other.
         /// </summary>
-        private ScopedParams(ScopedParams dp)
+        private ScopedParams(ScopedParams src)
         {
-            lock (dp.syncLock)
+            lock (src.syncLock)
             {
-                this._dictionary = new Dictionary<string, ParameterInfo>(dp._dictionary);
+                this._dictionary = new Dictionary<string, ParameterInfo>(src._dictionary);
             }
         }
 
