@@ -145,12 +145,12 @@ namespace BELLALIN.Types
             if (addr == null) return 0;
             
             byte[] addrBytes = addr.GetAddressBytes();
-            UInt32 pos = 0;
+            UInt32 addrValue = 0;
             for (int i = 0; i < addrBytes.Length; i++)
             {
-                pos += ((UInt32)addrBytes[i]) << (8 * i);
+                addrValue += ((UInt32)addrBytes[i]) << (8 * i);
             }
-            return pos;
+            return addrValue;
         }
 
         private IPAddress ConvertToIPAddress(UInt32 val)
