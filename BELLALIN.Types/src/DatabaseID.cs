@@ -62,9 +62,9 @@ namespace BELLALIN.Types
         /// Inverse of the int conversion: 4294967295 comes back as -1, so int round trips keep the
         /// value.
         /// </summary>
-        public static explicit operator int(DatabaseID DatabaseID)
+        public static explicit operator int(DatabaseID dbID)
         {
-            return (int)DatabaseID.id;
+            return (int)dbID.id;
         }
 
         public static explicit operator DatabaseID(uint integer)

@@ -61,9 +61,9 @@ namespace BELLALIN.Types
         /// <summary>
         /// IDs above int.MaxValue come back negative; converting back restores the original uint.
         /// </summary>
-        public static explicit operator int(DatabaseSequenceID DatabaseSequenceID)
+        public static explicit operator int(DatabaseSequenceID seqID)
         {
-            return (int)DatabaseSequenceID.id;
+            return (int)seqID.id;
         }
 
         public static explicit operator DatabaseSequenceID(uint integer)
