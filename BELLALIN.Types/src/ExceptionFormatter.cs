@@ -119,7 +119,6 @@ namespace BELLALIN.Types
 
             // get type info to get properties for the object
             Type exceptionType = ex.GetType();
-            string exceptionTypeName = exceptionType.Name;
 
             // get all properties
             PropertyInfo[] exceptionProps = exceptionType.GetProperties();
