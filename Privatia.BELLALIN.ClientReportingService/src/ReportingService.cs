@@ -64,8 +64,8 @@ namespace Privatia.BELLALIN.ClientReportingService
                     FilePath = mLogFileDefaultPath;
                 }
 
-                string filePath = Environment.ExpandEnvironmentVariables(Path.GetDirectoryName(FilePath));
-                DirectoryInfo directoryInfo = new DirectoryInfo(Environment.ExpandEnvironmentVariables(filePath));
+                string logDirectory = Environment.ExpandEnvironmentVariables(Path.GetDirectoryName(FilePath));
+                DirectoryInfo directoryInfo = new DirectoryInfo(Environment.ExpandEnvironmentVariables(logDirectory));
 
                 if (!directoryInfo.Exists)
                 {
@@ -96,16 +96,16 @@ namespace Privatia.BELLALIN.ClientReportingService
 
                         FileLog fileLog = new FileLog(FilePath, BackupToRetain);
 
-                        LocalLog localLog = new LocalLog(filePath, fileLog, id);
+                        LocalLog localLog = new LocalLog(logDirectory, fileLog, id);
 
                         mApplicationLogFiles[ApplicationName].Add(localLog.ID, localLog);
 
-                        UploadFileHelper.GetInstance().AddLogFilesTempDir(filePath);
+                        UploadFileHelper.GetInstance().AddLogFilesTempDir(logDirectory);
 
                         fileLog.TimeFormatString = "MM/dd HH:mm:ss:fff ";
                         fileLog.DebugLevel = global::BELLALIN.Interfaces.Logging.DebugLevelType.DBG_LEVEL_ALL;
 
-                        WriteLine("Current Log file location = " + filePath, ApplicationName, id);
+                        WriteLine("Current Log file location = " + logDirectory, ApplicationName, id);
                         WriteLine("Current Log file name = " + mApplicationLogFiles[ApplicationName][id].FileLog.Filename, ApplicationName, id);
                         WriteLine("Current Log file Id = " + id, ApplicationName, id);
                     }
@@ -194,7 +194,7 @@ namespace Privatia.BELLALIN.ClientReportingService
 
         public bool ReportProblem(string applicationName, string logID)
         {
-            string logFilePath;
+            string logFileFolderPath;
             lock (mApplicationLogFiles)
             {
                 if (applicationName == null || logID == null || !mApplicationLogFiles.ContainsKey(applicationName) || !mApplicationLogFiles[applicationName].ContainsKey(logID))
@@ -202,12 +202,12 @@ namespace Privatia.BELLALIN.ClientReportingService
                     return false;
                 }
 
-                logFilePath = mApplicationLogFiles[applicationName][logID].Path;
+                logFileFolderPath = mApplicationLogFiles[applicationName][logID].Path;
             }
 
             try
             {
-                string zipFileToUpload = ZipLogs(logFilePath, mAgentName, applicationName, logID);
+                string zipFileToUpload = ZipLogs(logFileFolderPath, mAgentName, applicationName, logID);
                 WriteLine("ReportProblem zipFileToUpload=" + zipFileToUpload, applicationName, logID);
                 
                 UploadFileHelper.GetInstance().CreateUploadJob(zipFileToUpload, UploadFileHelper.GetInstance().ReportProblemVirtualDirectory);            
