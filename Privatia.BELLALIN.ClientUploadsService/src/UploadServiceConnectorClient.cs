@@ -115,7 +115,7 @@ namespace Privatia.BELLALIN.ClientUploadsService
                 {
                     adjustedAffinity = data.UploadServiceProcessAffinity;
                 }
-                Logger.Instance.WriteLine(DebugLevelType.DebugLevel3, "Setting upload service priority to " + @data.UploadServiceProcessPriority + " and affinity(cpu selection) to: " + adjustedAffinity);
+                Logger.Instance.WriteLine(DebugLevelType.DebugLevel3, "Setting upload service priority to " + data.UploadServiceProcessPriority + " and affinity(cpu selection) to: " + adjustedAffinity);
 
                 UploadFileHelper.GetInstance().ScreenRecordingVirtualDirectory = data.ScreenRecordingVirtualDir;
 
