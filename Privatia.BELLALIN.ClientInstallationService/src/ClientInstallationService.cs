@@ -34,13 +34,13 @@ namespace Privatia.BELLALIN.ClientInstallationService
             rtfClient = ConnectorClientFactory.GetInstance().GetConnectorClient(ConnectorClientType.RTF);
             rtfClient.OnConnected += rtfClient_OnConnected;
             mClientServicesUpdater = new ClientServicesUpdater(rtfClient);
-            mClientServicesUpdater.SetComponentUpdateStatus("BELLALINClientInstallationService", "ServiceIsUp");
+            mClientServicesUpdater.SetComponentUpdateStatus(ClientServicesUpdater.ClientInstallationServiceStr, ClientServicesUpdater.ServiceIsUpStr);
         }
 
         #region  SignalR Hubs Methods
         private void rtfClient_OnConnected(object sender, IConnectorEventArgs e)
         {
-            mClientServicesUpdater.SetComponentUpdateStatus("BELLALINClientInstallationService", "ServiceIsUp");
+            mClientServicesUpdater.SetComponentUpdateStatus(ClientServicesUpdater.ClientInstallationServiceStr, ClientServicesUpdater.ServiceIsUpStr);
             LogWrite(global::BELLALIN.Interfaces.Logging.DebugLevelType.Verbose, "ClientInstallationService.ClientInstallationService(): Service is up");
         }
         #endregion
@@ -315,7 +315,7 @@ namespace Privatia.BELLALIN.ClientInstallationService
                                 LogWrite(global::BELLALIN.Interfaces.Logging.DebugLevelType.Verbose, "ClientInstallationService.DownloadAndInstallServiceSelfUpdate(): Monitor Enter with updatesLock");
                                 if (mClientServicesUpdater.AreUpdatesRequired(UpdateType.ServiceUpdate))
                                 {
-                                    mClientServicesUpdater.InstallUpdates(new RemoteUriParameters("ClientInstallationService.xml", mClientServicesUpdater.ServiceRemoteUpdateUri), 0);
+                                    mClientServicesUpdater.InstallUpdates(new RemoteUriParameters(ClientServicesUpdater.ClientInstallationServiceXml, mClientServicesUpdater.ServiceRemoteUpdateUri), 0);
                                 }
                                 else
                                 {
@@ -413,7 +413,7 @@ namespace Privatia.BELLALIN.ClientInstallationService
 
                             if (mClientServicesUpdater.AreUpdatesRequired(UpdateType.AllOtherUpdates))
                             {
-                                mClientServicesUpdater.InstallUpdates(new RemoteUriParameters("ClientServices.xml", mClientServicesUpdater.ComponentsRemoteUpdateUri), 0);
+                                mClientServicesUpdater.InstallUpdates(new RemoteUriParameters(ClientServicesUpdater.ClientServicesXml, mClientServicesUpdater.ComponentsRemoteUpdateUri), 0);
                             }
                             else
                             {
@@ -565,7 +565,7 @@ namespace Privatia.BELLALIN.ClientInstallationService
                         LogWrite(global::BELLALIN.Interfaces.Logging.DebugLevelType.Verbose, "ClientInstallationService.InstallServiceSelfUpdate(): Monitor Enter with updatesLock");
                         if (!String.IsNullOrEmpty(mClientServicesUpdater.ComponentsRemoteUpdateUri) && IsServiceUpdateDownloaded())
                         {
-                            mClientServicesUpdater.InstallUpdates(new RemoteUriParameters("ClientInstallationService.xml", mClientServicesUpdater.ServiceRemoteUpdateUri), 0);
+                            mClientServicesUpdater.InstallUpdates(new RemoteUriParameters(ClientServicesUpdater.ClientInstallationServiceXml, mClientServicesUpdater.ServiceRemoteUpdateUri), 0);
                         }
                     }
                     catch (Exception ex)
@@ -621,7 +621,7 @@ namespace Privatia.BELLALIN.ClientInstallationService
                             {
                                 LogWrite(global::BELLALIN.Interfaces.Logging.DebugLevelType.Verbose, "ClientInstallationService.InstallComponentsUpdates(): Set Install in progress flag to true");
                                 isInstallInProgress = true;
-                                mClientServicesUpdater.InstallUpdates(new RemoteUriParameters("ClientServices.xml", mClientServicesUpdater.ComponentsRemoteUpdateUri), keepLegacyProductInt);
+                                mClientServicesUpdater.InstallUpdates(new RemoteUriParameters(ClientServicesUpdater.ClientServicesXml, mClientServicesUpdater.ComponentsRemoteUpdateUri), keepLegacyProductInt);
                                 mClientServicesUpdater.ComponentsUpdateStatus.Clear();
                                 installFailures = new List<string>(mClientServicesUpdater.InstallFailuresList);
                                 mClientServicesUpdater.InstallFailuresList.Clear();
@@ -681,7 +681,7 @@ namespace Privatia.BELLALIN.ClientInstallationService
         {
             bool isServiceUpdateDownloaded = false;
             LogWrite(global::BELLALIN.Interfaces.Logging.DebugLevelType.Verbose, "ClientInstallationService.IsServiceUpdateDownloaded() entered");
-            var installationServicePath = Path.Combine(mClientServicesUpdater.LocalDownloadPath, "ClientInstallationService");
+            var installationServicePath = Path.Combine(mClientServicesUpdater.LocalDownloadPath, ClientServicesUpdater.ClientInstallationServiceFolderStr);
 
             if (Directory.Exists(installationServicePath))
             {

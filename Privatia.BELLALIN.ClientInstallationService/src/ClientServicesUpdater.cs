@@ -183,7 +183,7 @@ namespace Privatia.BELLALIN.ClientInstallationService
         {
             Version serviceVersion = new Version("0.0.0.0");
                 LogWrite(DebugLevelType.Verbose, "ClientServicesUpdater.GetServiceVersion() for CCClientService");
-                string xmlFileUri = new Uri(new Uri(ServiceRemoteUpdateUri), "ClientInstallationService.xml").ToString();
+                string xmlFileUri = new Uri(new Uri(ServiceRemoteUpdateUri), ClientInstallationServiceXml).ToString();
                 XmlNodeList componentsToUpdateList = GetComponentsToUpdateList(xmlFileUri);
                 if (componentsToUpdateList == null)
                 {
@@ -222,7 +222,7 @@ namespace Privatia.BELLALIN.ClientInstallationService
             if (clientUpdateType == UpdateType.ServiceUpdate)
             {
                 remoteStr = ServiceRemoteUpdateUri;
-                filenameStr = "ClientInstallationService.xml";
+                filenameStr = ClientInstallationServiceXml;
             }
             else
             {
@@ -750,8 +750,7 @@ namespace Privatia.BELLALIN.ClientInstallationService
             }
 
             XmlNode objRootNode = xmlDoc.SelectSingleNode("objectsList");
-            XmlNodeList objNodesToUpdate = objRootNode.SelectNodes("object");
-            return objNodesToUpdate;
+            return objRootNode.SelectNodes("object");
         }
 
         private XmlNode GetWCFConfig(string uriStr)
@@ -770,8 +769,7 @@ namespace Privatia.BELLALIN.ClientInstallationService
                 LogWrite(DebugLevelType.Verbose, "ClientServicesUpdater.GetWCFConfig() exception occured. Message: " + ex.ToString());
                 return null;
             }
-            XmlNode wcfNode = xmlDoc.SelectSingleNode("//wcfConfig");
-            return wcfNode;
+            return xmlDoc.SelectSingleNode("//wcfConfig");
         }
 
         private XmlNode FindComponentNodeInList(string attributeToSearch, string attributeValueToSearch, XmlNodeList componentsToUpdateList)
