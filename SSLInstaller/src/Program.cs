@@ -15,16 +15,16 @@ namespace SSLInstaller
             string certFilename = "";
             string[] ports = { };
             string thumbPrint = null;
-            // done acts as "still valid". Any bad switch clears it, and the loop stops at that
+            // Any bad switch clears valid, and the loop stops at that
             // point.
-            bool done = true;
+            bool valid = true;
             bool add = false;
             bool delete = false;
             bool deleteByThumbprint = false;
             // A lone /removeCert:<thumbprint> is a complete command.
             if (args.Length > 0)
             {
-                for (int i = 0; i < args.Length && done; i++)
+                for (int i = 0; i < args.Length && valid; i++)
                 {
                     if ((args[i].Length > 1) && args[i].StartsWith("/"))
                     {
@@ -51,7 +51,7 @@ namespace SSLInstaller
                                 }
                                 else
                                 {
-                                    done = false;
+                                    valid = false;
                                 }
                                 break;
                             case 'P':
@@ -63,11 +63,11 @@ namespace SSLInstaller
                                     // and an empty item such as in "443," is later skipped as an
                                     // invalid port.
                                     ports = args[i].Split(new char[] { ':' })[1].Split(new char[] { ',' });
-                                    done = ports.Length > 0;
+                                    valid = ports.Length > 0;
                                 }
                                 else
                                 {
-                                    done = false;
+                                    valid = false;
                                 }
                                 break;
                             case 'R':
@@ -81,38 +81,38 @@ namespace SSLInstaller
                                 }
                                 else
                                 {
-                                    done = false;
+                                    valid = false;
                                 }
                                 break;
                             default:
-                                done = false;
+                                valid = false;
                                 break;
                         }
                     }
                     else
                     {
-                        done = false;
+                        valid = false;
                     }
                 }
                 // Exactly one of /a or /d is allowed together with a file name, or a thumbprint
                 // removal on its own. A thumbprint removal is still accepted alongside /a or /d, which
                 // then still need their file (checked below).
-                done = done && ((!certFilename.Equals(string.Empty) && (add ^ delete)) || deleteByThumbprint && thumbPrint != null);
+                valid = valid && ((!certFilename.Equals(string.Empty) && (add ^ delete)) || deleteByThumbprint && thumbPrint != null);
             }
             else
             {
-                done = false;
+                valid = false;
             }
 
             // /a and /d need their file, also beside /removeCert (they run instead of it); a
             // thumbprint removal alone needs none.
-            if (done && (add || delete) && !File.Exists(certFilename))
+            if (valid && (add || delete) && !File.Exists(certFilename))
             {
                 Console.WriteLine("File " + certFilename + " not found");
-                done = false;
+                valid = false;
             }
 
-            if (done)
+            if (valid)
             {
                 CertificateInstaller installer = new CertificateInstaller();
                 // add is tested before deleteByThumbprint, so when both /a and /removeCert are
