@@ -17,8 +17,6 @@ namespace PJSIPWrapper_COMLib
         /// </summary>
         [DispId(10)]
         string IPAddress { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)] get; }
-        // The properties the service uses; their DispIds are taken from the gap 11-15 of this
-        // version of the type library (inferred, not read from it).
         [DispId(11)]
         string LocalUserName { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)] get; [MethodImpl(MethodImplOptions.InternalCall)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
         [DispId(12)]
