@@ -166,11 +166,11 @@ namespace PJSIPWrapper_COMLib
             }
         }
 
-        public void OnIntensityChange(uint first, uint second, uint third, uint fourth)
+        public void OnIntensityChange(uint direction, uint level, uint max, uint min)
         {
             if (this.m_OnIntensityChangeDelegate != null)
             {
-                this.m_OnIntensityChangeDelegate(first, second, third, fourth);
+                this.m_OnIntensityChangeDelegate(direction, level, max, min);
             }
         }
 
