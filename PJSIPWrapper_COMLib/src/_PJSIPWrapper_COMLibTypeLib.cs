@@ -21,7 +21,7 @@ namespace PJSIPWrapper_COMLib {
     ((System.Runtime.InteropServices.ComTypes.IConnectionPointContainer) m_wkConnectionPointContainer.Target).FindConnectionPoint
 (ref CLSID_IConnectionPoint, out pConnectionPoint);
 
-    m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)pConnectionPoint;
+    m_ConnectionPoint = pConnectionPoint;
     
     // Create the sink helper.
     m_aEventSinkHelpers = new System.Collections.ArrayList();
@@ -347,7 +347,7 @@ namespace PJSIPWrapper_COMLib {
     ((System.Runtime.InteropServices.ComTypes.IConnectionPointContainer) m_wkConnectionPointContainer.Target).FindConnectionPoint
 (ref CLSID_IConnectionPoint, out pConnectionPoint);
 
-    m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)pConnectionPoint;
+    m_ConnectionPoint = pConnectionPoint;
     
     // Create the sink helper.
     m_aEventSinkHelpers = new System.Collections.ArrayList();
