@@ -4,7 +4,6 @@ using System.Threading;
 using BELLALIN.Frameworks.Logging;
 using BELLALIN.Interfaces.Logging;
 using Privatia.BELLALIN.Connector.Common;
-#region ORIGINAL
 using NAudio.CoreAudioApi;
 
 namespace Privatia.BELLALIN.SIPService
@@ -179,5 +178,4 @@ namespace Privatia.BELLALIN.SIPService
             }
         }
     }
-    #endregion
 }

@@ -3,7 +3,6 @@ using System.Linq;
 using BELLALIN.Frameworks.Logging;
 using BELLALIN.Interfaces.Logging;
 using Privatia.BELLALIN.Connector.Common;
-#region ORIGINAL
 using NAudio.CoreAudioApi;
 using NAudio.Wave;
 
@@ -164,5 +163,4 @@ namespace Privatia.BELLALIN.SIPService
             }
         }
     }
-    #endregion
 }
