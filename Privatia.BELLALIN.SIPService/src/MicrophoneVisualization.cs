@@ -4,6 +4,7 @@ using System.Threading;
 using BELLALIN.Frameworks.Logging;
 using BELLALIN.Interfaces.Logging;
 using Privatia.BELLALIN.Connector.Common;
+using Privatia.BELLALIN.ConnectorAPI.SIP;
 using NAudio.CoreAudioApi;
 
 namespace Privatia.BELLALIN.SIPService
@@ -157,7 +158,7 @@ namespace Privatia.BELLALIN.SIPService
                 if (peak > 0 || this.lastVolumeSamplePeak > 0)
                 {
                     mFileLog.WriteLine(DebugLevelType.Detail, "MicrophoneVisualization.SampleMicrophoneVolume() publishing volume Sample Peak = " + peak.ToString());
-                    this.rtfClient.Publish<int>("MicrophoneVolumePeakSample", peak);
+                    this.rtfClient.Publish<int>(EventConsts.MICROPHONE_VOLUME_PEAK_SAMPLE, peak);
                     this.lastVolumeSamplePeak = peak;
                 }
             }

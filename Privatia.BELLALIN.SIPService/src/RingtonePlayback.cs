@@ -3,6 +3,7 @@ using System.Linq;
 using BELLALIN.Frameworks.Logging;
 using BELLALIN.Interfaces.Logging;
 using Privatia.BELLALIN.Connector.Common;
+using Privatia.BELLALIN.ConnectorAPI.SIP;
 using NAudio.CoreAudioApi;
 using NAudio.Wave;
 
@@ -145,7 +146,7 @@ namespace Privatia.BELLALIN.SIPService
             // file runs out. This call resets the state; if playback was already stopped,
             // isPlaying is false and the call does nothing.
             this.StopPlayingRingtone();
-            this.rtfClient.Publish<string>("PlaybackStoppedEvent", "");
+            this.rtfClient.Publish<string>(EventConsts.PLAYBACK_STOPPED_EVENT, "");
         }
 
         private MMDevice FindDevice(int speakersId, string speakersName)

@@ -793,7 +793,7 @@ namespace Privatia.BELLALIN.SIPService
         private void AudioDeviceChangeNotifier_DeviceAdded(string deviceId)
         {
             mFileLog.WriteLine(DebugLevelType.Trace, "SIPService.AudioDeviceChangeNotifier_DeviceAdded - deviceId: " + deviceId);
-            rtfClient?.Publish("AudioDeviceChanged", deviceId);
+            rtfClient?.Publish(EventConsts.AUDIO_DEVICE_CHANGED, deviceId);
         }
 
         private void AudioDeviceChangeNotifier_DefaultDeviceChanged(DataFlow dataFlow, Role deviceRole, string defaultDeviceId)
@@ -807,13 +807,13 @@ namespace Privatia.BELLALIN.SIPService
         private void AudioDeviceChangeNotifier_DeviceRemoved(string deviceId)
         {
             mFileLog.WriteLine(DebugLevelType.Trace, "SIPService.AudioDeviceChangeNotifier_DeviceRemoved - deviceId: " + deviceId);
-            rtfClient?.Publish("AudioDeviceChanged", deviceId);
+            rtfClient?.Publish(EventConsts.AUDIO_DEVICE_CHANGED, deviceId);
         }
 
         private void AudioDeviceChangeNotifier_DeviceStateChanged(string deviceId, DeviceState newState)
         {
             mFileLog.WriteLine(DebugLevelType.Trace, $"SIPService.AudioDeviceChangeNotifier_DeviceStateChanged - deviceId: {deviceId}, newState: {newState}");
-            rtfClient?.Publish("AudioDeviceChanged", deviceId);
+            rtfClient?.Publish(EventConsts.AUDIO_DEVICE_CHANGED, deviceId);
         }
         
         private void AudioDeviceChangeNotifier_InputDeviceStateChanged(string deviceId, string deviceName, DeviceState newState)
@@ -825,13 +825,13 @@ namespace Privatia.BELLALIN.SIPService
                 if (newState == DeviceState.Active)
                 {
                     mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.InputDeviceStateChanged: Sending SelectedMicrophoneAvailable event");
-                    rtfClient?.Publish("SelectedMicrophoneAvailable", deviceName);
+                    rtfClient?.Publish(EventConsts.SELECTED_MICROPHONE_AVAILABLE, deviceName);
                     return;
                 }
                 if (newState == DeviceState.Disabled || newState == DeviceState.NotPresent || newState == DeviceState.Unplugged)
                 {
                     mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.InputDeviceStateChanged: Sending SelectedMicrophoneUnavailable event");
-                    rtfClient?.Publish("SelectedMicrophoneUnavailable", deviceName);
+                    rtfClient?.Publish(EventConsts.SELECTED_MICROPHONE_UNAVAILABLE, deviceName);
                 }
             }
         }
@@ -845,13 +845,13 @@ namespace Privatia.BELLALIN.SIPService
                 if (newState == DeviceState.Active)
                 {
                     mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.OutputDeviceStateChanged: Sending SelectedSpeakerAvailable  event");
-                    rtfClient?.Publish("SelectedSpeakerAvailable", deviceName);
+                    rtfClient?.Publish(EventConsts.SELECTED_SPEAKER_AVAILABLE, deviceName);
                     return;
                 }
                 if (newState == DeviceState.Disabled || newState == DeviceState.NotPresent || newState == DeviceState.Unplugged)
                 {
                     mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.OutputDeviceStateChanged: Sending SelectedSpeakerUnavailable event");
-                    rtfClient?.Publish("SelectedSpeakerUnavailable", deviceName);
+                    rtfClient?.Publish(EventConsts.SELECTED_SPEAKER_UNAVAILABLE, deviceName);
                 }
             }
         }
@@ -864,10 +864,10 @@ namespace Privatia.BELLALIN.SIPService
             {
                if(errorCode == 1)
                 {
-                    rtfClient.Publish("SRTPCertificateError", "Certificate is not valid");
+                    rtfClient.Publish(EventConsts.SRTP_CERTIFICATE_ERROR, "Certificate is not valid");
                 }
                 else {
-                    rtfClient.Publish("PJSIPError", (int)errorCode);
+                    rtfClient.Publish(EventConsts.PJSIP_ERROR, (int)errorCode);
                 }
                
             }
@@ -889,7 +889,7 @@ namespace Privatia.BELLALIN.SIPService
                 SessionStateChangeEventArgs e = new SessionStateChangeEventArgs();
                 e.IsEarlyMediaEstablished = IsEarlyMediaEstablished;
                 e.State = State;
-                rtfClient.Publish("SessionStateChange", e);
+                rtfClient.Publish(EventConsts.SESSION_STATE_CHANGE, e);
             }
 
             
@@ -901,7 +901,7 @@ namespace Privatia.BELLALIN.SIPService
             Answer(session);
             if (rtfClient.IsConnected)
             {
-                rtfClient.Publish("IncomingCall", "Sip recieved incoming Call");
+                rtfClient.Publish(EventConsts.INCOMING_CALL, "Sip recieved incoming Call");
             }
 
         }
