@@ -11,22 +11,22 @@ namespace Privatia.BELLALIN.SIPServiceHost
   {
     public void SessionStateChange(SessionStateChangeEventArgs data)
     {
-      base.SendToSubscribers("SessionStateChange", data);
+      base.SendToSubscribers(EventConsts.SESSION_STATE_CHANGE, data);
     }
 
     public void IncomingCall(object data)
     {
-      base.SendToSubscribers("IncomingCall", data);
+      base.SendToSubscribers(EventConsts.INCOMING_CALL, data);
     }
 
     public void Test(object data)
     {
-      base.SendToSubscribers("Test", data);
+      base.SendToSubscribers(EventConsts.TEST, data);
     }
 
     public void SRTPCertificateError(string data)
     {
-      base.SendToSubscribers("SRTPCertificateError", data);
+      base.SendToSubscribers(EventConsts.SRTP_CERTIFICATE_ERROR, data);
     }
 
     /// <summary>
@@ -34,7 +34,7 @@ namespace Privatia.BELLALIN.SIPServiceHost
     /// </summary>
     public void PJSIPError(int data)
     {
-      base.SendToSubscribers("PJSIPError", data);
+      base.SendToSubscribers(EventConsts.PJSIP_ERROR, data);
     }
 
     /// <summary>
@@ -42,37 +42,37 @@ namespace Privatia.BELLALIN.SIPServiceHost
     /// </summary>
     public void MicrophoneVolumePeakSample(int volumePeak)
     {
-      base.SendToSubscribers("MicrophoneVolumePeakSample", volumePeak);
+      base.SendToSubscribers(EventConsts.MICROPHONE_VOLUME_PEAK_SAMPLE, volumePeak);
     }
 
     public void PlaybackStoppedEvent(object data)
     {
-      base.SendToSubscribers("PlaybackStoppedEvent", data);
+      base.SendToSubscribers(EventConsts.PLAYBACK_STOPPED_EVENT, data);
     }
 
     public void AudioDeviceChanged(object data)
     {
-      base.SendToSubscribers("AudioDeviceChanged", data);
+      base.SendToSubscribers(EventConsts.AUDIO_DEVICE_CHANGED, data);
     }
 
     public void SelectedMicrophoneAvailable(string name)
     {
-      base.SendToSubscribers("SelectedMicrophoneAvailable", name);
+      base.SendToSubscribers(EventConsts.SELECTED_MICROPHONE_AVAILABLE, name);
     }
 
     public void SelectedMicrophoneUnavailable(string name)
     {
-      base.SendToSubscribers("SelectedMicrophoneUnavailable", name);
+      base.SendToSubscribers(EventConsts.SELECTED_MICROPHONE_UNAVAILABLE, name);
     }
 
     public void SelectedSpeakerAvailable(string name)
     {
-      base.SendToSubscribers("SelectedSpeakerAvailable", name);
+      base.SendToSubscribers(EventConsts.SELECTED_SPEAKER_AVAILABLE, name);
     }
 
     public void SelectedSpeakerUnavailable(string name)
     {
-      base.SendToSubscribers("SelectedSpeakerUnavailable", name);
+      base.SendToSubscribers(EventConsts.SELECTED_SPEAKER_UNAVAILABLE, name);
     }
   }
 }
