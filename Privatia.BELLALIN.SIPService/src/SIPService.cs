@@ -88,7 +88,7 @@ namespace Privatia.BELLALIN.SIPService
 
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
 
                     isAudioDeviceExist = mPJSIPWrapper.GetNumberOfDevices(micKey) > 0
@@ -115,7 +115,7 @@ namespace Privatia.BELLALIN.SIPService
 
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
                     if (mCurrentSession != null)
                     {
@@ -147,11 +147,11 @@ namespace Privatia.BELLALIN.SIPService
 
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
                     if (!IsAudioDeviceExist())
                     {
-                        throw new Exception("There are no audio devices connected to the computer");
+                        throw new Exception(Constants.NoAudioDevicesExists);
                     }
 
                     if(microphoneId == 0)
@@ -278,7 +278,7 @@ namespace Privatia.BELLALIN.SIPService
 
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
 
                     Disconnect();
@@ -316,7 +316,7 @@ namespace Privatia.BELLALIN.SIPService
 
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
 
                     //Setting previously used microphone and speaker Ids.
@@ -362,7 +362,7 @@ namespace Privatia.BELLALIN.SIPService
 
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
 
                     if (mCurrentSession != null)
@@ -400,7 +400,7 @@ namespace Privatia.BELLALIN.SIPService
                 {
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
                     result.Info = mPJSIPWrapper.IPAddress;
                 }
@@ -426,7 +426,7 @@ namespace Privatia.BELLALIN.SIPService
                     if (!IsInitialized)
                     {
                         mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.GetAudioInputDevices(): SIP is not Initialized.");
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
 
                     int numberOfMicrophoneDevices = mPJSIPWrapper.GetNumberOfDevices(0);
@@ -467,7 +467,7 @@ namespace Privatia.BELLALIN.SIPService
                     if (!IsInitialized)
                     {
                         mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.GetAudioOutputDevices(): SIP is not Initialized.");
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
 
                     int numberOfSpeakerDevices = mPJSIPWrapper.GetNumberOfDevices(1);
@@ -507,7 +507,7 @@ namespace Privatia.BELLALIN.SIPService
                 {
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
                     result.Info = mPJSIPWrapper.MicrophoneVolume;
                 }
@@ -531,7 +531,7 @@ namespace Privatia.BELLALIN.SIPService
                 {
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
                     result.Info = mPJSIPWrapper.SpeakerVolume;
                 }
@@ -555,7 +555,7 @@ namespace Privatia.BELLALIN.SIPService
                 {
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
                     mPJSIPWrapper.MicrophoneVolume = volumeUnit;
                     microphoneVisualization.SetMicrophoneRatio(mPJSIPWrapper.MicrophoneMuted ? 0 : volumeUnit);
@@ -579,7 +579,7 @@ namespace Privatia.BELLALIN.SIPService
                 {
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
                     mPJSIPWrapper.SpeakerVolume = volumeUnit;
                     ringtonePlayback.SetSpeakerVolume(mPJSIPWrapper.SpeakerMuted ? 0 : mPJSIPWrapper.SpeakerVolume);
@@ -604,7 +604,7 @@ namespace Privatia.BELLALIN.SIPService
                 {
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
                     mPJSIPWrapper.MicrophoneMuted = isMuted;
                     microphoneVisualization.SetMicrophoneRatio(mPJSIPWrapper.MicrophoneMuted ? 0 : mPJSIPWrapper.MicrophoneVolume);
@@ -630,7 +630,7 @@ namespace Privatia.BELLALIN.SIPService
                 {
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
                     mPJSIPWrapper.SpeakerMuted = isMuted;
                     ringtonePlayback.SetSpeakerVolume(mPJSIPWrapper.SpeakerMuted ? 0 : mPJSIPWrapper.SpeakerVolume);
@@ -657,7 +657,7 @@ namespace Privatia.BELLALIN.SIPService
                     if (!IsInitialized)
                     {
                         mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.GetAudioDevicesConfig(): SIP is not Initialized.");
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
                     AudioDevicesConfig config = new AudioDevicesConfig();
                     config.IsMicMuted = mPJSIPWrapper.MicrophoneMuted;
