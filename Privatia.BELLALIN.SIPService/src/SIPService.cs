@@ -429,7 +429,7 @@ namespace Privatia.BELLALIN.SIPService
                         throw new Exception(Constants.SipNotInitialized);
                     }
 
-                    int numberOfMicrophoneDevices = mPJSIPWrapper.GetNumberOfDevices(0);
+                    int numberOfMicrophoneDevices = mPJSIPWrapper.GetNumberOfDevices(micKey);
                     mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.GetAudioInputDevices(): numberOfMicrophoneDevices = " + numberOfMicrophoneDevices);
 
                     List<AudioDevice> devices = new List<AudioDevice>();
@@ -470,7 +470,7 @@ namespace Privatia.BELLALIN.SIPService
                         throw new Exception(Constants.SipNotInitialized);
                     }
 
-                    int numberOfSpeakerDevices = mPJSIPWrapper.GetNumberOfDevices(1);
+                    int numberOfSpeakerDevices = mPJSIPWrapper.GetNumberOfDevices(speakerKey);
                     mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.GetAudioOutputDevices(): numberOfSpeakerDevices = " + numberOfSpeakerDevices);
 
                     List<AudioDevice> devices = new List<AudioDevice>();
