@@ -877,8 +877,8 @@ namespace Privatia.BELLALIN.SIPService
         {
             mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.OnSessionStateChange Session State=" + State + " StatusCode=" + StatusCode);
 
-            const uint SIP_INV_STATE_CONFIRMED = 4;
-            if (State == SIP_INV_STATE_CONFIRMED)
+            const uint SIP_INV_STATE_CONNECTING = 4;
+            if (State == SIP_INV_STATE_CONNECTING)
             {
                 mPJSIPWrapper.SendDTMFFlash((int)session);
                 mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.OnSessionStateChange : sipWrapper.SendDTMFFlash() function is called");
