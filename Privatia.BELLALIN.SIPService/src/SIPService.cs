@@ -862,7 +862,7 @@ namespace Privatia.BELLALIN.SIPService
             mFileLog.WriteLine(DebugLevelType.Error, "SIPService.OnPJSIPError: Error in PJSIPWrapper: " + errorCode);
             if (rtfClient.IsConnected)
             {
-               if(errorCode == 1)
+               if(errorCode == (uint)PJSIPWrapper_ErrorCodes.TLSCertificateValidationFailed)
                 {
                     rtfClient.Publish(EventConsts.SRTP_CERTIFICATE_ERROR, "Certificate is not valid");
                 }
