@@ -22,7 +22,7 @@ namespace Privatia.BELLALIN.SIPService
         public CommandResult()
         {
             this.IsSuccessful = true;
-            this.ErrorCode = 0;
+            this.ErrorCode = ErrorCodeTypes.OK;
             this.ErrorDescription = string.Empty;
         }
 
