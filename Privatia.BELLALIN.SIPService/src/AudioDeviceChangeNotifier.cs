@@ -131,18 +131,18 @@ namespace Privatia.BELLALIN.SIPService
                     {
                         // The device is looked up again by ID to learn whether it captures or
                         // renders.
-                        MMDevice mode = _deviceEnum.GetDevice(deviceId);
+                        MMDevice device = _deviceEnum.GetDevice(deviceId);
 
-                        if (mode.DataFlow == DataFlow.Capture)
+                        if (device.DataFlow == DataFlow.Capture)
                         {
                             inputChanged = true;
-                            _captureDevices.Add(deviceId, mode);
+                            _captureDevices.Add(deviceId, device);
                             InputDeviceStateChanged?.Invoke(deviceId, _captureDevices[deviceId].FriendlyName, newState);
                         }
-                        else if (mode.DataFlow == DataFlow.Render)
+                        else if (device.DataFlow == DataFlow.Render)
                         {
                             outputChanged = true;
-                            _renderDevices.Add(deviceId, mode);
+                            _renderDevices.Add(deviceId, device);
                             OutputDeviceStateChanged?.Invoke(deviceId, _renderDevices[deviceId].FriendlyName, newState);
                         }
                     }
