@@ -17,8 +17,6 @@ namespace PJSIPWrapper_COMLib
         /// </summary>
         [DispId(10)]
         string IPAddress { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)] get; }
-        // The properties the service uses; their DispIds are taken from the gap 11-15 of this
-        // version of the type library (inferred, not read from it).
         [DispId(11)]
         string LocalUserName { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)] get; [MethodImpl(MethodImplOptions.InternalCall)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
         [DispId(12)]
@@ -168,11 +166,11 @@ namespace PJSIPWrapper_COMLib
             }
         }
 
-        public void OnIntensityChange(uint first, uint second, uint third, uint fourth)
+        public void OnIntensityChange(uint direction, uint level, uint max, uint min)
         {
             if (this.m_OnIntensityChangeDelegate != null)
             {
-                this.m_OnIntensityChangeDelegate(first, second, third, fourth);
+                this.m_OnIntensityChangeDelegate(direction, level, max, min);
             }
         }
 

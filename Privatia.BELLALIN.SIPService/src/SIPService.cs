@@ -88,7 +88,7 @@ namespace Privatia.BELLALIN.SIPService
 
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
 
                     isAudioDeviceExist = mPJSIPWrapper.GetNumberOfDevices(micKey) > 0
@@ -115,7 +115,7 @@ namespace Privatia.BELLALIN.SIPService
 
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
                     if (mCurrentSession != null)
                     {
@@ -147,11 +147,11 @@ namespace Privatia.BELLALIN.SIPService
 
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
                     if (!IsAudioDeviceExist())
                     {
-                        throw new Exception("There are no audio devices connected to the computer");
+                        throw new Exception(Constants.NoAudioDevicesExists);
                     }
 
                     if(microphoneId == 0)
@@ -278,7 +278,7 @@ namespace Privatia.BELLALIN.SIPService
 
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
 
                     Disconnect();
@@ -316,7 +316,7 @@ namespace Privatia.BELLALIN.SIPService
 
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
 
                     //Setting previously used microphone and speaker Ids.
@@ -362,7 +362,7 @@ namespace Privatia.BELLALIN.SIPService
 
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
 
                     if (mCurrentSession != null)
@@ -400,7 +400,7 @@ namespace Privatia.BELLALIN.SIPService
                 {
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
                     result.Info = mPJSIPWrapper.IPAddress;
                 }
@@ -426,10 +426,10 @@ namespace Privatia.BELLALIN.SIPService
                     if (!IsInitialized)
                     {
                         mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.GetAudioInputDevices(): SIP is not Initialized.");
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
 
-                    int numberOfMicrophoneDevices = mPJSIPWrapper.GetNumberOfDevices(0);
+                    int numberOfMicrophoneDevices = mPJSIPWrapper.GetNumberOfDevices(micKey);
                     mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.GetAudioInputDevices(): numberOfMicrophoneDevices = " + numberOfMicrophoneDevices);
 
                     List<AudioDevice> devices = new List<AudioDevice>();
@@ -467,10 +467,10 @@ namespace Privatia.BELLALIN.SIPService
                     if (!IsInitialized)
                     {
                         mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.GetAudioOutputDevices(): SIP is not Initialized.");
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
 
-                    int numberOfSpeakerDevices = mPJSIPWrapper.GetNumberOfDevices(1);
+                    int numberOfSpeakerDevices = mPJSIPWrapper.GetNumberOfDevices(speakerKey);
                     mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.GetAudioOutputDevices(): numberOfSpeakerDevices = " + numberOfSpeakerDevices);
 
                     List<AudioDevice> devices = new List<AudioDevice>();
@@ -507,7 +507,7 @@ namespace Privatia.BELLALIN.SIPService
                 {
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
                     result.Info = mPJSIPWrapper.MicrophoneVolume;
                 }
@@ -531,7 +531,7 @@ namespace Privatia.BELLALIN.SIPService
                 {
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
                     result.Info = mPJSIPWrapper.SpeakerVolume;
                 }
@@ -555,7 +555,7 @@ namespace Privatia.BELLALIN.SIPService
                 {
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
                     mPJSIPWrapper.MicrophoneVolume = volumeUnit;
                     microphoneVisualization.SetMicrophoneRatio(mPJSIPWrapper.MicrophoneMuted ? 0 : volumeUnit);
@@ -579,7 +579,7 @@ namespace Privatia.BELLALIN.SIPService
                 {
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
                     mPJSIPWrapper.SpeakerVolume = volumeUnit;
                     ringtonePlayback.SetSpeakerVolume(mPJSIPWrapper.SpeakerMuted ? 0 : mPJSIPWrapper.SpeakerVolume);
@@ -604,7 +604,7 @@ namespace Privatia.BELLALIN.SIPService
                 {
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
                     mPJSIPWrapper.MicrophoneMuted = isMuted;
                     microphoneVisualization.SetMicrophoneRatio(mPJSIPWrapper.MicrophoneMuted ? 0 : mPJSIPWrapper.MicrophoneVolume);
@@ -630,7 +630,7 @@ namespace Privatia.BELLALIN.SIPService
                 {
                     if (!IsInitialized)
                     {
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
                     mPJSIPWrapper.SpeakerMuted = isMuted;
                     ringtonePlayback.SetSpeakerVolume(mPJSIPWrapper.SpeakerMuted ? 0 : mPJSIPWrapper.SpeakerVolume);
@@ -657,7 +657,7 @@ namespace Privatia.BELLALIN.SIPService
                     if (!IsInitialized)
                     {
                         mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.GetAudioDevicesConfig(): SIP is not Initialized.");
-                        throw new Exception("PJSIPWrapper is not initialized.");
+                        throw new Exception(Constants.SipNotInitialized);
                     }
                     AudioDevicesConfig config = new AudioDevicesConfig();
                     config.IsMicMuted = mPJSIPWrapper.MicrophoneMuted;
@@ -793,7 +793,7 @@ namespace Privatia.BELLALIN.SIPService
         private void AudioDeviceChangeNotifier_DeviceAdded(string deviceId)
         {
             mFileLog.WriteLine(DebugLevelType.Trace, "SIPService.AudioDeviceChangeNotifier_DeviceAdded - deviceId: " + deviceId);
-            rtfClient?.Publish("AudioDeviceChanged", deviceId);
+            rtfClient?.Publish(EventConsts.AUDIO_DEVICE_CHANGED, deviceId);
         }
 
         private void AudioDeviceChangeNotifier_DefaultDeviceChanged(DataFlow dataFlow, Role deviceRole, string defaultDeviceId)
@@ -807,13 +807,13 @@ namespace Privatia.BELLALIN.SIPService
         private void AudioDeviceChangeNotifier_DeviceRemoved(string deviceId)
         {
             mFileLog.WriteLine(DebugLevelType.Trace, "SIPService.AudioDeviceChangeNotifier_DeviceRemoved - deviceId: " + deviceId);
-            rtfClient?.Publish("AudioDeviceChanged", deviceId);
+            rtfClient?.Publish(EventConsts.AUDIO_DEVICE_CHANGED, deviceId);
         }
 
         private void AudioDeviceChangeNotifier_DeviceStateChanged(string deviceId, DeviceState newState)
         {
             mFileLog.WriteLine(DebugLevelType.Trace, $"SIPService.AudioDeviceChangeNotifier_DeviceStateChanged - deviceId: {deviceId}, newState: {newState}");
-            rtfClient?.Publish("AudioDeviceChanged", deviceId);
+            rtfClient?.Publish(EventConsts.AUDIO_DEVICE_CHANGED, deviceId);
         }
         
         private void AudioDeviceChangeNotifier_InputDeviceStateChanged(string deviceId, string deviceName, DeviceState newState)
@@ -825,13 +825,13 @@ namespace Privatia.BELLALIN.SIPService
                 if (newState == DeviceState.Active)
                 {
                     mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.InputDeviceStateChanged: Sending SelectedMicrophoneAvailable event");
-                    rtfClient?.Publish("SelectedMicrophoneAvailable", deviceName);
+                    rtfClient?.Publish(EventConsts.SELECTED_MICROPHONE_AVAILABLE, deviceName);
                     return;
                 }
                 if (newState == DeviceState.Disabled || newState == DeviceState.NotPresent || newState == DeviceState.Unplugged)
                 {
                     mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.InputDeviceStateChanged: Sending SelectedMicrophoneUnavailable event");
-                    rtfClient?.Publish("SelectedMicrophoneUnavailable", deviceName);
+                    rtfClient?.Publish(EventConsts.SELECTED_MICROPHONE_UNAVAILABLE, deviceName);
                 }
             }
         }
@@ -845,13 +845,13 @@ namespace Privatia.BELLALIN.SIPService
                 if (newState == DeviceState.Active)
                 {
                     mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.OutputDeviceStateChanged: Sending SelectedSpeakerAvailable  event");
-                    rtfClient?.Publish("SelectedSpeakerAvailable", deviceName);
+                    rtfClient?.Publish(EventConsts.SELECTED_SPEAKER_AVAILABLE, deviceName);
                     return;
                 }
                 if (newState == DeviceState.Disabled || newState == DeviceState.NotPresent || newState == DeviceState.Unplugged)
                 {
                     mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.OutputDeviceStateChanged: Sending SelectedSpeakerUnavailable event");
-                    rtfClient?.Publish("SelectedSpeakerUnavailable", deviceName);
+                    rtfClient?.Publish(EventConsts.SELECTED_SPEAKER_UNAVAILABLE, deviceName);
                 }
             }
         }
@@ -862,12 +862,12 @@ namespace Privatia.BELLALIN.SIPService
             mFileLog.WriteLine(DebugLevelType.Error, "SIPService.OnPJSIPError: Error in PJSIPWrapper: " + errorCode);
             if (rtfClient.IsConnected)
             {
-               if(errorCode == 1)
+               if(errorCode == (uint)PJSIPWrapper_ErrorCodes.TLSCertificateValidationFailed)
                 {
-                    rtfClient.Publish("SRTPCertificateError", "Certificate is not valid");
+                    rtfClient.Publish(EventConsts.SRTP_CERTIFICATE_ERROR, "Certificate is not valid");
                 }
                 else {
-                    rtfClient.Publish("PJSIPError", (int)errorCode);
+                    rtfClient.Publish(EventConsts.PJSIP_ERROR, (int)errorCode);
                 }
                
             }
@@ -877,8 +877,8 @@ namespace Privatia.BELLALIN.SIPService
         {
             mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.OnSessionStateChange Session State=" + State + " StatusCode=" + StatusCode);
 
-            const uint SIP_INV_STATE_CONFIRMED = 4;
-            if (State == SIP_INV_STATE_CONFIRMED)
+            const uint SIP_INV_STATE_CONNECTING = 4;
+            if (State == SIP_INV_STATE_CONNECTING)
             {
                 mPJSIPWrapper.SendDTMFFlash((int)session);
                 mFileLog.WriteLine(DebugLevelType.Debug, "SIPService.OnSessionStateChange : sipWrapper.SendDTMFFlash() function is called");
@@ -889,7 +889,7 @@ namespace Privatia.BELLALIN.SIPService
                 SessionStateChangeEventArgs e = new SessionStateChangeEventArgs();
                 e.IsEarlyMediaEstablished = IsEarlyMediaEstablished;
                 e.State = State;
-                rtfClient.Publish("SessionStateChange", e);
+                rtfClient.Publish(EventConsts.SESSION_STATE_CHANGE, e);
             }
 
             
@@ -901,7 +901,7 @@ namespace Privatia.BELLALIN.SIPService
             Answer(session);
             if (rtfClient.IsConnected)
             {
-                rtfClient.Publish("IncomingCall", "Sip recieved incoming Call");
+                rtfClient.Publish(EventConsts.INCOMING_CALL, "Sip recieved incoming Call");
             }
 
         }
