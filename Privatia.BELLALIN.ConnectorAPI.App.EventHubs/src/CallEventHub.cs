@@ -1,5 +1,4 @@
 using Privatia.BELLALIN.ConnectorAPI.App;
-using Privatia.BELLALIN.Connector.Common;
 using Privatia.BELLALIN.Connector.SignalRHubs;
 
 namespace Privatia.BELLALIN.ConnectorAPI.App.EventHubs
@@ -10,7 +9,7 @@ namespace Privatia.BELLALIN.ConnectorAPI.App.EventHubs
         {
             // The routing key comes from the payload's own event name, so one hub method serves
             // every call state event it carries.
-            SendToSubscribers(((ConnectorEventData)data).EventName, data);
+            SendToSubscribers(data.EventName, data);
         }
     }
 }
