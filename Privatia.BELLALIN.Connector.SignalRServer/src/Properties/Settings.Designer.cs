@@ -7,7 +7,7 @@ namespace Privatia.BELLALIN.Connector.SignalRServer.Properties
   [GeneratedCode("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "11.0.0.0")]
   internal sealed class Settings : ApplicationSettingsBase
   {
-    private static Settings defaultInstance = (Settings) ApplicationSettingsBase.Synchronized((SettingsBase) new Settings());
+    private static Settings defaultInstance = (Settings) ApplicationSettingsBase.Synchronized(new Settings());
 
     public static Settings Default
     {
