@@ -65,7 +65,7 @@ namespace Privatia.BELLALIN.ConnectorAPI.App.Subscribers
             {
                 rtfClient.Unsubscribe(item);
             }
-            eventDataTypeMap.Clear();;
+            eventDataTypeMap.Clear();
         }
 
     }
