@@ -93,17 +93,17 @@ namespace BELLALIN.Frameworks.Logging
 					{
 						// The severity comes from the threshold DebugLevel, since this overload
 						// has no message level.
-						var facility = 7;
+						var severity = 7;
 						if (DebugLevel < DebugLevelType.Debug)
 						{
 							// Shifts by one because DebugLevelType starts Emergency at 1 and
 							// syslog severities start at 0; for example Error 4 gives 3.
-							facility = (int) DebugLevel - 1;
+							severity = (int) DebugLevel - 1;
 						}
 
 						// The id is added to the severity as is, so it must already be the
 						// facility number times 8; for example 128 + 3 gives "<131>".
-						messageToSend = string.Format("<{0:000}>{1} {2}", facilityId_ + facility,
+						messageToSend = string.Format("<{0:000}>{1} {2}", facilityId_ + severity,
 							DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture), message);
 					}
 				}
@@ -174,13 +174,13 @@ namespace BELLALIN.Frameworks.Logging
 					}
 					else
 					{
-						var facility = 7;
+						var severity = 7;
 						if (messageLevel < DebugLevelType.Debug)
 						{
-							facility = (int)messageLevel - 1;
+							severity = (int)messageLevel - 1;
 						}
 
-						messageToSend = string.Format("<{0:000}>{1} {2}", facilityId_ + facility,
+						messageToSend = string.Format("<{0:000}>{1} {2}", facilityId_ + severity,
 							DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture), prepareMessage);
 					}
 
