@@ -28,7 +28,7 @@ namespace BELLALIN.Frameworks.Logging
         /// settings last passed to the logger; this always returns true once InitLoggers returns.
         /// </summary>
         public bool UpdatePluginParams(dynamic dp) {
-            var pl = new AppLoggerConfiguration {
+            var config = new AppLoggerConfiguration {
                     LogPrefix = PluginParams.logPrefix = dp.logPrefix,
                     LogOption = PluginParams.logOptions = DynamicParams.ConvertToPositiveInt(dp.logOptions, 5),
                     LogLevel = PluginParams.v = AppLogger.ConvertFromInt(Convert.ToInt32(dp.v)),
@@ -42,14 +42,14 @@ namespace BELLALIN.Frameworks.Logging
             // A null module name or file path leaves both the configuration field and the stored
             // PluginParams value untouched, so the previous stored value stays in PluginParams.
             if (dp.logEventModuleName != null) {
-                pl.EventModuleName = PluginParams.logEventModuleName = dp.logEventModuleName;
+                config.EventModuleName = PluginParams.logEventModuleName = dp.logEventModuleName;
             }
 
             if (dp.logEventFilePath != null) {
-                pl.EventFilePath = PluginParams.logEventFilePath = dp.logEventFilePath;
+                config.EventFilePath = PluginParams.logEventFilePath = dp.logEventFilePath;
             }
 
-            _logger.InitLoggers(pl);
+            _logger.InitLoggers(config);
 
             return true;
         }
@@ -60,9 +60,7 @@ namespace BELLALIN.Frameworks.Logging
 
         public ILogger CreateLoggerInstance(string loggerName, DebugLevelType logLevel) {
             // Every instance shares the single AppLogger and differs only in name and level.
-            var l = new ModularLogger(_logger, logLevel, loggerName);
-
-            return l;
+            return new ModularLogger(_logger, logLevel, loggerName);
         }
 
 
