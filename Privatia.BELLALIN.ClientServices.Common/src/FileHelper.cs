@@ -13,14 +13,14 @@ namespace Privatia.BELLALIN.ClientServices.Common
 
         public static T ReadJsonFile(string path)
         {
-            T agent = default(T);
+            T model = default(T);
             lock (fileLocker)
             {
                 if (File.Exists(path))
                 {
                     using (StreamReader file = new StreamReader(path))
                     {
-                        agent = (T)JsonConvert.DeserializeObject<T>(file.ReadToEnd());
+                        model = JsonConvert.DeserializeObject<T>(file.ReadToEnd());
                     }
                 }
                 else
@@ -30,7 +30,7 @@ namespace Privatia.BELLALIN.ClientServices.Common
                     throw new FileNotFoundException(path + " not found");
                 }
             }
-            return agent;
+            return model;
         }
 
         public static void WriteToJsonFile(string path, T model)
