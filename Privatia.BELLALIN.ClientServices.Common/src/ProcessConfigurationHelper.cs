@@ -73,15 +73,15 @@ namespace Privatia.BELLALIN.ClientServices.Common
                 // "1,1" gives 2 and not 4.
                 var processors = new HashSet<string>(processesAffinityList.Split(','))
                     .Where(item => !string.IsNullOrEmpty(item));
-                double CPuValue = 0;
+                double cpuValue = 0;
                 foreach (var processor in processors)
                 {
                     // Each index sets bit 2^n, e.g. "0,2" gives 1 + 4 = 5. This sum goes through
                     // double, so very large indices lose precision or overflow when converted to
                     // Int64.
-                    CPuValue += Math.Pow(2, double.Parse(processor));
+                    cpuValue += Math.Pow(2, double.Parse(processor));
                 }
-                affinityValue = Convert.ToInt64(CPuValue);
+                affinityValue = Convert.ToInt64(cpuValue);
             }
             else
             {
