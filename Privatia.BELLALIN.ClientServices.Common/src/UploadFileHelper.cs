@@ -57,15 +57,15 @@ namespace Privatia.BELLALIN.ClientServices.Common
 
        public void CreateUploadJob(string filePath, string virtDir)
        {
-           IBackgroundCopyManager BiTS = null;
+           IBackgroundCopyManager bitsManager = null;
            IBackgroundCopyJob job = null;
            try
            {
-               BiTS = new BackgroundCopyManagerClass();
+               bitsManager = new BackgroundCopyManagerClass();
                GUID guidJob;
 
                string fileName = Path.GetFileName(filePath);
-               BiTS.CreateJob(fileName, BG_JOB_TYPE.BG_JOB_TYPE_UPLOAD, out guidJob, out job);
+               bitsManager.CreateJob(fileName, BG_JOB_TYPE.BG_JOB_TYPE_UPLOAD, out guidJob, out job);
                // The remote name is the virtual directory joined with the local file name.
                job.AddFile(string.Format("{0}/{1}", virtDir, fileName), filePath);
                // The job goes into an error state after 240 seconds without progress.
@@ -86,28 +86,28 @@ namespace Privatia.BELLALIN.ClientServices.Common
                {
                     Marshal.FinalReleaseComObject(job);
                }
-               if (BiTS != null && Marshal.IsComObject(BiTS))
+               if (bitsManager != null && Marshal.IsComObject(bitsManager))
                {
-                    Marshal.FinalReleaseComObject(BiTS);
+                    Marshal.FinalReleaseComObject(bitsManager);
                }
            }
        }
 
-       public void     AddScreenRecordingTempDir(string ScreenRecordingTempDir)
+       public void     AddScreenRecordingTempDir(string screenRecordingTempDir)
        {
            // Duplicate directories are ignored, which keeps each directory to one entry in the
            // list.
-           if (!mScreenRecordingTempDir.Contains(ScreenRecordingTempDir))
+           if (!mScreenRecordingTempDir.Contains(screenRecordingTempDir))
            {
-               mScreenRecordingTempDir.Add(ScreenRecordingTempDir);
+               mScreenRecordingTempDir.Add(screenRecordingTempDir);
            }
        }
 
-       public void     AddLogFilesTempDir(string LogFilesTempDir)
+       public void     AddLogFilesTempDir(string logFilesTempDir)
        {
-           if (!mLogFilesTempDir.Contains(LogFilesTempDir))
+           if (!mLogFilesTempDir.Contains(logFilesTempDir))
            {
-               mLogFilesTempDir.Add(LogFilesTempDir);
+               mLogFilesTempDir.Add(logFilesTempDir);
            }
        }
     }
