@@ -163,7 +163,7 @@ namespace Privatia.BELLALIN.KeepAliveManager
             subscriber.Subscribe<IntData>("SetKeepAliveTimeout", _WindowId, OnSetKeepAliveTimeout);
         }
 
-        private void OnTPIsAlive(Privatia.BELLALIN.ConnectorAPI.App.UserIdData data)
+        private void OnTPIsAlive(UserIdData data)
         {
             lock (_IsAliveLock)
             {
