@@ -75,10 +75,10 @@ namespace BELLALIN.Frameworks.Logging
                 }
                 else
                 {
-                    MethodBase stackFrame = frames[0].GetMethod();
+                    MethodBase method = frames[0].GetMethod();
                     methodName_ = string.Format("[{0}] {1}",
-                                                stackFrame.ReflectedType.FullName,
-                                                stackFrame);
+                                                method.ReflectedType.FullName,
+                                                method);
                 }
             }
             catch (Exception ex)
