@@ -423,10 +423,10 @@ namespace BELLALIN.Frameworks.Logging
 		{
 			if (ex == null) return false;
 
-			var exceptionString = ex.ToFormattedException(callerTitle);
-			if (exceptionString == null || exceptionString.Length == 0) return false;
+			var exceptionLines = ex.ToFormattedException(callerTitle);
+			if (exceptionLines == null || exceptionLines.Length == 0) return false;
 
-			foreach (var line in exceptionString)
+			foreach (var line in exceptionLines)
 			{
 				WriteLine(messageLevel, line);
 			}
