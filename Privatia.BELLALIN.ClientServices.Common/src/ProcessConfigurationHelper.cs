@@ -60,18 +60,18 @@ namespace Privatia.BELLALIN.ClientServices.Common
 
         #region PrivateMethods
 
-        private static long CalculateAffinityBinaryValue(string processesAffinityList)
+        private static long CalculateAffinityBinaryValue(string processorsAffinityList)
         {
             long affinityValue = 0;
 
             // Only digits and commas are accepted, so repeated or trailing commas pass and empty
             // entries are dropped below.
             Regex regex = new Regex("^([0-9]+(\\[0-9]+)*,*)+$");
-            if (regex.IsMatch(processesAffinityList))
+            if (regex.IsMatch(processorsAffinityList))
             {
                 // The HashSet removes duplicate indices so that a bit is never added twice, e.g.
                 // "1,1" gives 2 and not 4.
-                var processors = new HashSet<string>(processesAffinityList.Split(','))
+                var processors = new HashSet<string>(processorsAffinityList.Split(','))
                     .Where(item => !string.IsNullOrEmpty(item));
                 double cpuValue = 0;
                 foreach (var processor in processors)
@@ -85,7 +85,7 @@ namespace Privatia.BELLALIN.ClientServices.Common
             }
             else
             {
-                Logger.Instance.WriteLine(DebugLevelType.Serious, "Processors affintiy list is not valid. data should be presented only with numbers seperated by comma. invalid data: " + processesAffinityList);
+                Logger.Instance.WriteLine(DebugLevelType.Serious, "Processors affintiy list is not valid. data should be presented only with numbers seperated by comma. invalid data: " + processorsAffinityList);
             }
 
             return affinityValue;
