@@ -110,7 +110,6 @@ namespace BELLALIN.IPC
                 throw new InvalidOperationException("AutoReadMode is set but callback is null");      
 
             Conf = conf;          
-            Conf.Sink = conf.Sink;
             MySyncObject = new object();
             Callbacks = new BlockingCollection<Action>();
             InternalRequestsQueue = new BlockingCollection<WorkerThreadMsg>();
@@ -351,11 +350,11 @@ namespace BELLALIN.IPC
 
             }
 
-            WorkerThreadMsg req2 = new WorkerThreadMsg(WorkerThreadMsg.MsgType.MT_SEND);
-            IPCSendReq newSendReq2 = new IPCSendReq(this, sp, callback, state);
-            req2.appReq = newSendReq2;
-            PostMessage(req2);
-            return req2.appReq;
+            WorkerThreadMsg req = new WorkerThreadMsg(WorkerThreadMsg.MsgType.MT_SEND);
+            IPCSendReq newSendReq = new IPCSendReq(this, sp, callback, state);
+            req.appReq = newSendReq;
+            PostMessage(req);
+            return req.appReq;
         }
 
         public void EndSend(IAsyncResult ar)
@@ -459,8 +458,8 @@ namespace BELLALIN.IPC
             IpcLogger.Log(DebugLevelType.KEEP_ALIVE, "{0}:BeginConnect - params:{1}, InternalRequestsQueue.Count={2}", this, cp, InternalRequestsQueue.Count);
             WorkerThreadMsg req = new WorkerThreadMsg(WorkerThreadMsg.MsgType.MT_CONNECT);
 
-            IPCConnectReq newReadReq = new IPCConnectReq(this, cp, callback, state);
-            req.appReq = newReadReq;
+            IPCConnectReq newConnectReq = new IPCConnectReq(this, cp, callback, state);
+            req.appReq = newConnectReq;
             PostMessage(req);
             return req.appReq;
         }
