@@ -59,16 +59,16 @@ namespace BELLALIN.IPC
 			}
 		}
 
-		private IPCAddress _senderddress;
+		private IPCAddress _senderAddress;
 		public IPCAddress Sender
 		{
 			get
 			{
-				if (_senderddress == null)
+				if (_senderAddress == null)
 				{
-					_senderddress = SenderAddress.GetValueFromMessage(this);
+					_senderAddress = SenderAddress.GetValueFromMessage(this);
 				}
-				return _senderddress;
+				return _senderAddress;
 			}
 		}
 
@@ -218,7 +218,7 @@ namespace BELLALIN.IPC
 
             _serializedSize = _header.SerializedSize;
 			// With this constructor the sender and the source are the same address.
-			_senderddress = _sourceAddress = sourceAddress;
+			_senderAddress = _sourceAddress = sourceAddress;
 			_destinationAddress = destinationAddress;
 
 		}
