@@ -228,7 +228,7 @@ namespace BELLALIN.IPC.Fields
                 default: throw new System.NotImplementedException();
             }
             offset += (int)size;
-            return (UInt32)size;
+            return size;
         }
 
         private static UInt32 SerializeVariableLengthUIntField(UInt32 size, UInt32 value, byte[] dest, ref int offset)
@@ -260,7 +260,7 @@ namespace BELLALIN.IPC.Fields
             }
             System.Array.Copy(tmp, 0, dest, offset, size);
             offset += (int)size;
-            return (UInt32)size;
+            return size;
         }
 
         /// <summary>
@@ -277,7 +277,7 @@ namespace BELLALIN.IPC.Fields
                 DeSerializeVariableLengthUIntField(Fss, ref f, src, ref offset);
                 return (FID)f;
             }
-            return unchecked((FID)(-1));
+            return FID.FID_INVALID;
         }
 
         public virtual Int32 DeSerialize(Byte[] src, ref Int32 offset, bool lazy)
