@@ -92,13 +92,13 @@ namespace BELLALIN.IPC
         /// </summary>
         public FidsDictionary()
         {
-            // This is the only entry keyed by a literal rather than a class's _fid. It is
+            // This is the only entry keyed by an FID name rather than a class's _fid. It is
             // registered in both tables so it can be built as an EmbeddedMessageField and reported
             // as embedded.
-            _dictionary[(FID)0xFF] = typeof(EmbeddedMessageField);
+            _dictionary[FID.embeddedMessage] = typeof(EmbeddedMessageField);
             // Registering NONE still makes IsEmbeddedMessageField return true for this id, so
             // being embedded and having a known message type are separate facts.
-            _embeddedMessageTypesDict[(FID)0xFF] = MessageTypes.NONE;
+            _embeddedMessageTypesDict[FID.embeddedMessage] = MessageTypes.NONE;
 
             _dictionary[GenericServerId._fid] = typeof(GenericServerId);
             _dictionary[GenericServerType._fid] = typeof(GenericServerType);
