@@ -69,8 +69,6 @@ namespace BELLALIN.IPC
             this.InternalProbing = new UserCommands();
             this.LocalIpcAddress = Conf.LocalIdentity;
 
-            bool appThreadPoolIsolation = Conf.AppThreadPoolIsolation;            
-
             if (conf.LocalIdentity.AddrType != AddrType.APP_ADDR)
             {
                 throw new IPCException("The source address must be of APP_ADDR type");
@@ -438,8 +436,8 @@ namespace BELLALIN.IPC
                         if (fcmResponse == null)
                             return;
                         IpcLogger.Log(DebugLevelType.DONTKNOWME, "{0}:DoAddressingRequest - {1}", this, fcmResponse.MessageType);
-                        Action<object> dummyTask;
-                        if (!ReceivedMessagesHandler.TryRemove(recvID, out dummyTask))
+                        Action<object> removedHandler;
+                        if (!ReceivedMessagesHandler.TryRemove(recvID, out removedHandler))
                         {
                             IpcLogger.Log(DebugLevelType.WARNING, "{0}:DoAddressingRequest - failed to unregister {1}", this, recvID);
                         }
@@ -1102,13 +1100,12 @@ namespace BELLALIN.IPC
                     Sender = fcm.Sender
                 };
             }
-            ReceivedMessageIdentifier recvIdentifier = new ReceivedMessageIdentifier()
+            return new ReceivedMessageIdentifier()
             {
                 MessageId = fcm.MessageId,
                 MessageType = fcm.MessageType,
                 Sender = fcm.Sender
             };
-            return recvIdentifier;
         }
 
         private bool IsAddressingNotification(FieldsContainerMessage msg, out AddressingEntryInfoList adInfoList)
