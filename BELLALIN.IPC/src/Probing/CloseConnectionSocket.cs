@@ -27,13 +27,13 @@ namespace BELLALIN.IPC.Probing
                 var addr = new IPCAddress(param);
                 ipcSocket.CloseConnectionSocket(addr);
 
-                var adr = string.Format("Connection socket to {0} was closed.\n\n", param);
+                var response = string.Format("Connection socket to {0} was closed.\n\n", param);
                 // The reply includes the connection list so the operator can see the close took
                 // effect.
-                adr += "IPC.Probing.DumpConnections ('" + Command + "'):\n\n";
-                adr += ipcSocket.DumpConnectionsList();
+                response += "IPC.Probing.DumpConnections ('" + Command + "'):\n\n";
+                response += ipcSocket.DumpConnectionsList();
 
-                this.SendResponse(ipcSocket, fromAddress, adr);
+                this.SendResponse(ipcSocket, fromAddress, response);
             }
             else
             {

@@ -18,13 +18,13 @@ namespace BELLALIN.IPC.Probing
         /// </summary>
         public UserCommand Clone(Dictionary<string, string> args = null, ulong originatingMessageId = 0, string headers = "")
         {
-            var a = (UserCommand)this.MemberwiseClone();
+            var clone = (UserCommand)this.MemberwiseClone();
 
-            a.OriginatingMessageId = originatingMessageId;
-            a.Args = args;
-            a.Headers = headers;
+            clone.OriginatingMessageId = originatingMessageId;
+            clone.Args = args;
+            clone.Headers = headers;
 
-            return a;
+            return clone;
         }
 
         public abstract string Command { get; }
