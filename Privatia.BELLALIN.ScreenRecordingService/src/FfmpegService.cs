@@ -1,4 +1,3 @@
-using BELLALIN.Frameworks.IPC.Interface.Client;
 using BELLALIN.Frameworks.Logging;
 using BELLALIN.Interfaces.Logging;
 using BELLALIN.IPC;
@@ -12,7 +11,6 @@ using System.ServiceModel;
 using System.Threading;
 using System.Threading.Tasks;
 using Privatia.BELLALIN.ClientServices.AppControl;
-using Message;
 
 namespace Privatia.BELLALIN.ScreenRecordingService
 {
