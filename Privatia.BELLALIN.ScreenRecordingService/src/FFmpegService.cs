@@ -26,17 +26,17 @@ namespace Privatia.BELLALIN.ScreenRecordingService
         /// Static, so every FFmpegService instance in the process sees the same recorders.
         /// </summary>
         static RecordingsManager _recordingsManager = new RecordingsManager();
-        private string _WindowId;
-        public FFmpegService(ManualResetEvent waitForStopApplicationEvent, string _WindowId)
+        private string _windowId;
+        public FFmpegService(ManualResetEvent waitForStopApplicationEvent, string windowId)
             : base(waitForStopApplicationEvent)
         {
-            this._WindowId = _WindowId;
+            this._windowId = windowId;
             FPSKey = Defaults.FPS;
             ImageQualityRatioKey = Defaults.ImageQualityRatio;
-            KeepAliveManager.KeepAliveManager.GetKeepAliveManager(_WindowId).KeepAliveLogger = Logger.Instance;
+            KeepAliveManager.KeepAliveManager.GetKeepAliveManager(windowId).KeepAliveLogger = Logger.Instance;
             // Lets the keep-alive manager for this window shut the service down; the handler is
             // detached again in ExitScreenRecordingService.
-            KeepAliveManager.KeepAliveManager.GetKeepAliveManager(_WindowId).CloseApplications += ExitScreenRecordingService;
+            KeepAliveManager.KeepAliveManager.GetKeepAliveManager(windowId).CloseApplications += ExitScreenRecordingService;
         }
 
         /// <summary>
@@ -254,7 +254,7 @@ namespace Privatia.BELLALIN.ScreenRecordingService
         {
             // Unsubscribes first so a second close request from the keep-alive manager does not
             // run the shutdown again while this one is in progress.
-            KeepAliveManager.KeepAliveManager.GetKeepAliveManager(_WindowId).CloseApplications -= ExitScreenRecordingService;
+            KeepAliveManager.KeepAliveManager.GetKeepAliveManager(_windowId).CloseApplications -= ExitScreenRecordingService;
             WriteToLog(DebugLevelType.Informational, "Waiting for any current recording job to finish");
             // All recordings are stopped before the stop event is set, so the host does not go on
             // to exit while capture processes are still being stopped.
