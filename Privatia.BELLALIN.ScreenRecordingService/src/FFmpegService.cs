@@ -59,11 +59,11 @@ namespace Privatia.BELLALIN.ScreenRecordingService
                             IsRecording = true
                         });
                     }
-                    foreach (var EndseqProgress in recorder._recordingCallsEndList)
+                    foreach (var ended in recorder._recordingCallsEndList)
                     {
                         callsRecordingStatus.Add(new CallRecordingStatus()
                         {
-                            CallId = EndseqProgress.CallId.ToString(),
+                            CallId = ended.CallId.ToString(),
                             IsRecording = false
                         });
                     }
