@@ -45,7 +45,7 @@ namespace Privatia.BELLALIN.ScreenRecordingService
         /// <summary>
         /// FFmpeg's lowest allowed rate; ParameterMappings translates key 0 to this same value.
         /// </summary>
-        public static int FfmpegFPS = 1;
+        public static int FfmpegFPS = Constants.MinFPS;
 
         /// <summary>
         /// Key frame interval - number of video frames per key frame. Default: 20.

@@ -49,7 +49,7 @@ namespace Privatia.BELLALIN.ScreenRecordingService
         internal ParameterMappings()
         {
             fpsMapping = new Dictionary<int, int>();
-            for(int i = 0; i < 20; i++)
+            for(int i = 0; i < Constants.MaxFPS; i++)
             {
                 fpsMapping.Add(i, i+1);
             }
@@ -57,7 +57,7 @@ namespace Privatia.BELLALIN.ScreenRecordingService
             imageQualityMapping = new Dictionary<int, int>();
             // The bound is inclusive, so there are six entries: 0 gives 100 and 5 gives 50. Any
             // key above MaxImageQualityRatio is absent and a lookup with it throws.
-            for (int i = 0; i <= 5; i++)
+            for (int i = 0; i <= Constants.MaxImageQualityRatio; i++)
             {
                 imageQualityMapping.Add(i, 100 - (10 * i));
             }

@@ -120,9 +120,9 @@ namespace Privatia.BELLALIN.ScreenRecordingService
             }
             set
             {
-                // Accepts 1 to 30 inclusive, the same bounds as Constants.MinKFI and MaxKFI; any
-                // other value throws and leaves the previous interval unchanged.
-                if (value >= 1 && value <= 30)
+                // Accepts Constants.MinKFI to MaxKFI inclusive; any other value throws and leaves
+                // the previous interval unchanged.
+                if (value >= Constants.MinKFI && value <= Constants.MaxKFI)
                 {
                     this.keyFrameInt = value;
                 }
