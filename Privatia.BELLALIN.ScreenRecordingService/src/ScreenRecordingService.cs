@@ -149,40 +149,40 @@ namespace Privatia.BELLALIN.ScreenRecordingService
             this.WaitForStopApplicationEvent = waitForStopApplicationEvent;
             // Each folder is created only if absent, so constructing a second service instance
             // finds them already there and does nothing.
-            if (!Directory.Exists(Privatia.BELLALIN.ScreenRecordingService.Defaults.RecDir))
+            if (!Directory.Exists(Defaults.RecDir))
             {
-                Directory.CreateDirectory(Privatia.BELLALIN.ScreenRecordingService.Defaults.RecDir);
+                Directory.CreateDirectory(Defaults.RecDir);
             }
 
             // TempRecDir must exist before TempConvertDir, which lives inside it; CreateDirectory
             // would also build missing parents, but this order keeps the checks matching the
             // nesting.
-            if (!Directory.Exists(Privatia.BELLALIN.ScreenRecordingService.Defaults.TempRecDir))
+            if (!Directory.Exists(Defaults.TempRecDir))
             {
-                Directory.CreateDirectory(Privatia.BELLALIN.ScreenRecordingService.Defaults.TempRecDir);
+                Directory.CreateDirectory(Defaults.TempRecDir);
             }
 
-            if(!Directory.Exists(Privatia.BELLALIN.ScreenRecordingService.Defaults.TempConvertDir))
+            if(!Directory.Exists(Defaults.TempConvertDir))
             {
-                Directory.CreateDirectory(Privatia.BELLALIN.ScreenRecordingService.Defaults.TempConvertDir);
+                Directory.CreateDirectory(Defaults.TempConvertDir);
             }
 
-            if (!Directory.Exists(Privatia.BELLALIN.ScreenRecordingService.Defaults.FailedRecDir))
+            if (!Directory.Exists(Defaults.FailedRecDir))
             {
-                Directory.CreateDirectory(Privatia.BELLALIN.ScreenRecordingService.Defaults.FailedRecDir);
+                Directory.CreateDirectory(Defaults.FailedRecDir);
             }
 
-            if (!Directory.Exists(Privatia.BELLALIN.ScreenRecordingService.Defaults.CanceledRecDir))
+            if (!Directory.Exists(Defaults.CanceledRecDir))
             {
-                Directory.CreateDirectory(Privatia.BELLALIN.ScreenRecordingService.Defaults.CanceledRecDir);
+                Directory.CreateDirectory(Defaults.CanceledRecDir);
             }
             
             // Registers the recordings folder with the shared upload helper; this runs after the
             // folders exist so the helper is handed a path that is already there.
-            UploadFileHelper.GetInstance().AddScreenRecordingTempDir(Privatia.BELLALIN.ScreenRecordingService.Defaults.RecDir);
+            UploadFileHelper.GetInstance().AddScreenRecordingTempDir(Defaults.RecDir);
 
             this.ProccesorsAvailable = Environment.ProcessorCount;
-            this.WriteToLog(DebugLevelType.Med7, "RecDir: " + Privatia.BELLALIN.ScreenRecordingService.Defaults.RecDir);
+            this.WriteToLog(DebugLevelType.Med7, "RecDir: " + Defaults.RecDir);
             // Version may be null, so the null-conditional call yields an empty suffix instead of
             // throwing.
             this.WriteToLog(DebugLevelType.Med7, "Version: " + System.Reflection.Assembly.GetExecutingAssembly().GetName().Version?.ToString());
