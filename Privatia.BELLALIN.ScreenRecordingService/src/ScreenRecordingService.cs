@@ -54,10 +54,10 @@ namespace Privatia.BELLALIN.ScreenRecordingService
         /// <summary>
         /// Start screen recording a call.
         /// </summary>
-        /// <param name="CallRecordings">
+        /// <param name="callRecordings">
         /// Parameters of the calls to record.
         /// </param>
-        public abstract List<CallRecordingStatus> StartRecording(CallRecordingParams[] CallRecordings);
+        public abstract List<CallRecordingStatus> StartRecording(CallRecordingParams[] callRecordings);
 
         /// <summary>
         /// Gracefully stops screen recording of currently recording call.
