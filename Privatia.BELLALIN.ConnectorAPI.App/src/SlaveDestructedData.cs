@@ -1,5 +1,3 @@
-using Privatia.BELLALIN.ConnectorAPI.App;
-
 namespace Privatia.BELLALIN.ConnectorAPI.App
 {
     /// <summary>
