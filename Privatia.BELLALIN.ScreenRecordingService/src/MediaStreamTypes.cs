@@ -1,7 +1,7 @@
 namespace Privatia.BELLALIN.ScreenRecordingService
 {
     /// <summary>
-    /// Media of a recorded call, under the names this service uses (FfmpegService and
+    /// Media of a recorded call, under the names this service uses (FFmpegService and
     /// ScreenRecordingService spell some differently); the values are those of
     /// BELLALIN.Types.MediaStreamTypes, whose members carry MEDIASTREAM_ names.
     /// </summary>
