@@ -66,7 +66,11 @@ namespace BackEnd.Tests.Communicator
             File.WriteAllText(Path.Combine(Dir, "Communicators", "LyncClient.json"), Lync.ToString());
         }
 
-        /// <summary>Starts the program and waits until it answers GetContactsPage for Lync (an empty page before EnableCommunicator).</summary>
+        /// <summary>
+        /// Starts the program and waits until it answers GetContactsPage for Lync (an empty page before
+        /// EnableCommunicator), then until the answers to the other probes have come (a probe sent before
+        /// the program subscribed has none).
+        /// </summary>
         public CommunicatorProcess Start()
         {
             Process = Process.Start(MonoStartInfo("", console: false));
@@ -75,6 +79,7 @@ namespace BackEnd.Tests.Communicator
                 Agent.Publish("GetContactsPage", "", new FilterContactsData { ApplicationName = "Lync" });
                 return Pages.TryTake(out _, 1000);
             }, 30000), "004 did not answer");
+            while (Pages.TryTake(out _, 2000)) { }
             return this;
         }
 
