@@ -83,13 +83,11 @@ namespace BackEnd.Tests.Communicator
             return this;
         }
 
-        /// <summary>Sends EnableCommunicator and returns the plug-in list it answers; drops the pages that answered Start.</summary>
+        /// <summary>Sends EnableCommunicator and returns the plug-in list it answers.</summary>
         public CommunicatorListData Enable(string agentId, object config)
         {
             Agent.Publish("EnableCommunicator", "", new CommunicatorEnabledData { ApplicationName = "Lync", UserId = agentId, Config = config });
-            CommunicatorListData list = Lists.Next();
-            while (Pages.TryTake(out _)) { }
-            return list;
+            return Lists.Next();
         }
 
         public string Log
